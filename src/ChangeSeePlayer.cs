@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ChangeSeePlayer : MonoBehaviour
+{
+    int countPlayer;
+
+    void Start()
+    {
+    }
+
+    public void ChangePlayer()
+    {
+        // Cycles the camera through players that currently exist. The index wraps to 0 when
+        // players have left or the end is passed.
+        PlayerNetOptions[] playerOptions = FindObjectsOfType<PlayerNetOptions>();
+        if (playerOptions.Length > 0)
+        {
+            countPlayer++;
+            if (countPlayer > (playerOptions.Length - 1))
+            {
+                countPlayer = 0;
+            }
+            CameraFollow.instance.cel = playerOptions[countPlayer].gameObject;
+            // The camera keeps y at 0 and z at -10, and only x follows the target.
+            CameraFollow.instance.transform.position = new Vector3(playerOptions[countPlayer].transform.position.x, 0, -10f);
+            ScrollingObjectMulti.instance.CountScrollScene();
+        }
+    }
+}

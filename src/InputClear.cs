@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class InputClear : MonoBehaviour {
+
+	public void ResetInputMy()
+    {
+        // Every axis and button reads as zero for the rest of this frame.
+        Input.ResetInputAxes();
+    }
+	
+}

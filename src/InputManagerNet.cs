@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class InputManagerNet : MonoBehaviour
+{
+    public static InputManagerNet instance;
+    private bool mobileMode;
+
+    [HideInInspector]
+    public PlayerManagerNetwork playerScript;
+    float moveSide;
+    public byte jump;
+
+    void Awake()
+    {
+        instance = this;
+
+        mobileMode = Application.isMobilePlatform;
+    }
+
+    public void PressDownHoriz(float move)
+    {
+        moveSide = move;
+    }
+
+    public void PressUpHoriz()
+    {
+        moveSide = 0;
+    }
+
+    public void Jump()
+    {
+        playerScript.Jump();
+    }
+    public void JumpUp()
+    {
+        jump = 0;
+    }
+    
+
+    /// <summary>
+    /// Mobile uses the on-screen button value. On desktop the raw axis is read only while this
+    /// component is enabled, and otherwise 0 is returned.
+    /// </summary>
+    public float Horizontal()
+    {
+        if (mobileMode == true)
+        {
+            return moveSide;
+        }
+        else if (enabled == true)
+        {
+            return Input.GetAxisRaw("Horizontal");
+        }
+        {
+            return 0f;
+        }
+    }
+
+    void Update()
+    {
+        // On mobile, jumping comes only from on-screen buttons calling Jump. playerScript must be
+        // assigned before any jump.
+        if (mobileMode == true)
+        {
+            return;
+        }
+
+        if (Input.GetButtonDown("Jump"))
+        {
+            playerScript.Jump();
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StartEndlessNetwork : Photon.MonoBehaviour
+{
+    PhotonView myPhotonView;
+    public static StartEndlessNetwork instance;
+    public bool modeCoop;
+    public bool modeEndless;
+
+    bool startCorut;
+    public GameObject tapStartText;
+    [HideInInspector]
+    public int readyPlayers;
+    public Text readyPlayersTxt;
+    bool isReady;
+    public GameObject levelInfUI;
+    public Text[] playersName;
+    int timeStartLevel;
+    public Text timerStartGame;
+    public GameObject redFlare;
+    [Header("Opcje dla VS")]
+    public GameObject[] playerStatUi;
+
+    [Header("Opcje dla Endless")]
+    public ToxicWave toxicWaveScript;
+    public int lotSceneRandom;
+    public ScrollingObjectMulti scrollingObject;
+    [HideInInspector]
+    public int[] sceneRandEndlArray = new int[1000];
+
+    private float secondTemp = 1.0f;
+
+    void RandomSceneScrollNet()
+    {
+        for(int i = 0; i < sceneRandEndlArray.Length; i++)
+        {
+            sceneRandEndlArray[i] = Random.Range(0, lotSceneRandom);
+        }
+        photonView.RPC("SendRandomScene", PhotonTargets.All, sceneRandEndlArray);
+    }
+
+    [PunRPC]
+    void SendRandomScene(int[] arrayT)
+    {
+        arrayT.CopyTo(RandomSceneScroll.sceneRandEndlArray, 0);
+    }
+
+    private void Awake()
+    {
+        instance = this;
+        if (SaveData.staUseGameData.gameStyleID == 0)
+        {
+            modeEndless = true;
+        }
+        else
+        {
+            modeEndless = false;
+        }
+        if (SaveData.staUseGameData.modeID == 0)
+        {
+            modeCoop = false;
+        }
+        else
+        {
+            modeCoop = true;
+        }
+    }
+    void Start()
+    {
+        OnSettingsMultiGame();
+        myPhotonView = GetComponent<PhotonView>();
+        if (PhotonNetwork.isMasterClient)
+        {
+            readyPlayers += 1;
+
+            readyPlayersTxt.text = "Ready Players: " + readyPlayers.ToString() + "/" + PhotonNetwork.room.playerCount;
+
+            if (modeEndless)
+            {
+                RandomSceneScrollNet();
+            }
+        }
+    }
+
+    [PunRPC]
+    void AddReadyPlayer()
+    {
+        readyPlayers += 1;
+        readyPlayersTxt.text = "Ready Players: " + readyPlayers.ToString() + "/" + PhotonNetwork.room.playerCount;
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.anyKey && !startCorut)
+        {
+            if (PhotonNetwork.isMasterClient)
+            {
+                if (PhotonNetwork.room.PlayerCount == readyPlayers)
+                {
+                    Input.ResetInputAxes();
+                    photonView.RPC("StartLevelGamePun", PhotonTargets.All);
+                }
+            }
+            else if(!isReady)
+            {
+                isReady = true;
+                photonView.RPC("AddReadyPlayer", PhotonTargets.MasterClient);
+                tapStartText.GetComponent<FlashingText>().orginalText = "Ready";
+                tapStartText.GetComponent<FlashingText>().isFlashing = false;
+                tapStartText.GetComponent<Text>().text = "Ready";
+            }
+        }
+    }
+
+    public void StartPlayer()
+    {
+        if (InstantiatePlayerNet.localPlayer.GetComponent<PlayerManagerNetwork>() != null)
+        {
+            InstantiatePlayerNet.localPlayer.GetComponent<PlayerManagerNetwork>().enabled = true;
+        }
+        if (modeEndless)
+        {
+            toxicWaveScript.rbPlayer = InstantiatePlayerNet.localPlayer.GetComponent<Rigidbody2D>();
+            toxicWaveScript.enabled = true;
+        }
+    }
+
+    public void OnSettingsMultiGame()
+    {
+        playersName[0].text = PhotonNetwork.player.NickName;
+        if ((modeEndless && !modeCoop )|| !modeEndless)
+        {
+            playerStatUi[0].SetActive(true);
+            int temp = 0;
+            for (int i=0; i < PhotonNetwork.playerList.Length; i++)
+            {
+                if (!PhotonNetwork.playerList[i].IsLocal)
+                {
+                    temp++;
+                    playerStatUi[temp].SetActive(true);
+                    playersName[temp].text = PhotonNetwork.playerList[i].NickName;
+                }
+            }
+        }
+
+    }
+
+    [PunRPC]
+    public void StartLevelGamePun()
+    {
+        StartCoroutine("StartGameMulti");
+    }
+
+    public IEnumerator StartGameMulti()
+    {
+        startCorut = true;
+        levelInfUI.SetActive(false);
+        timerStartGame.gameObject.SetActive(true);
+        timerStartGame.text = 3.ToString();
+        yield return new WaitForSeconds(1f);
+        timerStartGame.text = 2.ToString();
+        yield return new WaitForSeconds(1f);
+        timerStartGame.text = 1.ToString();
+        yield return new WaitForSeconds(1f);
+        timerStartGame.text = "GO";
+        redFlare.SetActive(true);
+        yield return new WaitForSeconds(0.5f);
+        redFlare.SetActive(false);
+        StartPlayer();
+        GamePhotonManager.isGameStart = true;
+        LevelTimerNet.instance.paused = false;
+        yield return new WaitForSeconds(0.5f);
+        timerStartGame.gameObject.SetActive(false);
+        Destroy(this);
+    }
+}
