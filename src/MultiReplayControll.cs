@@ -99,7 +99,7 @@ public class MultiReplayControll : MonoBehaviour {
                         Debug.Log("Case2");
                         // Goes to the next scene and wraps past 44 back to 5.
                         RestartLevelScene.sceneReloadIndex = (SceneManager.GetActiveScene().buildIndex + 1);
-                        if (RestartLevelScene.sceneReloadIndex > 44)
+                        if ((int)RestartLevelScene.sceneReloadIndex > 44)
                             RestartLevelScene.sceneReloadIndex = 5;
                         break;
                 }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ManagerMultiEndlessCoop : MonoBehaviour
+{
+    public void PlayerEnd(int playerNr)
+    {
+    }
+}

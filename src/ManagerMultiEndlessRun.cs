@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ManagerMultiEndlessRun : MonoBehaviour
+{
+    public void PlayerEnd(int playerNr, float scoreTime, string timeText)
+    {
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for Photon's Hashtable: a dictionary whose indexer gives null for a missing key.
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon
+{
+    public class Hashtable : Dictionary<object, object>
+    {
+        public Hashtable() { }
+        public Hashtable(int capacity) : base(capacity) { }
+        public new object this[object key]
+        {
+            get { object v; return TryGetValue(key, out v) ? v : null; }
+            set { base[key] = value; }
+        }
+    }
+}
