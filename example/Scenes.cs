@@ -3,7 +3,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Scenes
+static partial class Scenes
 {
     static T Add<T>(string name, GameObject parent = null) where T : Component
     {
