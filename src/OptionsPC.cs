@@ -66,18 +66,16 @@ public class OptionsPC : MonoBehaviour
 
         //Używa się tylko na PC nie robic tego na mobile bo nie ma ich jako feature
         resolutionsTab = Screen.resolutions;
-        // i is raised before the check, so the selected option is one above the matching
-        // resolution's index.
         int i = 0;
         foreach (Resolution h in resolutionsTab)
         {
             // The options are added to whatever the dropdown already lists.
             resolDrop.options.Add(new Dropdown.OptionData(h.ToString()));
-            i++;
             if (h.width == Screen.width && h.height == Screen.height)
             {
                 resolDrop.value = i;
             }
+            i++;
         }
         //end res
         windowTog.isOn = !Screen.fullScreen;
