@@ -20,7 +20,7 @@ namespace UnityEngine
         /// <summary>Set true by Quit.</summary>
         public static bool quitRequested { get; private set; }
 
-        internal static void Reset() { platform = RuntimePlatform.LinuxPlayer; systemLanguage = SystemLanguage.English; targetFrameRate = -1; quitRequested = false; }
+        internal static void Reset() { platform = RuntimePlatform.LinuxPlayer; systemLanguage = SystemLanguage.English; targetFrameRate = -1; quitRequested = false; Screen.SetResolution(1920, 1080, true); }
 
         /// <summary>A real folder; the host may point it elsewhere (tests use a temporary one).</summary>
         public static string persistentDataPath
