@@ -67,10 +67,9 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Value is Component c) c.CopyFields((Component)pair.Key, map);
-            if (parent != null) copy.transform.SetParent(parent, false);
+            copy.transform.SetParent(parent, false); // also drops the parent a child original left in the copied fields
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            Engine.Register(copy);
             Engine.Awaken(copy);
             return original is GameObject ? copy : map[original];
         }
