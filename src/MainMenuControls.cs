@@ -128,7 +128,7 @@ public class MainMenuControls : MonoBehaviour
     {
         GetComponent<AudioSource>().Play();
         customizationMenu.SetActive(true);
-        Animation mmmm = chooseLand.GetComponentInChildren<Animation>();
+        Animation mmmm = chooseLand.GetComponentInChildren<Animation>(true);
         mmmm["TableLandStart"].speed = 1;
         id = 3;
             mainMenuFox.active = !mainMenuFox.active;

@@ -55,7 +55,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();

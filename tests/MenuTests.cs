@@ -1,0 +1,137 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : EngineTest
+{
+    static GameObject Obj(string name, bool active = true, GameObject parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        go.SetActive(active);
+        return go;
+    }
+
+    /// <summary>A hidden menu table with its opening animation on a child.</summary>
+    static GameObject Table(string name)
+    {
+        GameObject go = Obj(name, false);
+        Obj("Table", true, go).AddComponent<Animation>();
+        return go;
+    }
+
+    /// <summary>The main-menu object with its buttons shown and its panels hidden, as the scene holds them.</summary>
+    internal static MainMenuControls MainMenu()
+    {
+        MainMenuControls m = Make<MainMenuControls>("MainMenuControls");
+        m.gameObject.AddComponent<AudioSource>();
+        m.chooseLand = Table("ChooseLand");
+        m.chooseLevel = new[] { Table("Levels0"), Table("Levels1") };
+        m.background = new[] { Obj("Bg0"), Obj("Bg1") };
+        m.landBgSprite = new[] { new Sprite(), new Sprite() };
+        m.landRibbonSprite = new[] { new Sprite(), new Sprite() };
+        m.landBgRender = Make<Image>("BgRender");
+        m.ribbonRender = Make<Image>("Ribbon");
+        m.playButt = Obj("Play"); m.credButt = Obj("Credits"); m.optionsButt = Obj("Options");
+        m.multiButt = Obj("Multi"); m.multiOnlineButt = Obj("Online"); m.exitButton = Obj("Exit");
+        m.REALoptionsButton = Obj("OptionsButton"); m.treasureRoomButton = Obj("Treasure"); m.mainMenuFox = Obj("Fox");
+        m.creditsMenu = Obj("CreditsMenu", false); m.exitPanel = Obj("ExitPanel", false);
+        m.customizationMenu = Obj("Customization", false); m.REALoptionsMenu = Obj("OptionsMenu", false);
+        m.multiPlayerMenu = Obj("MultiMenu", false); m.selectModeMenu = Obj("SelectMode", false);
+        m.versusProgressSelectStartLvl = Obj("VsProgress", false); m.coopProgressSelectStartLvl = Obj("CoopProgress", false);
+        m.versusSetlistEndlesMenu = Obj("VsSetlist", false); m.normalsetlistMenu = Obj("Setlist", false);
+        m.normalprogressMenu = Obj("Progress", false);
+        m.setlistLevelsNormal = Enumerable.Range(0, 4).Select(i => Obj("SetlistLand" + i, false)).ToArray();
+        m.landsSelectionButtonsNormal = Obj("SetlistLands", false);
+        m.multiOnlineScript = Obj("Photon", false); m.multiOnlineRoomMenu = Obj("Rooms", false);
+        m.multiOnlinePlayerMenu = Obj("Players", false); m.textConnStat = Obj("ConnStat", false);
+        return m;
+    }
+
+    static GameObject[] MainButtons(MainMenuControls m)
+    {
+        return new[] { m.playButt, m.credButt, m.optionsButt, m.multiButt, m.multiOnlineButt, m.exitButton, m.REALoptionsButton, m.treasureRoomButton, m.mainMenuFox };
+    }
+
+    static void Escape() { Press(KeyCode.Escape); Engine.Frame(); }
+
+    [Fact]
+    public void MainMenuScreensOpenAndEscapeStepsBack()
+    {
+        MainMenuControls m = MainMenu();
+        Engine.Frame();
+        Assert.True(m.background[0].activeSelf);
+        Assert.False(m.background[1].activeSelf);
+        Assert.Same(m.landBgSprite[0], m.landBgRender.sprite);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level5"));
+
+        m.PlayButton();
+        Assert.Equal(1, m.id);
+        Assert.True(SaveData.staUseGameData.singlePlayerMode);
+        Assert.True(m.chooseLand.activeSelf);
+        Assert.All(MainButtons(m), b => Assert.False(b.activeSelf));
+        m.LandButton(1);
+        Assert.Equal(2, m.id);
+        Assert.True(m.chooseLevel[1].activeSelf);
+        Assert.False(m.chooseLand.activeSelf);
+        Assert.True(m.background[1].activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("activeLand"));
+        Escape();
+        Assert.Equal(1, m.id);
+        Assert.False(m.chooseLevel[1].activeSelf);
+        Assert.True(m.chooseLand.activeSelf);
+        Escape();
+        Assert.Equal(0, m.id);
+        Assert.False(m.chooseLand.activeSelf);
+        Assert.All(MainButtons(m), b => Assert.True(b.activeSelf));
+
+        // Each main screen, and Escape on the main menu itself (the exit panel).
+        var screens = new (System.Action open, GameObject panel, int id)[]
+        {
+            (m.CreditsButton, m.creditsMenu, 12), (m.OptionsButtonVoid, m.REALoptionsMenu, 14),
+            (m.CustomizeButton, m.customizationMenu, 3), (m.MultiPlayerButton, m.multiPlayerMenu, 4),
+            (Escape, m.exitPanel, 13), (m.MultiOnlineButton, m.multiOnlineRoomMenu, 15),
+        };
+        foreach (var s in screens)
+        {
+            s.open();
+            Assert.Equal(s.id, m.id);
+            Assert.True(s.panel.activeSelf);
+            Assert.All(MainButtons(m), b => Assert.False(b.activeSelf));
+            if (s.id != 15) { Escape(); Assert.Equal(0, m.id); Assert.False(s.panel.activeSelf); Assert.All(MainButtons(m), b => Assert.True(b.activeSelf)); }
+        }
+
+        // Online: mode select and the mode-start and setlist menus step back to it, then to the rooms.
+        Assert.True(SaveData.staUseGameData.networkMode);
+        m.SelectModeButton();
+        Assert.Equal(5, m.id);
+        Assert.False(m.multiOnlineRoomMenu.activeSelf);
+        var starts = new (GameObject panel, int id)[] { (m.versusProgressSelectStartLvl, 6), (m.coopProgressSelectStartLvl, 7), (m.versusSetlistEndlesMenu, 8), (m.normalsetlistMenu, 9), (m.normalprogressMenu, 10) };
+        foreach (var s in starts)
+        {
+            m.selectModeMenu.SetActive(false); s.panel.SetActive(true); m.setId(s.id);
+            Escape();
+            Assert.Equal(5, m.id);
+            Assert.False(s.panel.activeSelf);
+            Assert.True(m.selectModeMenu.activeSelf);
+        }
+        m.setlistLevelsNormal[2].SetActive(true); m.setId(11);
+        Escape();
+        Assert.Equal(9, m.id);
+        Assert.False(m.setlistLevelsNormal[2].activeSelf);
+        Assert.True(m.landsSelectionButtonsNormal.activeSelf);
+        m.setId(5);
+        Escape();
+        Assert.Equal(15, m.id);
+        Assert.True(m.multiOnlineRoomMenu.activeSelf);
+        Escape();
+        Assert.Equal(0, m.id);
+        Assert.False(m.multiOnlineRoomMenu.activeSelf);
+        Assert.False(m.multiOnlineScript.activeSelf);
+        Assert.All(MainButtons(m), b => Assert.True(b.activeSelf));
+        Assert.Empty(Engine.errors);
+    }
+}
