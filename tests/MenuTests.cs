@@ -134,4 +134,74 @@ public class MenuTests : EngineTest
         Assert.All(MainButtons(m), b => Assert.True(b.activeSelf));
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void MenuButtonsShowScoresAndLoadLevelsThroughEmptyLoadScene()
+    {
+        PlayerPrefs.SetInt("Level15", 1);
+        PlayerPrefs.SetInt("LevelScr15", 30);
+        PlayerPrefs.SetInt("LevelScr24", 12);
+        PlayerPrefs.SetInt("LevelScr25", 99);
+        PlayerPrefs.SetInt("Level7", 1);
+        PlayerPrefs.SetInt("LevelStars7", 2);
+        PlayerPrefs.SetInt("bestScoreAppleEndless2", 345);
+        LandButton land = null, lockedLand = null;
+        LevelButton level = null, locked = null, endless = null;
+        EndlessShowScoreMenu best = null;
+        GameObject first = null, pause = null;
+        LevelButton Level(int scene) { LevelButton b = Make<LevelButton>("Level" + scene); b.gameObject.AddComponent<Button>(); b.gameObject.AddComponent<Image>(); b.nrScenyLevelu = scene; b.scoreStarText = MakeText("Stars", b.gameObject); return b; }
+        LandButton Land(int scene)
+        {
+            LandButton b = Make<LandButton>("Land" + scene); b.gameObject.AddComponent<Button>().interactable = false; b.gameObject.AddComponent<Image>();
+            b.nrScenyLevelu = scene; b.landMaxScore = 300; b.imgNrLandu = Make<Image>("Nr", b.gameObject);
+            b.ScoreText = MakeText("Score", b.gameObject); b.ScoreText.gameObject.SetActive(false);
+            b.imgCherry = new GameObject("Cherry"); b.imgCherry.SetActive(false);
+            return b;
+        }
+        SceneManager.RegisterScene("Menu", () =>
+        {
+            Make<MenuCtrl>();
+            Make<AudioSource>("MainMenuControls");
+            EventSystem.current = Make<EventSystem>();
+            first = Make<AddToEventSystem>("PlayButton").gameObject;
+            pause = new GameObject("PowrotDoGry"); pause.SetActive(false); pause.AddComponent<AddToEventSystem>();
+            land = Land(15); lockedLand = Land(25);
+            level = Level(7); locked = Level(8); endless = Level(50);
+            best = Make<EndlessShowScoreMenu>(); best.gameObject.AddComponent<Text>(); best.id = 2;
+        });
+        SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
+        SceneManager.RegisterScene("Level7", () => Make<MenuCtrl>());
+        SceneManager.LoadNow("Menu");
+        Engine.Frame();
+
+        Assert.True(land.GetComponent<Button>().interactable);
+        Assert.Equal("42 / 300", land.ScoreText.text);
+        Assert.True(land.imgCherry.activeSelf);
+        Assert.False(lockedLand.GetComponent<Button>().interactable);
+        Assert.False(lockedLand.ScoreText.gameObject.activeSelf);
+        Assert.Equal("2/3", level.scoreStarText.text);
+        Assert.True(level.GetComponent<Button>().interactable);
+        Assert.Equal("0/3", locked.scoreStarText.text);
+        Assert.False(locked.GetComponent<Button>().interactable);
+        Assert.True(endless.GetComponent<Button>().interactable);
+        Assert.Equal("345", best.GetComponent<Text>().text);
+        Assert.Same(first, EventSystem.current.currentSelectedGameObject);
+        pause.SetActive(true);
+        Assert.Same(pause, EventSystem.current.currentSelectedGameObject);
+        Assert.Same(first, AddToEventSystem.lastSelectEvent);
+
+        level.LoadLevelButton();
+        Engine.Frame();
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        Engine.Seconds(1.1f);
+        Assert.Equal("Level7", SceneManager.GetActiveScene().name);
+        Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal("Level6", SceneManager.GetActiveScene().name);
+        SceneManager.LoadNow("Menu");
+        Engine.Frame();
+        Press(KeyCode.Escape);
+        Assert.True(Application.quitRequested);
+        Assert.Empty(Engine.errors);
+    }
 }
