@@ -187,6 +187,8 @@ public static class PhotonNetwork
             if (!PhotonServer.reachable) { connectionStateDetailed = ConnectionState.Disconnected; return; }
             connected = true;
             connectionStateDetailed = ConnectionState.Connected;
+            // A new connection gives up the room kept for a rejoin.
+            if (lastRoom != null) { PhotonServer.Remove(lastRoom, player); lastRoom = null; }
             if (autoJoinLobby) JoinLobby();
         });
         return true;
@@ -261,11 +263,11 @@ public static class PhotonNetwork
         Callback("OnDisconnectedFromPhoton");
     }
 
-    // The connection drops: the room is kept on the server for a rejoin.
+    // The connection drops: the room keeps this player (inactive, with its actor number) for a rejoin.
     internal static void Drop()
     {
         lastRoom = room;
-        if (room != null) Exit();
+        room = null;
         connected = inLobby = false;
         connectionStateDetailed = ConnectionState.Disconnected;
         Callback("OnDisconnectedFromPhoton");
@@ -276,9 +278,9 @@ public static class PhotonNetwork
         if (!PhotonServer.reachable || lastRoom == null || !PhotonServer.rooms.Contains(lastRoom)) return false;
         connected = true;
         connectionStateDetailed = ConnectionState.Connected;
-        Room r = lastRoom;
+        room = lastRoom;
         lastRoom = null;
-        Enter(r);
+        Callback("OnJoinedRoom");
         return true;
     }
 

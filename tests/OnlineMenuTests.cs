@@ -1,0 +1,136 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+public class OnlineMenuTests : EngineTest
+{
+    /// <summary>Another player's room as the lobby lists it: versus/co-op, endless/normal, stars, selection.</summary>
+    static Room OpenRoom(string name, string host, int mode, int style, int stars, int selection)
+    {
+        return PhotonServer.OpenRoom(name, new RoomOptions
+        {
+            MaxPlayers = 4,
+            CustomRoomPropertiesForLobby = new[] { "mode", "gamestyle", "star", "lvlSelection" },
+            CustomRoomProperties = new Hashtable { { "mode", mode }, { "gamestyle", style }, { "star", stars }, { "lvlSelection", selection } },
+        }, host);
+    }
+
+    static string[] Texts(Transform list, int child) { return list.Cast<Transform>().Select(t => t.GetChild(child).GetComponent<Text>().text).ToArray(); }
+
+    [Fact]
+    public void LobbyListsRoomsJoinsCreatesKicksAndStarts()
+    {
+        Language();
+        SteamManager.SetInitializedForTest(true);
+        MainMenuControls m = MenuTests.MainMenu();
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        RoomOnList roomLine = Make<RoomOnList>("RoomLine", prefabs);
+        roomLine.roomNameUI = MakeText("Name", roomLine.gameObject);
+        roomLine.roomSetUI = MakeText("Set", roomLine.gameObject);
+        roomLine.roomStarWin = MakeText("Stars", roomLine.gameObject);
+        PlayerOnList playerLine = Make<PlayerOnList>("PlayerLine", prefabs);
+        playerLine.PlayerNameText = MakeText("Name", playerLine.gameObject);
+        playerLine.MasterText = MakeText("Label", playerLine.gameObject);
+        playerLine.MasterText.gameObject.SetActive(false);
+        playerLine.btnKick = Make<Button>("Kick", playerLine.gameObject).gameObject;
+        playerLine.btnKick.SetActive(false);
+
+        PhotonNetworkManager net = m.multiOnlineScript.AddComponent<PhotonNetworkManager>();
+        net.scriptMenu = m;
+        net.maxRoomPlayer = 4;
+        net.btnCreateRoom = new GameObject("Create");
+        net.btnCreateRoom.SetActive(false);
+        Text conn = MakeText("ConnStat", m.textConnStat);
+        typeof(PhotonNetworkManager).GetField("connectText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(net, conn);
+        LoadRoomList rooms = Make<LoadRoomList>("RoomList", m.multiOnlineRoomMenu);
+        rooms.roomOnListPref = roomLine.gameObject;
+        PlayerListNet players = Make<PlayerListNet>("PlayerList", m.multiOnlinePlayerMenu);
+        players.playerOnListPref = playerLine.gameObject;
+        EnableObjOnMaster master = Make<EnableObjOnMaster>("Master", m.multiOnlinePlayerMenu);
+        master.masterObjToEnable = new[] { new GameObject("StartGame") };
+        LevelButton level = Make<LevelButton>("Level52", new GameObject("VersusLevels"));
+        level.gameObject.AddComponent<Button>();
+        level.nrScenyLevelu = 52;
+        level.scoreStarText = MakeText("Stars", level.gameObject);
+        SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
+        Room bobs = OpenRoom("Bob_1", "Bob", 1, 0, 3, 2);
+        Engine.Frame();
+
+        // Connect, join the lobby: Create shown, the room listed with its settings and counts.
+        m.MultiOnlineButton();
+        Engine.Frames(2);
+        Assert.Equal("SteamUser", SaveData.staUseGameData.nameRoomTemp);
+        Assert.True(net.btnCreateRoom.activeSelf);
+        Assert.Equal("Connected", conn.text);
+        Assert.Equal(new[] { "1. Bob_1" }, Texts(rooms.transform, 0));
+        Assert.Equal(new[] { "Cooperation Endless | 1 / 4" }, Texts(rooms.transform, 1));
+        Assert.Equal(new[] { "3" }, Texts(rooms.transform, 2));
+
+        // Choose and join Bob's room: its settings taken, Bob the host, this player "you".
+        m.MultiOnlineJoinButton();
+        Assert.Equal(15, m.id);
+        rooms.transform.GetChild(0).GetComponent<RoomOnList>().ChooseRoom();
+        m.MultiOnlineJoinButton();
+        net.JoinGame();
+        Engine.Seconds(0.6f);
+        Assert.Equal(16, m.id);
+        Assert.False(m.multiOnlineRoomMenu.activeSelf);
+        Assert.Equal((1, 0, 3, 2), (SaveData.staUseGameData.modeID, SaveData.staUseGameData.gameStyleID, SaveData.staUseGameData.starToWin, SaveData.staUseGameData.lvlSelectionID));
+        Assert.Equal(false, PhotonNetwork.player.CustomProperties["playerEnd"]);
+        Assert.Equal(new[] { "Bob", "SteamUser" }, Texts(players.transform, 0));
+        Assert.Equal(new[] { "HOST", "you" }, Texts(players.transform, 1));
+        Assert.Equal(Color.green, players.transform.GetChild(1).GetChild(1).GetComponent<Text>().color);
+        Assert.All(players.GetComponentsInChildren<PlayerOnList>(), p => Assert.False(p.btnKick.activeSelf));
+        Assert.False(master.masterObjToEnable[0].activeSelf);
+
+        // Leave: back to the room list in the lobby.
+        net.LeaveRoomMy();
+        Engine.Frames(2);
+        Assert.Equal(15, m.id);
+        Assert.True(m.multiOnlineRoomMenu.activeSelf);
+        Assert.True(net.btnCreateRoom.activeSelf);
+        Assert.Equal(1, bobs.PlayerCount);
+
+        // Create a room from the online level choice: "<name>_<n>" with the mode settings.
+        m.SelectModeButton();
+        SaveData.staUseGameData.modeID = 0;
+        SaveData.staUseGameData.gameStyleID = 0;
+        SaveData.staUseGameData.starToWin = 5;
+        SaveData.staUseGameData.lvlSelectionID = 1;
+        level.LoadLevelButton();
+        Assert.Equal(60, RestartLevelScene.sceneReloadIndex);
+        Assert.False(level.transform.root.gameObject.activeSelf);
+        Assert.Equal(16, m.id);
+        Engine.Seconds(0.6f);
+        Assert.Equal("SteamUser_2", PhotonNetwork.room.Name);
+        Assert.Equal(5, PhotonNetwork.room.CustomProperties["star"]);
+        Assert.Equal(new[] { "HOST" }, Texts(players.transform, 1));
+        Assert.True(master.masterObjToEnable[0].activeSelf);
+
+        // Another player joins; the host removes them.
+        PhotonServer.AddPlayer(PhotonNetwork.room, "Cid");
+        Engine.Seconds(0.6f);
+        Assert.Equal(new[] { "SteamUser", "Cid" }, Texts(players.transform, 0));
+        PlayerOnList cid = players.transform.GetChild(1).GetComponent<PlayerOnList>();
+        Assert.True(cid.btnKick.activeSelf);
+        Assert.False(cid.MasterText.gameObject.activeSelf);
+        cid.RemovePlayer();
+        Engine.Frame();
+        Assert.Equal(1, players.transform.childCount);
+
+        // The host starts: the room leaves the list and EmptyLoadScene loads the chosen level.
+        net.StartGameNet("");
+        Engine.Frame();
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain(PhotonNetwork.GetRoomList(), r => r.Name == "SteamUser_2");
+        Engine.Seconds(1.1f);
+        Assert.Equal("Level60", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.errors);
+    }
+}
