@@ -133,4 +133,128 @@ public class OnlineMenuTests : EngineTest
         Assert.Equal("Level60", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void ChatSendsColouredLinesAndTheFieldOpensThePanel()
+    {
+        PhotonNetwork.playerName = "Ann";
+        PhotonNetwork.ConnectUsingSettings("1.0");
+        Engine.Frame();
+        Room bobs = OpenRoom("Bob_1", "Bob", 0, 1, 3, 0);
+        PhotonNetwork.JoinRoom("Bob_1");
+        EventSystem.current = Make<EventSystem>();
+        InputManagerNet input = Make<InputManagerNet>();
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject line = new GameObject("Line");
+        line.transform.SetParent(prefabs.transform);
+        MakeText("Name", line);
+        MakeText("Message", line);
+        ChatMessageManager chat = Make<ChatMessageManager>("Content");
+        chat.gameObject.AddComponent<PhotonView>();
+        chat.messageLinePref = line;
+        chat.scroll = Make<Scrollbar>();
+        chat.imgChatPanelBack = Make<Image>("ChatBack");
+        chat.imgScrollBarBack = Make<Image>("ScrollBack");
+        InputField field = Make<InputField>("ChatField");
+        field.gameObject.AddComponent<InputFieldEvent>().chatScript = chat;
+        field.onEndEdit.AddListener(chat.SaveMessage);
+        chat.inputFieldMes = field;
+        Engine.Frame();
+
+        // Y selects the field: the panel opens and game input stops.
+        Press(KeyCode.Y);
+        Assert.True(field.isFocused);
+        Assert.True(chat.imgChatPanelBack.enabled);
+        Assert.False(input.enabled);
+        Input.SetAxis("Horizontal", 1);
+        Assert.Equal(0f, input.Horizontal());
+
+        // Enter sends (green: a guest); the field leaves, the panel closes, the line is added and scrolled.
+        void Send(string text)
+        {
+            chat.scroll.value = 1;
+            field.text = text;
+            Input.SetKey(KeyCode.Return, true);
+            field.onEndEdit.Invoke(text);
+            Input.SetKey(KeyCode.Return, false);
+            Engine.Frame();
+        }
+        Send("hi");
+        Assert.Null(EventSystem.current.currentSelectedGameObject);
+        Assert.False(chat.imgChatPanelBack.enabled);
+        Assert.True(input.enabled);
+        Assert.Equal("", field.text);
+        Assert.Equal(0f, chat.scroll.value);
+        PhotonServer.RemovePlayer(PhotonNetwork.playerList[0]);
+        Engine.Frame();
+        Send("gg");
+        Assert.Equal(new[] { "<color=green>Ann:_</color>hi", "<color=red>Ann:_</color>gg" },
+            chat.transform.Cast<Transform>().Select(t => t.GetChild(1).GetComponent<Text>().text));
+        Assert.True(chat.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void DroppedConnectionRetriesThenGivesUpToTheMenu()
+    {
+        Language();
+        SaveData.staUseGameData.networkMode = true;
+        SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
+        Room room = null;
+        SceneManager.RegisterScene("Level60", () =>
+        {
+            GamePhotonManager g = Make<GamePhotonManager>();
+            g.reconnectObj = MakeText("Reconnect");
+            g.reconnectObj.gameObject.SetActive(false);
+        });
+        void Play()
+        {
+            PhotonNetwork.ConnectUsingSettings("1.0");
+            Engine.Frame();
+            room = room ?? OpenRoom("Bob_1", "Bob", 0, 1, 3, 0);
+            PhotonNetwork.JoinRoom("Bob_1");
+            SaveData.staUseGameData.networkMode = true;
+            SceneManager.LoadNow("Level60");
+            Engine.Frame();
+        }
+        Play();
+        Text text = Object.FindObjectOfType<GamePhotonManager>().reconnectObj;
+
+        // A drop retries once a second with the countdown, and rejoins when the server is back.
+        PhotonServer.DropConnection();
+        Engine.Seconds(3.05f);
+        Assert.True(text.gameObject.activeSelf);
+        Assert.Equal("Connection lost. Reconnecting..." + System.Environment.NewLine + "17", text.text);
+        PhotonServer.reachable = true;
+        Engine.Seconds(1f);
+        Assert.True(PhotonNetwork.inRoom);
+        Assert.Equal(2, room.PlayerCount);
+        Assert.False(text.gameObject.activeSelf);
+        Assert.Equal("Level60", SceneManager.GetActiveScene().name);
+
+        // It gives up after 20 s: out of network mode, through EmptyLoadScene to the menu.
+        PhotonServer.DropConnection();
+        Engine.Seconds(20.5f);
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        Assert.False(SaveData.staUseGameData.networkMode);
+        Engine.Seconds(1.1f);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+
+        // Leaving on purpose (disconnect, or leaving the room) goes to the menu at once.
+        PhotonServer.reachable = true;
+        Play();
+        Assert.Equal(2, room.PlayerCount);
+        Object.FindObjectOfType<GamePhotonManager>().DisconnectPlayer();
+        Engine.Frames(2);
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, room.PlayerCount);
+        Play();
+        PhotonNetwork.LeaveRoom();
+        Engine.Frames(2);
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        Assert.False(PhotonNetwork.connected);
+        Assert.Equal(1, room.PlayerCount);
+        Assert.Empty(Engine.errors);
+    }
 }
