@@ -34,7 +34,7 @@ static partial class Scenes
 
     public static void Menu()
     {
-        Label("Title", "title");
+        BuildMenu();
     }
 
     public static void EmptyLoad()

@@ -111,6 +111,7 @@ public class OnlineMenuTests : EngineTest
         Assert.Equal("SteamUser_2", PhotonNetwork.room.Name);
         Assert.Equal(5, PhotonNetwork.room.CustomProperties["star"]);
         Assert.Equal(new[] { "HOST" }, Texts(players.transform, 1));
+        Assert.Equal(new[] { "SteamUser" }, Texts(players.transform, 0));
         Assert.True(master.masterObjToEnable[0].activeSelf);
 
         // Another player joins; the host removes them.

@@ -1,4 +1,7 @@
 // Stand-in for the Unity engine's UnityEvent: listeners added in code or by the host, then Invoke.
+// An instantiated clone gets its own copy, whose listeners on objects inside the copied hierarchy
+// point at the clone's objects, as scene-wired listeners do.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -12,6 +15,17 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+
+        internal UnityEvent CopyFor(Func<object, object> remap)
+        {
+            var copy = (UnityEvent)Activator.CreateInstance(GetType());
+            foreach (UnityAction a in listeners)
+            {
+                object target = a.Target == null ? null : remap(a.Target);
+                copy.listeners.Add(target == a.Target ? a : (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, a.Method));
+            }
+            return copy;
+        }
     }
 
     public class UnityEvent<T0>

@@ -70,7 +70,6 @@ namespace UnityEngine
             if (parent != null) copy.transform.SetParent(parent, false);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            Engine.Register(copy);
             Engine.Awaken(copy);
             return original is GameObject ? copy : map[original];
         }
@@ -105,6 +104,7 @@ namespace UnityEngine
         internal static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return o != null && map.TryGetValue(o, out Object m) ? m : value;
+            if (value is Events.UnityEvent ev) return ev.CopyFor(x => Remap(x, map));
             if (value is Array arr)
             {
                 Array na = (Array)arr.Clone();
