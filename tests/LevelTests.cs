@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class LevelTests : EngineTest
+{
+    ScoreCount score;
+    LevelTimer timer;
+    AudioSource clouds;
+    CameraFollow cam;
+    GameObject blob, blobText, endPanel;
+
+    static GameObject Hidden(string name, GameObject parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        go.SetActive(false);
+        return go;
+    }
+
+    static T Box<T>(string name, string tag, Vector3 at, bool trigger = false) where T : Collider2D
+    {
+        T c = Make<T>(name);
+        c.tag = tag;
+        c.isTrigger = trigger;
+        c.transform.position = at;
+        return c;
+    }
+
+    /// <summary>The objects every level holds: Scripts, Clouds, camera, a floor on the ground layer.</summary>
+    void Level(int maxApples = 2, int maxGold = 1)
+    {
+        GameObject scripts = new GameObject("Scripts");
+        scripts.AddComponent<AudioSource>();
+        score = scripts.AddComponent<ScoreCount>();
+        score.MaxLvlScoreApple = maxApples;
+        score.MaxLvlScoreGoldApple = maxGold;
+        score.txtAppleScore = MakeText("Apples");
+        score.txtGoldAppleScore = MakeText("Gold");
+        score.infoUItxtAppleScore = MakeText("InfoApples");
+        score.infoUItxtGoldAppleScore = MakeText("InfoGold");
+        timer = scripts.AddComponent<LevelTimer>();
+        timer.timerText = MakeText("Time");
+        clouds = Make<AudioSource>("Sound", new GameObject("Clouds"));
+        cam = Make<CameraFollow>("Main Camera");
+        Box<BoxCollider2D>("Floor", "Untagged", new Vector3(0, -1, 0)).size = new Vector2(400, 1);
+        GameObject.Find("Floor").layer = 8;
+        blob = Hidden("Blob");
+        blobText = Hidden("BlobText");
+        endPanel = Hidden("EndPanel");
+    }
+
+    /// <summary>A player standing on the floor, wired as the scene wires it.</summary>
+    T Player<T>(float x, string tag = "Player") where T : MonoBehaviour
+    {
+        GameObject p = new GameObject(tag) { tag = tag };
+        p.transform.position = new Vector3(x, 0, 0);
+        p.AddComponent<Rigidbody2D>();
+        p.AddComponent<BoxCollider2D>();
+        p.AddComponent<Animator>();
+        p.AddComponent<AudioSource>();
+        T m = p.AddComponent<T>();
+        GameObject grounder = new GameObject("Grounder");
+        grounder.transform.SetParent(p.transform);
+        grounder.transform.localPosition = new Vector3(0, -0.5f, 0);
+        var wiring = new (string, object)[] { ("speedX", 5f), ("jumSpeedY", 10f), ("jumTwoSpeedY", 8f), ("grounder", grounder.transform),
+            ("radius", 0.1f), ("ground", (LayerMask)(1 << 8)), ("boom", new GameObject("Boom")), ("Blob", blob), ("BlobText", blobText), ("EndLevelUI", endPanel) };
+        foreach (var (field, value) in wiring) typeof(T).GetField(field)?.SetValue(m, value);
+        return m;
+    }
+
+    static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
+    static Rigidbody2D Body(Component c) { return c.GetComponent<Rigidbody2D>(); }
+
+    [Fact]
+    public void PlayersRunJumpBreakBoxesDieAndFinish()
+    {
+        Level();
+        PlayerManager squirrel = Player<PlayerManager>(0);
+        PlayerManagerWinter winter = Player<PlayerManagerWinter>(100);
+        winter.acceleration = 30;
+        winter.snowBoxFlash = new GameObject("Flash");
+        cam.cel = squirrel.gameObject;
+        Achievements achiws = SaveData.staUseGameData.achiws;
+
+        Input.SetAxis("Horizontal", 1);
+        Engine.Frames(3);
+        Assert.Equal(5f, Body(squirrel).velocity.x);
+        Assert.Equal(2, Anim(squirrel).GetInteger("State"));
+        Assert.InRange(Body(winter).velocity.x, 0.5f, 1.5f);
+        Engine.Frames(10);
+        float slide = Body(winter).velocity.x;
+        Assert.InRange(slide, 5f, 5.7f);
+        Input.SetAxis("Horizontal", 0);
+        Engine.Frames(2);
+        Assert.Equal(0f, Body(squirrel).velocity.x);
+        Assert.InRange(Body(winter).velocity.x, 0.5f, slide - 0.1f);
+        Engine.Frames(100);
+        Assert.InRange(Body(winter).velocity.x, 0f, 0.01f);
+        Input.SetAxis("Horizontal", -1);
+        Engine.Frames(2);
+        Assert.Equal(-1f, squirrel.transform.localScale.x);
+        Assert.Equal(-0.3f, winter.transform.localScale.x);
+        Input.SetAxis("Horizontal", 0);
+
+        Press("Jump");
+        Assert.Equal(10f, Body(squirrel).velocity.y);
+        Engine.Frames(5);
+        Assert.True(Body(squirrel).gravityScale > 1);
+        Press("Jump");
+        Press("Jump");
+        Engine.Frame();
+        Assert.Equal(8f, Body(squirrel).velocity.y);
+        Assert.Equal(4, Anim(squirrel).GetInteger("State"));
+        Assert.Equal(new[] { 2, 2 }, new[] { achiws.stats[12], achiws.stats[13] });
+
+        Collider2D box = Box<BoxCollider2D>("Box", "SNOWBOX", winter.transform.position);
+        Engine.Frame();
+        Assert.Equal(box.transform.position, GameObject.Find("Flash(Clone)").transform.position);
+        Engine.Seconds(0.3f);
+        Assert.True(box == null);
+
+        Box<BoxCollider2D>("Wave", "WAVE", winter.transform.position);
+        Engine.Frame();
+        Assert.True(blob.activeSelf && blobText.activeSelf && timer.paused && clouds.mute);
+        Assert.NotNull(GameObject.Find("Boom(Clone)"));
+        Assert.Equal(1, achiws.achiwmentProgress[0]);
+        Assert.Equal(new Vector3(-100, -100, -100), winter.transform.position);
+        Assert.Equal(RigidbodyType2D.Static, Body(winter).bodyType);
+        Assert.Null(cam.cel);
+
+        score.LevelScoreApple = 3;
+        score.LevelScoreGoldApple = 1;
+        Rigidbody2D body = Body(squirrel);
+        Box<BoxCollider2D>("Sign", "SIGNLVL", squirrel.transform.position, trigger: true);
+        Engine.Frame();
+        Assert.True(endPanel.activeSelf && squirrel == null);
+        Assert.Equal(6, Anim(body).GetInteger("State"));
+        Assert.Equal(new[] { 3f, 1f }, new[] { SaveData.staUseGameData.money, SaveData.staUseGameData.premiumMoney });
+        Assert.True(File.Exists(Path.Combine(folder, "GameDataFile.data")));
+        Assert.Empty(Engine.errors);
+    }
+}
