@@ -112,6 +112,7 @@ public class LevelTests : EngineTest
         Engine.Frames(5);
         Assert.True(Body(squirrel).gravityScale > 1);
         Press("Jump");
+        Engine.Frame();
         Press("Jump");
         Engine.Frame();
         Assert.Equal(8f, Body(squirrel).velocity.y);
@@ -142,6 +143,77 @@ public class LevelTests : EngineTest
         Assert.Equal(6, Anim(body).GetInteger("State"));
         Assert.Equal(new[] { 3f, 1f }, new[] { SaveData.staUseGameData.money, SaveData.staUseGameData.premiumMoney });
         Assert.True(File.Exists(Path.Combine(folder, "GameDataFile.data")));
+        Assert.Empty(Engine.errors);
+    }
+
+    UIMenuCTRL menu;
+    PlayerManager squirrel;
+
+    /// <summary>A level as the menu loads it: intro panel, pause menu and the player held by the intro.</summary>
+    void PlayScene()
+    {
+        Level();
+        squirrel = Player<PlayerManager>(0);
+        cam.cel = squirrel.gameObject;
+        EventSystem.current = Make<EventSystem>();
+        menu = Make<UIMenuCTRL>("GAMECTRL");
+        menu.GamePanel = Hidden("GamePanel");
+        menu.btnResume = Make<AddToEventSystem>("Resume", menu.GamePanel).gameObject;
+        menu.OptionsPanel = Hidden("Options");
+        menu.MobileUI = Hidden("MobileUI");
+        Make<LevelInfo>("Intro");
+    }
+
+    [Fact]
+    public void IntroTimerCameraPauseReplayAndLeave()
+    {
+        SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
+        SceneManager.RegisterScene("Level5", PlayScene);
+        SceneManager.LoadNow(5);
+        Input.SetAxis("Horizontal", 1);
+        Engine.Frames(5);
+        Assert.False(squirrel.enabled);
+        Assert.Equal(0f, squirrel.transform.position.x);
+        Assert.Equal("0:0:0", timer.timerText.text);
+
+        Input.SetKey(KeyCode.Return, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Return, false);
+        Engine.Seconds(1.1f);
+        Assert.Null(GameObject.Find("Intro"));
+        Assert.Equal(1f, timer.seconds);
+        Assert.StartsWith("0:1:", timer.timerText.text);
+        Assert.InRange(squirrel.transform.position.x, 5f, 6f);
+        Assert.Equal(squirrel.transform.position.x, cam.transform.position.x);
+        Assert.Equal(0.55f, cam.transform.position.y, 3);
+
+        Press("Cancel");
+        Assert.True(menu.GamePanel.activeSelf && clouds.mute);
+        Assert.Equal(0f, Time.timeScale);
+        string time = timer.timerText.text;
+        float x = squirrel.transform.position.x;
+        Engine.Frames(20);
+        Assert.Equal(time, timer.timerText.text);
+        Assert.Equal(x, squirrel.transform.position.x);
+        menu.OptionsPanel.SetActive(true);
+        Press("Cancel");
+        Assert.True(!menu.OptionsPanel.activeSelf && menu.GamePanel.activeSelf);
+        Engine.Frame();
+        Press("Cancel");
+        Assert.False(menu.GamePanel.activeSelf || clouds.mute);
+        Assert.Equal(1f, Time.timeScale);
+        Make<InputClear>().ResetInputMy();
+        Assert.Equal(0f, Input.GetAxisRaw("Horizontal"));
+
+        menu.ReplayLevel();
+        Engine.Frame();
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        Engine.Seconds(1.05f);
+        Assert.Equal("Level5", SceneManager.GetActiveScene().name);
+        Assert.Equal(0f, squirrel.transform.position.x);
+        menu.LoadScene("Menu");
+        Engine.Seconds(1.1f);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.errors);
     }
 }
