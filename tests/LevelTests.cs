@@ -216,4 +216,69 @@ public class LevelTests : EngineTest
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.errors);
     }
+
+    static ApplePoint Apple(float x, bool gold = false)
+    {
+        ApplePoint apple = Make<ApplePoint>("Apple");
+        apple.transform.position = new Vector3(x, 0, 0);
+        apple.gameObject.AddComponent<SpriteRenderer>();
+        apple.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        apple.gameObject.AddComponent<ParticleSystem>();
+        apple.goldApple = gold;
+        if (gold)
+        {
+            apple.getPoint = Hidden("GetPoint", apple.gameObject);
+            apple.goldTextHolder = Make<SpriteRenderer>("GoldText", apple.getPoint);
+            apple.goldTexts = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        }
+        return apple;
+    }
+
+    static void Touch(Component who, Component what)
+    {
+        who.transform.position = what.transform.position;
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void ApplesAndGoldApplesScoreForTheirPlayer()
+    {
+        Level(maxApples: 2, maxGold: 1);
+        ScoreCountMultiNormal multi = score.gameObject.AddComponent<ScoreCountMultiNormal>();
+        multi.P2txtAppleScore = MakeText("P2Apples");
+        Rigidbody2D player = Box<BoxCollider2D>("Player", "Player", new Vector3(-10, 5, 0)).gameObject.AddComponent<Rigidbody2D>();
+        Rigidbody2D player2 = Box<BoxCollider2D>("Player2", "Player2", new Vector3(-20, 5, 0)).gameObject.AddComponent<Rigidbody2D>();
+        ApplePoint first = Apple(10), second = Apple(20), gold = Apple(30, gold: true), fourth = Apple(40);
+        Engine.Frame();
+        Assert.Equal("x 2", score.infoUItxtAppleScore.text);
+        Assert.Equal("x 0" + Environment.NewLine + "/1", score.txtGoldAppleScore.text);
+
+        Touch(player, first);
+        Assert.Equal("x 1" + Environment.NewLine + "/2", score.txtAppleScore.text);
+        Assert.Equal(Color.white, score.txtAppleScore.color);
+        Assert.Equal(1f, SaveData.staUseGameData.money);
+        Assert.Equal(1, SaveData.staUseGameData.achiws.achiwmentProgress[1]);
+        Assert.True(first.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Null(first.GetComponent<CircleCollider2D>());
+        Engine.Seconds(0.4f);
+        Assert.True(first == null);
+        Touch(player, second);
+        Assert.Equal(Color.green, score.txtAppleScore.color);
+
+        GameObject getPoint = gold.getPoint, goldText = gold.goldTextHolder.gameObject;
+        Touch(player, gold);
+        Assert.Equal(new[] { 2, 1 }, new[] { score.LevelScoreApple, score.LevelScoreGoldApple });
+        Assert.Equal(Color.green, score.txtGoldAppleScore.color);
+        Assert.Equal(1f, SaveData.staUseGameData.premiumMoney);
+        Assert.Equal(1, SaveData.staUseGameData.achiws.achiwmentProgress[2]);
+        Assert.True(gold == null && getPoint == null);
+        Assert.Contains(goldText.GetComponent<SpriteRenderer>().sprite, gold.goldTexts);
+        Assert.True(goldText.activeInHierarchy);
+
+        Touch(player2, fourth);
+        Assert.Equal(1, multi.PLevelScoreApple[1]);
+        Assert.Equal("x 1", multi.P2txtAppleScore.text);
+        Assert.Equal(2, score.LevelScoreApple);
+        Assert.Empty(Engine.errors);
+    }
 }
