@@ -134,8 +134,7 @@ public class EndLevelUI : MonoBehaviour {
 
 
 
-        PlayerPrefs.SetInt("LevelScr" + (nrNastLevelu - 1), score);
-        if (PlayerPrefs.HasKey("Level" + nrNastLevelu))
+        if (PlayerPrefs.HasKey("LevelScr" + (nrNastLevelu - 1)))
         {
             int tempLvlScore = PlayerPrefs.GetInt("LevelScr" + (nrNastLevelu - 1));     //get the current lvl score and check if new score is bigger
             if (score > tempLvlScore)
@@ -151,6 +150,7 @@ public class EndLevelUI : MonoBehaviour {
         } else
         {
             SaveData.staUseGameData.achiws.stats[6]++;
+            PlayerPrefs.SetInt("LevelScr" + (nrNastLevelu - 1), score);
         }
 
         // Persists every achievement and stats change made above.

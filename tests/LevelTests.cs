@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -279,6 +280,96 @@ public class LevelTests : EngineTest
         Assert.Equal(1, multi.PLevelScoreApple[1]);
         Assert.Equal("x 1", multi.P2txtAppleScore.text);
         Assert.Equal(2, score.LevelScoreApple);
+        Assert.Empty(Engine.errors);
+    }
+
+    /// <summary>An end panel (EndLevelUI or EndLevelMultiRunnerUI) with its texts and three hidden stars.</summary>
+    static T EndPanel<T>(GameObject panel) where T : MonoBehaviour
+    {
+        T ui = panel.AddComponent<T>();
+        var wiring = new (string, object)[] { ("appleScoreTxt", MakeText("AppleScore", panel)), ("goldAppleScoreTxt", MakeText("GoldScore", panel)),
+            ("timeScoreTxt", MakeText("TimeScore", panel)), ("recordMMssSS", 20000f), ("btnHome", new GameObject("Home")), ("cutSceneCtrl", Hidden("CutScene")),
+            ("stars", new[] { Hidden("Star1", panel), Hidden("Star2", panel), Hidden("Star3", panel) }) };
+        foreach (var (field, value) in wiring) typeof(T).GetField(field)?.SetValue(ui, value);
+        return ui;
+    }
+
+    static bool[] Stars(Component ui) { return Array.ConvertAll((GameObject[])ui.GetType().GetField("stars").GetValue(ui), s => s.activeSelf); }
+
+    [Fact]
+    public void ReachingTheSignPaysShowsStarsUnlocksAndEnds()
+    {
+        EndLevelUI ui = null;
+        EndLevelMultiRunnerUI runnerUI = null;
+        Rigidbody2D runner = null;
+        SceneManager.RegisterScene("Level44", () => { Level(); squirrel = Player<PlayerManager>(0); ui = EndPanel<EndLevelUI>(endPanel); });
+        SceneManager.RegisterScene("Level20", () =>
+        {
+            Level();
+            runner = Box<BoxCollider2D>("Runner", "Player1", Vector3.zero).gameObject.AddComponent<Rigidbody2D>();
+            runnerUI = EndPanel<EndLevelMultiRunnerUI>(Hidden("RunnerPanel"));
+        });
+        SaveData.staUseGameData.achiws.completed = 7;
+        SceneManager.LoadNow(44);
+        EndLevelSign sign = Box<BoxCollider2D>("Sign", "SIGNLVL", new Vector3(10, 0, 0)).gameObject.AddComponent<EndLevelSign>();
+        sign.EndLevelUI = endPanel;
+        Press(KeyCode.Y);
+        Engine.Seconds(1f);
+        score.LevelScoreApple = 2;
+        score.LevelScoreGoldApple = 1;
+        Touch(squirrel, sign);
+        Engine.Frame();
+        Assert.True(squirrel == null && ui.btnHome == null && timer.paused && clouds.mute);
+        Assert.Equal(new[] { true, true, true }, Stars(ui));
+        Assert.Equal(new[] { "x 2", "x 1", timer.timerText.text }, new[] { ui.appleScoreTxt.text, ui.goldAppleScoreTxt.text, ui.timeScoreTxt.text });
+        Assert.StartsWith("0:1:", ui.timeScoreTxt.text);
+        Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { "LevelStars44", "LevelScr44", "Level45", "Level48" }.Select(k => PlayerPrefs.GetInt(k)));
+        SaveData.staUseGameData = new GameDataClass(6);
+        SaveData.LoadLastProfile();
+        Achievements achiws = SaveData.staUseGameData.achiws;
+        Assert.Equal(new[] { 2f, 1f }, new[] { SaveData.staUseGameData.money, SaveData.staUseGameData.premiumMoney });
+        Assert.True(achiws.achiwmentsSingle[5] && achiws.achiwmentsSingle[8]);
+        Assert.Equal(new[] { 8, 3, 1 }, new[] { achiws.completed, achiws.achiwmentProgress[3], achiws.stats[6] });
+        ui.LoadNextLvl();
+        Engine.Frame();
+        Assert.True(ui.cutSceneCtrl.activeSelf);
+        Assert.Equal("Level44", SceneManager.GetActiveScene().name);
+
+        SceneManager.LoadNow(20);
+        sign = Box<BoxCollider2D>("Sign", "SIGNLVL", new Vector3(10, 0, 0)).gameObject.AddComponent<EndLevelSign>();
+        sign.multiRunner = true;
+        sign.endLevelMultiRunnerUI = new[] { runnerUI.gameObject, null };
+        score.LevelScoreGoldApple = 1;
+        Touch(runner, sign);
+        Engine.Frame();
+        Assert.True(runner == null && runnerUI.gameObject.activeSelf);
+        Assert.Equal(new[] { false, true, true }, Stars(runnerUI));
+        Assert.Equal(new[] { 2, 1, 1 }, new[] { "LevelStars20", "LevelScr20", "Level21" }.Select(k => PlayerPrefs.GetInt(k)));
+        runnerUI.LoadNextLvl();
+        Engine.Frame();
+        Assert.Equal("Level21", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void AWorseReplayKeepsTheBestScoreAndStarsAndCountsTheLevelOnce()
+    {
+        EndLevelUI ui = null;
+        SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
+        SceneManager.RegisterScene("Level5", () => { Level(); ui = EndPanel<EndLevelUI>(endPanel); });
+        foreach (int gold in new[] { 1, 0 })
+        {
+            SceneManager.LoadNow(5);
+            score.LevelScoreGoldApple = gold;
+            endPanel.SetActive(true);
+            Engine.Frame();
+        }
+        Assert.Equal(new[] { false, false, true }, Stars(ui));
+        Assert.Equal(new[] { 2, 1, 1 }, new[] { "LevelStars5", "LevelScr5", "Level6" }.Select(k => PlayerPrefs.GetInt(k)));
+        Assert.Equal(1, SaveData.staUseGameData.achiws.stats[6]);
+        ui.LoadNextLvl();
+        Engine.Seconds(1.1f);
+        Assert.Equal("Level6", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.errors);
     }
 }
