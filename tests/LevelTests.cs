@@ -107,6 +107,13 @@ public class LevelTests : EngineTest
         Assert.Equal(-1f, squirrel.transform.localScale.x);
         Assert.Equal(-0.3f, winter.transform.localScale.x);
         Input.SetAxis("Horizontal", 0);
+        winter.mobileUIOn = true;
+        winter.SideWalkRight();
+        Engine.Frames(20);
+        Assert.InRange(Body(winter).velocity.x, 5f, 5.7f);
+        winter.StopMoving();
+        Engine.Frames(100);
+        Assert.InRange(Body(winter).velocity.x, 0f, 0.01f);
 
         Press("Jump");
         Assert.Equal(10f, Body(squirrel).velocity.y);
