@@ -22,6 +22,7 @@ static class Program
         SceneManager.RegisterScene("Start", Scenes.Start);
         SceneManager.RegisterScene("Menu", Scenes.Menu);
         SceneManager.RegisterScene("EmptyLoadScene", Scenes.EmptyLoad);
+        SceneManager.RegisterScene("Level5", Scenes.Level);
         SceneManager.LoadNow("Start");
         Engine.Seconds(1f);
         Show();
@@ -64,6 +65,8 @@ static class Program
         Console.WriteLine("== " + SceneManager.GetActiveScene().name);
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
             if (t.enabled && t.text.Length > 0) Console.WriteLine("  " + t.name + ": " + t.text.Replace(Environment.NewLine, " / "));
+        foreach (GameObject p in GameObject.FindGameObjectsWithTag("Player"))
+            Console.WriteLine("  (" + p.name + " at " + p.transform.position + ")");
         foreach (string label in GUI.Shown) Console.WriteLine("  " + label);
         foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
             if (b.interactable) Console.WriteLine("  [" + b.name + "]");
