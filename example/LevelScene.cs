@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 static partial class Scenes
 {
-    const int GroundLayer = 8;
+    const int LevelGroundLayer = 8;
 
-    static GameObject Hidden(string name, GameObject parent = null)
+    static GameObject LevelHidden(string name, GameObject parent = null)
     {
         GameObject go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent.transform);
@@ -17,21 +17,21 @@ static partial class Scenes
         return go;
     }
 
-    static Button Click(string name, GameObject parent, UnityEngine.Events.UnityAction action)
+    static Button LevelClick(string name, GameObject parent, UnityEngine.Events.UnityAction action)
     {
         Button b = Add<Button>(name, parent);
         b.onClick.AddListener(action);
         return b;
     }
 
-    static Text Plain(string name, string text, GameObject parent = null)
+    static Text LevelText(string name, string text, GameObject parent = null)
     {
         Text t = Add<Text>(name, parent);
         t.text = text;
         return t;
     }
 
-    static T Body<T>(string name, string tag, float x, float y, bool trigger = false) where T : Collider2D
+    static T LevelBody<T>(string name, string tag, float x, float y, bool trigger = false) where T : Collider2D
     {
         T c = Add<T>(name);
         c.tag = tag;
@@ -40,14 +40,14 @@ static partial class Scenes
         return c;
     }
 
-    static void Apple(float x, float y, bool gold = false)
+    static void LevelApple(float x, float y, bool gold = false)
     {
-        ApplePoint apple = Body<CircleCollider2D>(gold ? "GoldApple" : "Apple", "Untagged", x, y, true).gameObject.AddComponent<ApplePoint>();
+        ApplePoint apple = LevelBody<CircleCollider2D>(gold ? "GoldApple" : "Apple", "Untagged", x, y, true).gameObject.AddComponent<ApplePoint>();
         apple.gameObject.AddComponent<SpriteRenderer>();
         apple.gameObject.AddComponent<ParticleSystem>();
         apple.goldApple = gold;
         if (!gold) return;
-        apple.getPoint = Hidden("GetPoint", apple.gameObject);
+        apple.getPoint = LevelHidden("GetPoint", apple.gameObject);
         apple.goldTextHolder = Add<SpriteRenderer>("GoldText", apple.getPoint);
         apple.goldTexts = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
     }
@@ -67,17 +67,17 @@ static partial class Scenes
         LevelTimer timer = scripts.AddComponent<LevelTimer>();
         timer.timerText = Add<Text>("Time");
 
-        BoxCollider2D floor = Body<BoxCollider2D>("Floor", "Untagged", 45, -1);
+        BoxCollider2D floor = LevelBody<BoxCollider2D>("Floor", "Untagged", 45, -1);
         floor.size = new Vector2(110, 1);
-        floor.gameObject.layer = GroundLayer;
+        floor.gameObject.layer = LevelGroundLayer;
 
         // The squirrel: runs at 5, jumps at 8 and again at 6; the floor's top is at -0.5.
-        GameObject player = Body<BoxCollider2D>("Squirrel", "Player", 0, 0).gameObject;
+        GameObject player = LevelBody<BoxCollider2D>("Squirrel", "Player", 0, 0).gameObject;
         player.AddComponent<Rigidbody2D>();
         player.AddComponent<Animator>();
         player.AddComponent<AudioSource>();
         PlayerManager squirrel = player.AddComponent<PlayerManager>();
-        player.AddComponent<Gravity>();
+        player.AddComponent<LevelGravity>();
         squirrel.speedX = 5;
         squirrel.jumSpeedY = 8;
         squirrel.jumTwoSpeedY = 6;
@@ -85,47 +85,47 @@ static partial class Scenes
         squirrel.grounder.SetParent(player.transform);
         squirrel.grounder.localPosition = new Vector3(0, -0.5f, 0);
         squirrel.radius = 0.1f;
-        squirrel.ground = 1 << GroundLayer;
-        squirrel.boom = Hidden("Boom");
-        squirrel.Blob = Hidden("Blob");
-        squirrel.BlobText = Plain("BlobText", "The squirrel is lost. Replay or Menu.").gameObject;
+        squirrel.ground = 1 << LevelGroundLayer;
+        squirrel.boom = LevelHidden("Boom");
+        squirrel.Blob = LevelHidden("Blob");
+        squirrel.BlobText = LevelText("BlobText", "The squirrel is lost. Replay or Menu.").gameObject;
         squirrel.BlobText.SetActive(false);
         Add<CameraFollow>("Main Camera").cel = player;
 
-        Apple(8, 0);
-        Apple(16, 0);
-        Apple(24, 2.5f);
-        Apple(37, 4, gold: true);
+        LevelApple(8, 0);
+        LevelApple(16, 0);
+        LevelApple(24, 2.5f);
+        LevelApple(37, 4, gold: true);
 
         // A blob walking 36 +-2, deadly to touch (GROUND): jump over it.
-        BlobWalk blob = Body<BoxCollider2D>("Blob", "GROUND", 36, 0).gameObject.AddComponent<BlobWalk>();
+        BlobWalk blob = LevelBody<BoxCollider2D>("Blob", "GROUND", 36, 0).gameObject.AddComponent<BlobWalk>();
         blob.gameObject.AddComponent<Rigidbody2D>();
         blob.krokiPrawo = 2;
         blob.krokiLewo = 2;
 
-        EndLevelSign sign = Body<BoxCollider2D>("Sign", "SIGNLVL", 55, 0).gameObject.AddComponent<EndLevelSign>();
+        EndLevelSign sign = LevelBody<BoxCollider2D>("Sign", "SIGNLVL", 55, 0).gameObject.AddComponent<EndLevelSign>();
 
         GameObject intro = new GameObject("Intro");
         intro.AddComponent<LevelInfo>();
         Label("PressAnyKey", "pressany", intro);
-        Plain("Goal", "Jump twice at x 22 for the high apple and at x 32 over the blob to the gold apple; the sign is at x 55.", intro);
+        LevelText("Goal", "Jump twice at x 22 for the high apple and at x 32 over the blob to the gold apple; the sign is at x 55.", intro);
         score.infoUItxtAppleScore = Add<Text>("InfoApples", intro);
         score.infoUItxtGoldAppleScore = Add<Text>("InfoGoldApples", intro);
 
         UIMenuCTRL menu = Add<UIMenuCTRL>("GAMECTRL");
-        menu.GamePanel = Hidden("GamePanel");
-        menu.btnResume = Click("Resume", menu.GamePanel, menu.PauseMenuOff).gameObject;
+        menu.GamePanel = LevelHidden("GamePanel");
+        menu.btnResume = LevelClick("Resume", menu.GamePanel, menu.PauseMenuOff).gameObject;
         menu.btnResume.AddComponent<AddToEventSystem>();
-        Click("Replay", menu.GamePanel, menu.ReplayLevel);
-        Click("Menu", menu.GamePanel, () => menu.LoadScene("Menu"));
-        Click("Replay", squirrel.BlobText, menu.ReplayLevel);
-        Click("Menu", squirrel.BlobText, () => menu.LoadScene("Menu"));
-        menu.OptionsPanel = Hidden("Options");
-        menu.MobileUI = Hidden("MobileUI");
+        LevelClick("Replay", menu.GamePanel, menu.ReplayLevel);
+        LevelClick("Menu", menu.GamePanel, () => menu.LoadScene("Menu"));
+        LevelClick("Replay", squirrel.BlobText, menu.ReplayLevel);
+        LevelClick("Menu", squirrel.BlobText, () => menu.LoadScene("Menu"));
+        menu.OptionsPanel = LevelHidden("Options");
+        menu.MobileUI = LevelHidden("MobileUI");
 
-        GameObject panel = Hidden("EndPanel");
+        GameObject panel = LevelHidden("EndPanel");
         EndLevelUI end = panel.AddComponent<EndLevelUI>();
-        Plain("Done", "Level complete!", panel);
+        LevelText("Done", "Level complete!", panel);
         end.appleScoreTxt = Add<Text>("AppleScore", panel);
         end.goldAppleScoreTxt = Add<Text>("GoldScore", panel);
         end.timeScoreTxt = Add<Text>("TimeScore", panel);
@@ -133,17 +133,17 @@ static partial class Scenes
         end.stars = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            end.stars[i] = Plain("Star" + (i + 1), new[] { "* all apples", "* gold apple", "* time under 0:20" }[i], panel).gameObject;
+            end.stars[i] = LevelText("Star" + (i + 1), new[] { "* all apples", "* gold apple", "* time under 0:20" }[i], panel).gameObject;
             end.stars[i].SetActive(false);
         }
-        end.btnHome = Click("Pause", null, menu.PauseMenuOn).gameObject;
+        end.btnHome = LevelClick("Pause", null, menu.PauseMenuOn).gameObject;
         end.cherry = score.txtAppleScore.gameObject;
         end.cherryGold = score.txtGoldAppleScore.gameObject;
         end.timer = timer.timerText.gameObject;
-        end.cutSceneCtrl = Hidden("CutScene");
-        Click("Next", panel, end.LoadNextLvl);
-        Click("Replay", panel, menu.ReplayLevel);
-        Click("Menu", panel, () => menu.LoadScene("Menu"));
+        end.cutSceneCtrl = LevelHidden("CutScene");
+        LevelClick("Next", panel, end.LoadNextLvl);
+        LevelClick("Replay", panel, menu.ReplayLevel);
+        LevelClick("Menu", panel, () => menu.LoadScene("Menu"));
         sign.EndLevelUI = panel;
     }
 
@@ -151,7 +151,7 @@ static partial class Scenes
     /// The engine's gravity and floor, which the physics stand-in leaves out: the body falls by
     /// 9.81 times its gravity scale and rests on the floor's top.
     /// </summary>
-    class Gravity : MonoBehaviour
+    class LevelGravity : MonoBehaviour
     {
         void FixedUpdate()
         {
