@@ -109,13 +109,13 @@ public class StartMultiNormal : MonoBehaviour {
         int temp0 = 0;
         int temp1 = 0;
         // Each active player, counted in order, takes spawn point (order + startPosCount),
-        // wrapping to 0 at countPlayer. For example, with 3 players and startPosCount 1 they get
-        // points 1, 2, 0.
+        // wrapping past countPlayer. For example, with 3 players and startPosCount 2 they get
+        // points 2, 0, 1.
         for (int i = 0; i < 4; i++) {
             if (SaveData.staUseGameData.playerData[i].isPlayerOn) {
                 temp0 = temp1 + SaveData.staUseGameData.startPosCount;
                 if (temp0 >= SaveData.staUseGameData.countPlayer) {
-                    temp0 = 0;
+                    temp0 -= SaveData.staUseGameData.countPlayer;
                 }
                 playerObj[i].transform.position = startPos[temp0];
                 temp1++;

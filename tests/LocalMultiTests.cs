@@ -138,4 +138,160 @@ public class LocalMultiTests : EngineTest
             Assert.Empty(Engine.errors);
         }
     }
+
+    StartMultiNormal start;
+    PlayerManagerMulti1[] players = new PlayerManagerMulti1[4];
+    ScoreCountMultiNormal score;
+    CameraResizeFollow cam;
+    GameObject scripts;
+
+    /// <summary>A local normal level: score, timer, camera, players 1-4 (off until the start) and the start.</summary>
+    void NormalLevel(bool vs)
+    {
+        World();
+        cam = Camera.main.gameObject.AddComponent<CameraResizeFollow>();
+        scripts = Go("Scripts");
+        scripts.AddComponent<AudioSource>();
+        score = scripts.AddComponent<ScoreCountMultiNormal>();
+        score.MultiCoop = !vs;
+        score.MaxLvlScoreApple = 10; score.MaxLvlScoreGoldApple = 1;
+        Text[] t = Texts(10);
+        score.P1txtAppleScore = t[0]; score.P2txtAppleScore = t[1]; score.P3txtAppleScore = t[2]; score.P4txtAppleScore = t[3];
+        score.P1txtGoldAppleScore = t[4]; score.P2txtGoldAppleScore = t[5]; score.P3txtGoldAppleScore = t[6]; score.P4txtGoldAppleScore = t[7];
+        score.TeamtxtAppleScore = t[8]; score.TeamtxtGoldAppleScore = t[9];
+        LevelTimer timer = scripts.AddComponent<LevelTimer>();
+        timer.timerText = MakeText();
+        timer.paused = true;
+        start = Make<StartMultiNormal>("Start");
+        start.multiVs = vs;
+        start.timerLevel = timer;
+        start.levelInfUI = Go("Info"); start.timerStartGame = MakeText(); start.redFlare = Go("Flare", false);
+        start.playerEndUi = Gos(4); start.playerStatUi = Gos(4); start.playerUpName = Gos(4); start.playerStarEndUI = Gos(4);
+        for (int i = 0; i < 4; i++)
+        {
+            players[i] = Player(i + 1, new Vector3(10 * i, 0, 0));
+            players[i].gameObject.SetActive(false);
+            players[i].normalMulti = true;
+            start.playerEndUi[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(100 * i, 50);
+            start.playerStatUi[i].GetComponent<RectTransform>().anchorMin = new Vector2(i, 0);
+        }
+        start.playerScript = players;
+        start.playerObj = players.Select(p => p.gameObject).ToArray();
+        cam.cel = start.playerObj;
+    }
+
+    GameObject Sign(Vector3 pos, string tag)
+    {
+        GameObject g = Go(tag);
+        g.tag = tag;
+        g.transform.position = pos;
+        g.AddComponent<BoxCollider2D>().isTrigger = true;
+        return g;
+    }
+
+    [Fact]
+    public void LocalVersusScoresRanksAndEndsSeries()
+    {
+        Players(1, 2, 3);
+        SaveData.staUseGameData.playerData[0].inputChoose = 3;
+        SaveData.staUseGameData.startPosCount = 2;
+        SaveData.staUseGameData.starToWin = 2;
+        NormalLevel(true);
+        ManagerMultiNormalVS vs = scripts.AddComponent<ManagerMultiNormalVS>();
+        TranslationManager.languageDictionary["win"] = "To win: {0}";
+        Translate tr = Make<Translate>("Win");
+        tr.gameObject.AddComponent<Text>();
+        tr.localizationKey = "win";
+        tr.numbers = new float[1];
+        vs.txtStarToWin = tr.GetComponent<Text>();
+        vs.endStatUI = Go("Stat", false);
+        vs.endPointUI = Go("Board", false);
+        GameObject ctrl = Go("GAMECTRL");
+        CutomizationMultiHolder wardrobe = ctrl.AddComponent<CutomizationMultiHolder>();
+        wardrobe.hats = Sprites(3); wardrobe.shirts = wardrobe.rightSleves = wardrobe.leftSleves = Sprites(3); wardrobe.suits = Sprites(10);
+        GameObject[][] places = new GameObject[4][];
+        for (int i = 0; i < 4; i++)
+        {
+            places[i] = Gos(6, true);
+            foreach (GameObject g in places[i]) g.transform.SetParent(vs.endPointUI.transform);
+            Squirrel(places[i][0]).gameObject.AddComponent<CustomizationControllMultiPlayer>();
+            places[i][1].AddComponent<Text>(); places[i][2].AddComponent<Text>(); places[i][5].AddComponent<Image>();
+            places[i][3].SetActive(false); places[i][4].SetActive(false);
+        }
+        vs.score1Place = places[0]; vs.score2Place = places[1]; vs.score3Place = places[2]; vs.score4Place = places[3];
+        vs.starObjP1 = Gos(3); vs.starObjP2 = Gos(3); vs.starObjP3 = Gos(3); vs.starObjP4 = Gos(3);
+        vs.p1endEndlessUI = Go("E1", false); vs.p2endEndlessUI = Go("E2", false); vs.p3endEndlessUI = Go("E3", false); vs.p4endEndlessUI = Go("E4", false);
+        vs.p1scoreText = MakeText(); vs.p2scoreText = MakeText(); vs.p3scoreText = MakeText(); vs.p4scoreText = MakeText();
+        vs.pScoreGoldText = Texts(4);
+        foreach (PlayerManagerMulti1 p in players) p.scriptManagerNormalVS = vs;
+        GameObject menu = Go("Pause", false);
+        UIMenuCtrlMulti pause = Make<UIMenuCtrlMulti>("PauseCtrl");
+        pause.GamePanel = menu; pause.OptionsPanel = Go("Options", false);
+        UnityEngine.EventSystems.EventSystem.current = Make<UnityEngine.EventSystems.EventSystem>();
+
+        Engine.Frame();
+        Assert.Equal("To win: 2", vs.txtStarToWin.text);
+        // Points 2, 0, 1: every player gets its own spawn point.
+        Assert.Equal(new[] { 20f, 0f, 10f }, players.Take(3).Select(p => p.transform.position.x));
+        Assert.False(players[3].gameObject.activeSelf);
+        Assert.Equal(new Vector2(2, 0), start.playerStatUi[2].GetComponent<RectTransform>().anchorMin);
+        Assert.True(start.playerStarEndUI[2].activeSelf && !start.playerStarEndUI[3].activeSelf);
+        Press(KeyCode.Space);
+        Engine.Seconds(3f);
+        Assert.True(players[0].enabled && !start.timerLevel.paused);
+
+        Input.SetAxis("Horizontal3", 1);
+        Engine.Seconds(0.5f);
+        Input.SetAxis("Horizontal3", 0);
+        Assert.InRange(players[0].transform.position.x, 22f, 23f);
+        Assert.Equal(0f, players[1].transform.position.x);
+        Engine.Frame();
+        Assert.InRange(Camera.main.transform.position.x, 11f, 12f);
+        Press("Cancel");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(menu.activeSelf && GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
+        Engine.Frame();
+        Press("Cancel");
+        Assert.Equal(1f, Time.timeScale);
+
+        score.AddAppleMulti(false, 1); score.AddAppleMulti(false, 2); score.AddAppleMulti(true, 3);
+        Sign(players[0].transform.position, "SIGNLVL");
+        Engine.Frame();
+        Assert.Equal(5f, Camera.main.transform.position.x);
+        Sign(players[1].transform.position, "GROUND");
+        Engine.Seconds(0.5f);
+        Assert.Equal(10f, Camera.main.transform.position.x);
+        Sign(players[2].transform.position, "SIGNLVL");
+        Engine.Seconds(3f);
+        // Apples: players 1 and 2 tie; gold: player 3; time: player 1 (player 2 died).
+        Assert.Equal(new[] { 2, 1, 1 }, SaveData.staUseGameData.playerData.Take(3).Select(p => p.multPoinsStar));
+        Assert.True(vs.endPointUI.activeSelf && SaveData.staUseGameData.multiPlayerEnd1Game);
+        Assert.Equal(new[] { "Player 1", "Player 3", "Player 2" }, places.Take(3).Select(p => p[1].GetComponent<Text>().text));
+        Assert.True(places[0][3].activeSelf && !places[1][3].activeSelf);
+        Assert.Equal(0.5f, places[1][5].GetComponent<Image>().fillAmount);
+        Assert.Empty(Engine.errors);
+
+        new GameObject().AddComponent<MultiReplayControll>().ButtonChooseReplay();
+        Assert.Equal(1, RestartLevelScene.sceneReloadIndex);
+        Assert.False(SaveData.staUseGameData.multiPlayerEnd1Game);
+        SaveData.staUseGameData.gameStyleID = 1;
+        SaveData.staUseGameData.lvlSelectionID = 1;
+        SaveData.staUseGameData.selectionSetlist = new[] { 7, 9 };
+        new GameObject().AddComponent<MultiReplayControll>().ButtonChooseReplay();
+        Assert.Equal(9, RestartLevelScene.sceneReloadIndex);
+        Engine.Frame();
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+    }
+
+    static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite()).ToArray(); }
+
+    /// <summary>A squirrel's renderers on g.</summary>
+    static Customizable_Character Squirrel(GameObject g)
+    {
+        Customizable_Character c = g.AddComponent<Customizable_Character>();
+        c.hatRenderers = new[] { Make<SpriteRenderer>("Hat", g), Make<SpriteRenderer>("Hat", g) };
+        c.shirtRenderer = Make<SpriteRenderer>("Shirt", g); c.rightSleve = Make<SpriteRenderer>("R", g); c.leftSleve = Make<SpriteRenderer>("L", g);
+        c.suitRenderers = Enumerable.Range(0, 5).Select(i => Make<SpriteRenderer>("Suit", g)).ToArray();
+        return c;
+    }
 }
