@@ -294,4 +294,63 @@ public class LocalMultiTests : EngineTest
         c.suitRenderers = Enumerable.Range(0, 5).Select(i => Make<SpriteRenderer>("Suit", g)).ToArray();
         return c;
     }
+
+    ManagerMultiNormalCoop CoopLevel()
+    {
+        Players(1, 2);
+        SaveData.staUseGameData.modeID = 1;
+        SaveData.staUseGameData.singlePlayerMode = false;
+        NormalLevel(false);
+        ManagerMultiNormalCoop coop = scripts.AddComponent<ManagerMultiNormalCoop>();
+        coop.playerfoxInMenu = Gos(4); coop.nrCurrentLevel = 3; coop.recordMMssSS = 999999;
+        coop.endUITeam = Go("Win", false); coop.endUILoseTeam = Go("Lose", false); coop.endPointPlayerUI = Go("Points", false);
+        coop.levInfoAppNoAppGoTime = Texts(5); coop.stars = Gos(3); coop.playerSingleEndScoreUI = Gos(4);
+        coop.appleTeamScoreTxt = MakeText(); coop.goldAppleTeamScoreTxt = MakeText(); coop.timeTeamScoreTxt = MakeText(); coop.teamScoreTxt = MakeText();
+        coop.pScoreAppleText = Texts(4); coop.pScoreGoldAppleText = Texts(4); coop.pScoreAppleGame = Texts(4); coop.LoseWinTxt = Texts(4);
+        foreach (PlayerManagerMulti1 p in players) p.scriptManagerNormalCoop = coop;
+        Engine.Frame();
+        Press(KeyCode.Space);
+        Engine.Seconds(3f);
+        return coop;
+    }
+
+    [Fact]
+    public void LocalCoopLosesApplesRevivesAndWinsOrLoses()
+    {
+        SaveData.staUseGameData.lvlMultiNormalCoopBestStars[3] = 1;
+        ManagerMultiNormalCoop coop = CoopLevel();
+        CheckPointMulti check = Make<CheckPointMulti>("CHECKPOINT");
+        check.transform.position = new Vector3(50, 0, 0);
+        check.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        check.sign = Go("Sign", false);
+        check.playerObj = start.playerObj;
+        for (int i = 0; i < 45; i++) score.AddAppleMulti(false, 1);
+        Sign(players[0].transform.position, "GROUND");
+        Engine.Seconds(0.5f);
+        // 45 apples lose a twentieth: 2.
+        Assert.Equal(43, score.PLevelScoreApple[0]);
+        Assert.Equal(43, score.TeamAppleScore);
+        Assert.Equal(1000f, players[0].transform.position.z);
+        Assert.False(coop.endUILoseTeam.activeSelf);
+        players[1].transform.position = check.transform.position;
+        Engine.Frame();
+        Assert.Equal(check.transform.position, players[0].transform.position);
+        Assert.False(SaveData.staUseGameData.playerData[0].isPlayerDie);
+        Sign(players[1].transform.position, "SIGNLVL");
+        Engine.Seconds(2f);
+        Assert.True(coop.endUITeam.activeSelf && !coop.endUILoseTeam.activeSelf);
+        Assert.Equal(new[] { false, true, true }, coop.stars.Select(s => s.activeSelf));
+        Assert.Equal("x 43", coop.appleTeamScoreTxt.text);
+        Assert.Equal(2, SaveData.staUseGameData.lvlMultiNormalCoopBestStars[3]);
+        Assert.Empty(Engine.errors);
+
+        Engine.Reset();
+        CheckPointMulti.instance = null;
+        coop = CoopLevel();
+        Sign(players[0].transform.position, "SIGNLVL");
+        Sign(players[1].transform.position, "GROUND");
+        Engine.Frame();
+        Assert.True(coop.endUILoseTeam.activeSelf && !coop.endUITeam.activeSelf);
+        Assert.Empty(Engine.errors);
+    }
 }
