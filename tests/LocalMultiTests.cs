@@ -353,4 +353,80 @@ public class LocalMultiTests : EngineTest
         Assert.True(coop.endUILoseTeam.activeSelf && !coop.endUITeam.activeSelf);
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void SetupChoosesModeBuildsSetlistNamesAndOutfits()
+    {
+        foreach (string k in new[] { "versus", "cooperation", "random", "selection", "progress", "endless", "normal", "lvl", "cap", "tie", "none" })
+            TranslationManager.languageDictionary[k] = k.ToUpper();
+        SaveData.staUseGameData.singlePlayerMode = false;
+        SaveData.staUseGameData.boughtHats = new System.Collections.Generic.List<int> { 0, 2 };
+        SaveData.staUseGameData.boughtShirts = new System.Collections.Generic.List<int> { 1 };
+        SaveData.staUseGameData.boughtSuits = new System.Collections.Generic.List<int> { 0 };
+        Make<MainMenuControls>("MainMenuControls").enabled = false;
+        MultiPlayerModeSelection sel = Make<MultiPlayerModeSelection>();
+        sel.showcase = Texts(3); sel.lengthShow = MakeText(); sel.selectSetlistMenu = Go("Setlist", false);
+        LoadNameInput name = Make<LoadNameInput>("Name");
+        name.gameObject.AddComponent<InputField>();
+        name.playerNr = 2;
+        name.scriptWASD = Make<GamePadChoose>(); name.scriptArrow = Make<GamePadChoose>();
+        CustomizationControllMenuMulti outfit = Make<CustomizationControllMenuMulti>("Outfit");
+        Squirrel(outfit.gameObject);
+        outfit.character = outfit.GetComponent<Customizable_Character>();
+        outfit.wardrobe = Make<CutomizationMultiHolder>();
+        outfit.wardrobe.hats = Sprites(3); outfit.wardrobe.shirts = outfit.wardrobe.rightSleves = outfit.wardrobe.leftSleves = Sprites(3); outfit.wardrobe.suits = Sprites(10);
+        outfit.hatName = new[] { "none", "cap", "cap" }; outfit.shirtName = new[] { "none", "tie", "tie" }; outfit.suitName = new[] { "none", "none" };
+        outfit.namespaces = Texts(3);
+        outfit.playerNumber = 1;
+        Engine.Frame();
+        Assert.Equal(new[] { "VERSUS", "RANDOM", "ENDLESS" }, sel.showcase.Select(t => t.text));
+        Assert.Equal("Player 3", name.GetComponent<InputField>().text);
+
+        sel.ModeButton(1); sel.ModeButton(1); sel.LevelSelectionButton(1); sel.gameLengthButton(1);
+        Assert.Equal("10", sel.lengthShow.text);
+        sel.SelectionSwitch();
+        Assert.True(sel.selectSetlistMenu.activeSelf && !sel.gameObject.activeSelf);
+        Assert.Equal(8, GameObject.Find("MainMenuControls").GetComponent<MainMenuControls>().id);
+        Assert.Equal((1, 1, 0, 10), (SaveData.staUseGameData.modeID, SaveData.staUseGameData.lvlSelectionID, SaveData.staUseGameData.gameStyleID, SaveData.staUseGameData.starToWin));
+
+        name.ChangeName("Ala");
+        Assert.False(name.scriptWASD.enabled || name.scriptArrow.enabled);
+        name.SaveName();
+        Assert.True(name.scriptWASD.enabled && name.scriptArrow.enabled);
+        LoadNameGame shown = Make<LoadNameGame>();
+        shown.gameObject.AddComponent<Text>();
+        shown.playerNr = 2;
+        Engine.Frame();
+        Assert.Equal("Ala", shown.GetComponent<Text>().text);
+
+        outfit.ChangeHat(1);
+        Assert.Equal(2, SaveData.staUseGameData.playerData[1].hatID);
+        Assert.Same(outfit.wardrobe.hats[2], outfit.character.hatRenderers[0].sprite);
+        Assert.Equal("CAP", outfit.namespaces[0].text);
+        outfit.RandomSuit();
+        Assert.Equal(1, SaveData.staUseGameData.playerData[1].shirtID);
+        Assert.Equal("TIE", outfit.namespaces[1].text);
+
+        SetSceneMulti roots = Make<SetSceneMulti>();
+        roots.sceneLocalSingle = Go("Single", false); roots.sceneLocal = Go("Local", false); roots.sceneNetwork = Go("Net", false);
+        SetModeCtrl mode = Make<SetModeCtrl>();
+        mode.sceneVS = Go("VS", false); mode.sceneCoop = Go("Coop", false); mode.levelObject = Go("Level", false);
+        Engine.Frame();
+        Assert.True(roots.sceneLocal.activeSelf && !roots.sceneNetwork.activeSelf && !roots.sceneLocalSingle.activeSelf);
+        Assert.True(mode.sceneCoop.activeSelf && !mode.sceneVS.activeSelf && mode.levelObject.activeSelf);
+
+        SetingSetlist list = Make<SetingSetlist>();
+        list.setlist = MakeText(); list.sceneSetlist = new System.Collections.Generic.List<int>();
+        list.AddLevelToSetlist(49); list.AddLevelNameOnScreen("lvl");
+        list.AddLevelToSetlist(17); list.AddLevelNameOnScreen("lvl");
+        Assert.Equal("LVL" + System.Environment.NewLine + "LVL 3" + System.Environment.NewLine, list.setlist.text);
+        list.PlayButton();
+        Assert.Equal(new[] { 53, 21 }, SaveData.staUseGameData.selectionSetlist);
+        Assert.Equal(53, RestartLevelScene.sceneReloadIndex);
+        Engine.Frame();
+        Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
+        new GameObject().AddComponent<MultiReplayControll>().ButtonChooseReplay();
+        Assert.Equal(21, RestartLevelScene.sceneReloadIndex);
+        Assert.Empty(Engine.errors);
+    }
 }
