@@ -1,6 +1,6 @@
 // The menu scene: MainMenuControls with its buttons and panels, land and level choice, and the
 // online room menu (Photon, room and player lists, chat), wired as the scene wires them: each
-// Button's onClick calls its handler. Options, wardrobe and trophy room are plain panels here.
+// Button's onClick calls its handler. Options, wardrobe and trophy room are filled in ExtrasScene.cs.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -65,6 +65,7 @@ static partial class Scenes
         m.normalprogressMenu = Obj("ProgressMenu", canvas, false);
         m.setlistLevelsNormal = Enumerable.Range(1, 4).Select(i => Obj("SetlistLand" + i, m.normalsetlistMenu, false)).ToArray();
         m.landsSelectionButtonsNormal = Obj("SetlistLands", m.normalsetlistMenu);
+        BuildExtras(m);
 
         // Land choice, one level table per land, and the land backgrounds.
         m.chooseLand = Table("ChooseLand");
