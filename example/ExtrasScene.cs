@@ -1,5 +1,5 @@
 // The menu's extras: the options panel, the wardrobe shop and the button to the trophy room, and
-// the trophy room scene itself (build index 4). Sliders, dropdowns and toggles are set with the
+// the trophy room scene itself (build index 2). Sliders, dropdowns and toggles are set with the
 // host's `set <name> <value>`, which then calls the handler the scene wires for that name here.
 using System;
 using System.Collections.Generic;
@@ -82,7 +82,7 @@ static partial class Scenes
         cc.acceptButton = Btn("Save", panel, cc.SaveChanges).gameObject;
         m.mainMenuFox.GetComponent<Button>().onClick.AddListener(cc.CustomizeTranslationOn);
 
-        m.treasureRoomButton.AddComponent<Button>().onClick.AddListener(() => m.LoadSceneByIndex(4));
+        m.treasureRoomButton.AddComponent<Button>().onClick.AddListener(() => m.LoadSceneByIndex(2));
     }
 
     /// <summary>

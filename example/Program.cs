@@ -17,9 +17,9 @@ static class Program
         string[] scenes = Enumerable.Range(0, 66).Select(i => "Level" + i).ToArray();
         scenes[0] = "Start";
         scenes[1] = "Menu";
-        scenes[2] = "EmptyLoadScene";
-        scenes[3] = "TrueSyncScene";
-        scenes[4] = "TreasureRoom";
+        scenes[2] = "TreasureRoom";
+        scenes[3] = "EmptyLoadScene";
+        scenes[4] = "TrueSyncScene";
         SceneManager.SetBuildList(scenes);
         SceneManager.RegisterScene("Start", Scenes.Start);
         SceneManager.RegisterScene("Menu", Scenes.Menu);
