@@ -155,4 +155,116 @@ public class OnlineMatchTests : EngineTest
         Assert.False(start.timerStartGame.gameObject.activeSelf);
         Assert.Empty(Engine.errors);
     }
+
+    static T Thing<T>(string name, float x, string tag = "Untagged", bool trigger = true) where T : Component
+    {
+        T c = Make<T>(name);
+        c.gameObject.tag = tag;
+        c.transform.position = new Vector3(x, 0, 0);
+        if (c.GetComponent<PhotonView>() == null) c.gameObject.AddComponent<PhotonView>();
+        c.gameObject.AddComponent<BoxCollider2D>().isTrigger = trigger;
+        return c;
+    }
+
+    /// <summary>The scene's team counter, as ScoreCount in net mode.</summary>
+    static ScoreCount NetScore(bool vs)
+    {
+        ScoreCount score = Make<ScoreCount>("Score");
+        score.gameObject.AddComponent<PhotonView>();
+        score.gameObject.AddComponent<AudioSource>();
+        score.scoreNet = true;
+        score.vsMode = vs;
+        score.MaxLvlScoreApple = 2;
+        score.MaxLvlScoreGoldApple = 1;
+        score.txtAppleScore = MakeText("Apples");
+        score.txtGoldAppleScore = MakeText("Golds");
+        score.playersScoreNormal = Texts(4, "PApples");
+        score.playersScoreGold = Texts(4, "PGolds");
+        return score;
+    }
+
+    [Fact]
+    public void CoopPlayerCollectsDiesAtCheckpointAndFinishes()
+    {
+        SaveData.staUseGameData.gameStyleID = 1;
+        SaveData.staUseGameData.modeID = 1;
+        Room(true, "Bob");
+        SceneBase();
+        PlayerPrefab();
+        Resources.Register("Prefab/Boom", Prefab("Boom"));
+        ScoreCount score = NetScore(false);
+        ManagerNetworkNormalCoop manager = Make<ManagerNetworkNormalCoop>("Manager");
+        manager.gameObject.AddComponent<PhotonView>();
+        manager.levInfoAppNoAppGoTime = Texts(5, "Info");
+        manager.playerEndText = Objects(1, "EndText")[0];
+        manager.endCameSeeOtherPlayer = Objects(1, "SeeOther")[0];
+
+        ApplePointNet apple = Thing<ApplePointNet>("Apple", 1);
+        apple.gameObject.AddComponent<SpriteRenderer>();
+        apple.getPoint = Prefab("GetPoint");
+        ApplePointNet gold = Thing<ApplePointNet>("Gold", 1.5f);
+        gold.gameObject.AddComponent<SpriteRenderer>();
+        gold.goldApple = true;
+        gold.goldTexts = new Sprite[4];
+        gold.goldTextHolder = Make<SpriteRenderer>("GoldText", gold.gameObject);
+        gold.getPointArea = Objects(1, "Area")[0];
+        gold.getPointArea.transform.SetParent(gold.transform);
+        CheckpointNet checkpoint = Thing<CheckpointNet>("Checkpoint", 2.5f);
+        checkpoint.sign = Objects(1, "Flag")[0];
+        Thing<Transform>("Water", 4.5f, "GROUND");
+        Thing<Transform>("Sign", -3, "SIGNLVL");
+        AcidLockOff acid = Thing<AcidLockOff>("Acid", -1.5f);
+        acid.gameObject.AddComponent<Animator>();
+        BlobWalk blob = Thing<BlobWalk>("Blob", 30, "Untagged", false);
+        blob.gameObject.AddComponent<Rigidbody2D>();
+        blob.gameObject.AddComponent<SpriteRenderer>();
+        Make<ParticleSystem>("Splash", blob.gameObject);
+        blob.krokiPrawo = blob.krokiLewo = 5;
+        Engine.Frame();
+
+        GameObject mine = InstantiatePlayerNet.localPlayer = PhotonNetwork.Instantiate("PlayerNet", Vector3.zero, Quaternion.identity, 0);
+        PlayerManagerNetwork pm = mine.GetComponent<PlayerManagerNetwork>();
+        Engine.Frame();
+        Assert.True(pm.normalCoop);
+        Engine.Frames(5);
+        Assert.Equal(30f, blob.transform.position.x);   // enemies wait for the shared timer
+        pm.enabled = true;
+        LevelTimerNet.instance.paused = false;
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(0.4f);
+        Assert.True(blob.transform.position.x > 30);
+        Assert.Equal(101, PhotonNetwork.player.GetScore());
+        Assert.Equal("x 1" + System.Environment.NewLine + "/2", score.txtAppleScore.text);
+        Assert.Equal(Color.green, score.txtGoldAppleScore.color);
+        Assert.Equal(new[] { "x 1", "x 0" }, score.playersScoreNormal.Take(2).Select(t => t.text));
+        Assert.Equal("x 1", score.playersScoreGold[0].text);
+        Assert.Null(GameObject.Find("Apple"));
+        Assert.True(gold.getPointArea.activeSelf);
+
+        // The checkpoint is taken, then the water costs an apple and sends the player back to it.
+        Engine.Seconds(0.4f);
+        Assert.Same(checkpoint, CheckpointNet.instance);
+        Assert.True(checkpoint.sign.activeSelf);
+        Engine.Seconds(0.2f);
+        Input.SetAxis("Horizontal", -1);
+        Assert.InRange(mine.transform.position.x, 2.5f, 3f);
+        Assert.Equal(1, PhotonNetwork.player.GetScore());
+        Assert.Equal("x 0", score.playersScoreNormal[0].text);
+        Assert.Equal(0, score.LevelScoreApple);
+
+        // Back past the acid switch to the sign: the time and end flag are published, the copy goes.
+        Engine.Seconds(1.2f);
+        Assert.True(acid.GetComponent<Animator>().GetBool("Off"));
+        Assert.False(mine.activeSelf);
+        Assert.True(InstantiatePlayerNet.playerEnd);
+        Assert.Equal(true, PhotonNetwork.player.CustomProperties["playerEnd"]);
+        Assert.True((float)PhotonNetwork.player.CustomProperties["time"] > 100);
+        Assert.True(manager.playerEndText.activeSelf);
+
+        blob.KillBlob();
+        Assert.True(blob.GetComponentInChildren<ParticleSystem>().isPlaying);
+        Engine.Seconds(2.1f);
+        Assert.True(blob == null);
+        Assert.Empty(Engine.errors);
+    }
 }
