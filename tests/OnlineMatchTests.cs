@@ -267,4 +267,141 @@ public class OnlineMatchTests : EngineTest
         Assert.True(blob == null);
         Assert.Empty(Engine.errors);
     }
+
+    /// <summary>Rows under one hidden table panel.</summary>
+    static GameObject[] Rows(int n, string name)
+    {
+        GameObject panel = new GameObject(name);
+        GameObject[] rows = Objects(n, name + "Row");
+        foreach (GameObject r in rows) r.transform.SetParent(panel.transform);
+        panel.SetActive(false);
+        return rows;
+    }
+
+    /// <summary>A standings slot: avatar, name, stars, two winner marks and the bar, under a hidden panel.</summary>
+    static GameObject[] Place(string name)
+    {
+        GameObject[] slot = Rows(6, name);
+        SpriteRenderer r = slot[0].AddComponent<SpriteRenderer>();
+        Customizable_Character c = slot[0].AddComponent<Customizable_Character>();
+        c.hatRenderers = new[] { r, r };
+        c.shirtRenderer = c.rightSleve = c.leftSleve = r;
+        c.suitRenderers = new[] { r, r, r, r, r };
+        slot[0].AddComponent<CustomizationControllMultiPlayer>().character = c;
+        slot[0].SetActive(true);
+        slot[1].AddComponent<Text>(); slot[2].AddComponent<Text>(); slot[5].AddComponent<Image>();
+        slot[1].SetActive(true); slot[2].SetActive(true); slot[5].SetActive(true);
+        return slot;
+    }
+
+    /// <summary>What every results screen finds: the clouds' sound and the outfits' wardrobe.</summary>
+    static void ResultsBase()
+    {
+        Make<AudioSource>("Sound", new GameObject("Clouds"));
+        CutomizationMultiHolder w = Make<CutomizationMultiHolder>("GAMECTRL");
+        w.hats = w.shirts = w.rightSleves = w.leftSleves = new Sprite[1];
+        w.suits = new Sprite[5];
+    }
+
+    static Text StarsToWin()
+    {
+        Text t = MakeText("StarsToWin");
+        Translate tr = t.gameObject.AddComponent<Translate>();
+        tr.localizationKey = "apples";
+        tr.numbers = new float[1];
+        return t;
+    }
+
+    static void Ends(PhotonPlayer p, float time, int score, int stars = 0)
+    {
+        p.SetScore(score);
+        p.SetCustomProperties(new Hashtable { { "time", time }, { "playerEnd", true }, { "scoreStar", stars } });
+    }
+
+    [Fact]
+    public void LevelVersusResultsShareTiedStarsAndEndTheSeries()
+    {
+        SaveData.staUseGameData.gameStyleID = 1;
+        SaveData.staUseGameData.starToWin = 3;
+        PhotonPlayer[] players = Room(true, "Bob");
+        ResultsBase();
+        ManagerNetworkNormalVS m = Make<ManagerNetworkNormalVS>("Manager");
+        m.gameObject.AddComponent<PhotonView>();
+        m.txtStarToWin = StarsToWin();
+        m.playerEndText = Objects(1, "EndText")[0];
+        m.endCameSeeOtherPlayer = Objects(1, "SeeOther")[0];
+        m.endGameUI = Objects(1, "EndGame")[0];
+        m.plaEndUI = Rows(4, "Table");
+        m.pScoreTextEnd = Texts(4, "S"); m.pScoreGoldText = Texts(4, "G"); m.pNameTextEnd = Texts(4, "N"); m.pTimeTextEnd = Texts(4, "T");
+        m.starObjP1 = Objects(3, "StarA"); m.starObjP2 = Objects(3, "StarB"); m.starObjP3 = Objects(3, "StarC"); m.starObjP4 = Objects(3, "StarD");
+        m.score1Place = Place("First"); m.score2Place = Place("Second"); m.score3Place = Place("Third"); m.score4Place = Place("Fourth");
+        Engine.Frame();
+        Assert.Equal("Apples: 3", m.txtStarToWin.text);
+
+        // Bob is already in; Ann ties his apples, has more gold, and is slower.
+        Ends(players[1], 11000f, 302);
+        Ends(players[0], 12345f, 305, 1);
+        m.PlayerEnd();
+        Assert.True(GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
+        Assert.True(m.plaEndUI[0].transform.parent.gameObject.activeSelf);
+        Assert.Equal(new[] { "x 3", "x 3" }, m.pScoreTextEnd.Take(2).Select(t => t.text));
+        Assert.Equal(new[] { "x 5", "x 2" }, m.pScoreGoldText.Take(2).Select(t => t.text));
+        Assert.Equal(new[] { "1:23:45", "1:10:0" }, m.pTimeTextEnd.Take(2).Select(t => t.text));
+        Assert.Equal(new[] { true, true, false }, m.starObjP1.Select(g => g.activeSelf));
+        Assert.Equal(new[] { true, true, false }, m.starObjP2.Select(g => g.activeSelf));
+
+        Engine.Seconds(2.1f);
+        Assert.True(m.endGameUI.activeSelf);
+        Assert.Equal("Ann", m.score1Place[1].GetComponent<Text>().text);
+        Assert.Equal("3", m.score1Place[2].GetComponent<Text>().text);
+        Assert.True(m.score1Place[3].activeSelf);
+        Assert.Equal("2", m.score2Place[2].GetComponent<Text>().text);
+        Assert.False(m.score2Place[3].activeSelf);
+        Assert.Equal(2 / 3f, m.score2Place[5].GetComponent<Image>().fillAmount, 3);
+        Assert.True(SaveData.staUseGameData.multiPlayerEnd1Game);
+        Assert.Equal(3, PhotonNetwork.player.CustomProperties["scoreStar"]);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void EndlessVersusRanksByApplesWithSharedPlaces()
+    {
+        SaveData.staUseGameData.gameStyleID = 0;
+        SaveData.staUseGameData.starToWin = 5;
+        PhotonPlayer[] players = Room(true, "Bob", "Cid");
+        ResultsBase();
+        Make<LevelTimerNet>("Timer").timerText = MakeText("TimerText");
+        ManagerNetworkEndlessVs m = Make<ManagerNetworkEndlessVs>("Manager");
+        m.gameObject.AddComponent<PhotonView>();
+        m.txtStarToWin = StarsToWin();
+        m.playerEndText = Objects(1, "EndText")[0];
+        m.endCameSeeOtherPlayer = Objects(1, "SeeOther")[0];
+        m.endEndlessUI = Objects(1, "EndGame")[0];
+        m.plaEndEndlessUI = Rows(4, "Table");
+        m.pScoreTextEnd = Texts(4, "S"); m.pNameTextEnd = Texts(4, "N"); m.pTimeTextEnd = Texts(4, "T");
+        m.starObjP1 = Objects(3, "StarA"); m.starObjP2 = Objects(3, "StarB"); m.starObjP3 = Objects(3, "StarC"); m.starObjP4 = Objects(3, "StarD");
+        m.score1Place = Place("First"); m.score2Place = Place("Second"); m.score3Place = Place("Third"); m.score4Place = Place("Fourth");
+        Engine.Frame();
+
+        // Bob and Cid are out with 7 and 4 apples; Ann, running 1:5:37, ties Bob.
+        Ends(players[1], 500f, 7);
+        Ends(players[2], 400f, 4, 2);
+        PhotonNetwork.player.SetScore(7);
+        LevelTimerNet.instance.minutes = 1; LevelTimerNet.instance.seconds = 5; LevelTimerNet.instance.setne = 37;
+        m.PlayerEnd();
+        Assert.Equal(10537f, PhotonNetwork.player.CustomProperties["time"]);
+        Assert.True(LevelTimerNet.instance.paused);
+        Assert.Equal(new[] { " x 7", " x 7", " x 4" }, m.pScoreTextEnd.Take(3).Select(t => t.text));
+        Assert.Equal("1:5:37", m.pTimeTextEnd[0].text);
+        Assert.Equal(new[] { true, true, false }, m.starObjP1.Select(g => g.activeSelf));
+        Assert.Equal(new[] { true, true, false }, m.starObjP2.Select(g => g.activeSelf));
+        Assert.Equal(new[] { false, false, false }, m.starObjP3.Select(g => g.activeSelf));
+
+        Engine.Seconds(2.1f);
+        Assert.True(m.endEndlessUI.activeSelf);
+        Assert.Equal(new[] { "2", "2", "2" }, new[] { m.score1Place, m.score2Place, m.score3Place }.Select(p => p[2].GetComponent<Text>().text));
+        Assert.False(SaveData.staUseGameData.multiPlayerEnd1Game);
+        Assert.Equal(2, PhotonNetwork.player.CustomProperties["scoreStar"]);
+        Assert.Empty(Engine.errors);
+    }
 }
