@@ -404,4 +404,111 @@ public class OnlineMatchTests : EngineTest
         Assert.Equal(2, PhotonNetwork.player.CustomProperties["scoreStar"]);
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void LevelCoopResultsWinWithTeamStarsOrLoseOnAFall()
+    {
+        SaveData.staUseGameData.gameStyleID = 1;
+        SaveData.staUseGameData.modeID = 1;
+        PhotonPlayer[] players = Room(true, "Bob");
+        ResultsBase();
+        Make<LevelTimerNet>("Timer").timerText = MakeText("TimerText");
+        ScoreCount score = NetScore(false);
+        ManagerNetworkNormalCoop m = Make<ManagerNetworkNormalCoop>("Manager");
+        m.gameObject.AddComponent<PhotonView>();
+        m.nrCurrentLevel = 2;
+        m.recordMMssSS = 20000;
+        m.levInfoAppNoAppGoTime = Texts(5, "Info");
+        m.playerEndText = Objects(1, "EndText")[0];
+        m.endCameSeeOtherPlayer = Objects(1, "SeeOther")[0];
+        m.endUITeam = Objects(1, "Win")[0];
+        m.endUILoseTeam = Objects(1, "Lose")[0];
+        m.appleTeamScoreTxt = MakeText("TeamApples"); m.goldAppleTeamScoreTxt = MakeText("TeamGolds"); m.timeTeamScoreTxt = MakeText("TeamTime");
+        m.stars = Objects(3, "Star");
+        m.plaEndUI = Rows(5, "Table");
+        m.pScoreTextEnd = Texts(5, "S"); m.pScoreGoldTextEnd = Texts(5, "G"); m.pNameTextEnd = Texts(5, "N"); m.pTimeTextEnd = Texts(5, "T");
+        Engine.Frame();
+        Assert.Equal("02:00:00", m.levInfoAppNoAppGoTime[2].text);
+
+        // The team has both apples and no gold; Bob, the slower, sets the team time under the record.
+        score.AddAppleAllTeam(true); score.AddAppleAllTeam(true);
+        Ends(players[1], 15000f, 200);
+        players[1].SetCustomProperties(new Hashtable { { "playerLose", false } });
+        m.PlayerEnd();
+        Assert.False(m.plaEndUI[1].activeSelf);
+        Ends(players[0], 13050f, 0);
+        m.PlayerEnd();
+        Assert.Equal(new[] { "Ann", "Bob" }, m.pNameTextEnd.Skip(1).Take(2).Select(t => t.text));
+        Assert.Equal(" x 2", m.pScoreTextEnd[2].text);
+        Assert.Equal("1:30:50", m.pTimeTextEnd[1].text);
+        Engine.Seconds(2.1f);
+        Assert.True(m.endUITeam.activeSelf);
+        Assert.Equal("1:50:0", m.timeTeamScoreTxt.text);
+        Assert.Equal(new[] { false, true, true }, m.stars.Select(g => g.activeSelf));
+        Assert.Equal(2, SaveData.staUseGameData.lvlMultiNormalCoopBestStars[2]);
+
+        // Next time Bob falls with no checkpoint: the team loses.
+        players[1].SetCustomProperties(new Hashtable { { "playerLose", true } });
+        m.CheckAllPlayerEnd();
+        Engine.Seconds(2.1f);
+        Assert.True(m.endUILoseTeam.activeSelf);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void EndlessCoopResultsSumTheTeamAndKeepTheRecord()
+    {
+        SaveData.staUseGameData.gameStyleID = 0;
+        SaveData.staUseGameData.modeID = 1;
+        SaveData.staUseGameData.multiCoopRecord = 5;
+        PhotonPlayer[] players = Room(false, "Zed");
+        ResultsBase();
+        Make<LevelTimerNet>("Timer").timerText = MakeText("TimerText");
+        ScoreCountEndless score = Make<ScoreCountEndless>("Score");
+        score.gameObject.AddComponent<PhotonView>();
+        score.gameObject.AddComponent<AudioSource>();
+        score.scoreNet = true;
+        score.scoreToStar = new[] { 3, 6, 9 };
+        score.starsObj = Objects(3, "TeamStar");
+        score.txtAppleScore = MakeText("TeamApples");
+        score.imgScoreProgressBar = Make<Image>("Bar");
+        score.playersScore = Texts(1, "Mine");
+        ManagerNetworkEndlessCoop m = Make<ManagerNetworkEndlessCoop>("Manager");
+        m.gameObject.AddComponent<PhotonView>();
+        m.playerEndText = Objects(1, "EndText")[0];
+        m.endCameSeeOtherPlayer = Objects(1, "SeeOther")[0];
+        m.endEndlessUI = Objects(1, "End")[0];
+        m.starsAllUI = score.starsObj;
+        m.starsSummary = Objects(3, "SumStar");
+        m.scoreTextAll = MakeText("All");
+        m.recordBar = Make<Image>("Record"); m.currentBar = Make<Image>("Current");
+        m.newScoreGO = Objects(1, "NewRecord")[0];
+        m.plaEndEndlessUI = Rows(3, "Table");
+        m.pScoreTextEnd = Texts(3, "S"); m.pNameTextEnd = Texts(3, "N"); m.pTimeTextEnd = Texts(3, "T");
+        Engine.Frame();
+
+        // This client is the guest: its apples go to the team on every client; Zed's arrive by his RPC.
+        score.AddAppleEndless(4);
+        score.AddAppleEndlessAll(3);
+        Assert.Equal("x 4", score.playersScore[0].text);
+        Assert.Equal("7 / 9", score.txtAppleScore.text);
+        Assert.True(score.starsObj[1].activeSelf);
+        players[0].SetScore(3);
+
+        // The guest's end reaches only the master; the master's count then ends the run for all.
+        m.PlayerEnd();
+        Assert.Equal(true, PhotonNetwork.player.CustomProperties["playerEnd"]);
+        Assert.False(m.endEndlessUI.activeSelf);
+        Ends(players[0], 900f, 3);
+        m.photonView.RPC("ScoreEndCheckAll", PhotonTargets.All);
+        Assert.Equal(new[] { true, true, false }, m.starsSummary.Select(g => g.activeSelf));
+        Assert.Equal(new[] { "Zed", "Ann" }, m.pNameTextEnd.Skip(1).Select(t => t.text));
+        Assert.Equal(" x 4", m.pScoreTextEnd[2].text);
+        Engine.Seconds(3.2f);
+        Assert.True(m.endEndlessUI.activeSelf);
+        Assert.Equal("x7", m.scoreTextAll.text);
+        Assert.True(m.newScoreGO.activeSelf);
+        Assert.Equal(7, SaveData.staUseGameData.multiCoopRecord);
+        Assert.Empty(Engine.errors);
+    }
 }
