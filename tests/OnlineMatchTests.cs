@@ -511,4 +511,38 @@ public class OnlineMatchTests : EngineTest
         Assert.Equal(7, SaveData.staUseGameData.multiCoopRecord);
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void NetworkPauseKeepsTimeRunningAndLeaveReloadsForAll()
+    {
+        Room(true, "Bob");
+        ResultsBase();
+        Make<InputManagerNet>("InputManager");
+        UnityEngine.EventSystems.EventSystem.current = Make<UnityEngine.EventSystems.EventSystem>("EventSystem");
+        UIMenuCtrlNet menu = Make<UIMenuCtrlNet>("Menu");
+        menu.networkMode = true;
+        menu.GamePanel = Objects(1, "Pause")[0];
+        menu.OptionsPanel = Objects(1, "Options")[0];
+        menu.MobileUI = Objects(1, "Mobile")[0];
+        menu.chatScript = Make<ChatMessageManager>("Chat");
+        menu.chatScript.enabled = false;
+        Engine.Frame();
+
+        Press("Cancel");
+        Assert.True(menu.GamePanel.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(InputManagerNet.instance.enabled);
+        Assert.True(menu.chatScript.menuChat);
+        Engine.Frame();
+        Press("Cancel");
+        Assert.False(menu.GamePanel.activeSelf);
+        Assert.True(InputManagerNet.instance.enabled);
+        Assert.False(GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
+
+        menu.LoadScenePun("Menu");
+        Engine.Frame();
+        Assert.Equal("EmptyLoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("Menu", RestartLevelScene.sceneReloadIndex);
+        Assert.Empty(Engine.errors);
+    }
 }
