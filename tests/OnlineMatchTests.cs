@@ -220,6 +220,9 @@ public class OnlineMatchTests : EngineTest
         blob.gameObject.AddComponent<SpriteRenderer>();
         Make<ParticleSystem>("Splash", blob.gameObject);
         blob.krokiPrawo = blob.krokiLewo = 5;
+        EnemieAstroFly fly = Thing<EnemieAstroFly>("Fly", 40, "Untagged", false);
+        fly.gameObject.AddComponent<Animator>(); fly.gameObject.AddComponent<ParticleSystem>(); fly.gameObject.AddComponent<SpriteRenderer>();
+        new GameObject("Ball").transform.SetParent(fly.transform);
         Engine.Frame();
 
         GameObject mine = InstantiatePlayerNet.localPlayer = PhotonNetwork.Instantiate("PlayerNet", Vector3.zero, Quaternion.identity, 0);
@@ -228,6 +231,8 @@ public class OnlineMatchTests : EngineTest
         Assert.True(pm.normalCoop);
         Engine.Frames(5);
         Assert.Equal(30f, blob.transform.position.x);   // enemies wait for the shared timer
+        fly.KillBlob();                                  // a stomp removes it on every client
+        Assert.True(fly.GetComponent<ParticleSystem>().isPlaying);
         pm.enabled = true;
         LevelTimerNet.instance.paused = false;
         Input.SetAxis("Horizontal", 1);

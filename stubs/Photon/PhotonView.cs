@@ -26,6 +26,7 @@ public class PhotonView : Photon.MonoBehaviour
         bool reachesMe = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer
             || target == PhotonTargets.AllBufferedViaServer || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
         if (!reachesMe) return;
+        parameters = parameters ?? new object[0]; // RPC(name, target, null) sends no parameters
         foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
         {
             MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
