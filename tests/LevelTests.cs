@@ -85,13 +85,14 @@ public class LevelTests : EngineTest
         PlayerManagerWinter winter = Player<PlayerManagerWinter>(100);
         winter.acceleration = 30;
         winter.snowBoxFlash = new GameObject("Flash");
+        PlayerManagerAstro astro = Player<PlayerManagerAstro>(-100);
         cam.cel = squirrel.gameObject;
         Achievements achiws = SaveData.staUseGameData.achiws;
 
         Input.SetAxis("Horizontal", 1);
         Engine.Frames(3);
-        Assert.Equal(5f, Body(squirrel).velocity.x);
-        Assert.Equal(2, Anim(squirrel).GetInteger("State"));
+        Assert.Equal(new[] { 5f, 5f }, new[] { Body(squirrel).velocity.x, Body(astro).velocity.x });
+        Assert.Equal(new[] { 2, 2 }, new[] { Anim(squirrel).GetInteger("State"), Anim(astro).GetInteger("State") });
         Assert.InRange(Body(winter).velocity.x, 0.5f, 1.5f);
         Engine.Frames(10);
         float slide = Body(winter).velocity.x;
@@ -104,7 +105,7 @@ public class LevelTests : EngineTest
         Assert.InRange(Body(winter).velocity.x, 0f, 0.01f);
         Input.SetAxis("Horizontal", -1);
         Engine.Frames(2);
-        Assert.Equal(-1f, squirrel.transform.localScale.x);
+        Assert.Equal(new[] { -1f, -1f }, new[] { squirrel.transform.localScale.x, astro.transform.localScale.x });
         Assert.Equal(-0.3f, winter.transform.localScale.x);
         Input.SetAxis("Horizontal", 0);
         winter.mobileUIOn = true;
@@ -123,9 +124,9 @@ public class LevelTests : EngineTest
         Engine.Frame();
         Press("Jump");
         Engine.Frame();
-        Assert.Equal(8f, Body(squirrel).velocity.y);
-        Assert.Equal(4, Anim(squirrel).GetInteger("State"));
-        Assert.Equal(new[] { 2, 2 }, new[] { achiws.stats[12], achiws.stats[13] });
+        Assert.Equal(new[] { 8f, 8f }, new[] { Body(squirrel).velocity.y, Body(astro).velocity.y });
+        Assert.Equal(new[] { 4, 4 }, new[] { Anim(squirrel).GetInteger("State"), Anim(astro).GetInteger("State") });
+        Assert.Equal(new[] { 3, 3 }, new[] { achiws.stats[12], achiws.stats[13] });
 
         Collider2D box = Box<BoxCollider2D>("Box", "SNOWBOX", winter.transform.position);
         Engine.Frame();
@@ -141,6 +142,18 @@ public class LevelTests : EngineTest
         Assert.Equal(new Vector3(-100, -100, -100), winter.transform.position);
         Assert.Equal(RigidbodyType2D.Static, Body(winter).bodyType);
         Assert.Null(cam.cel);
+
+        // On Android the astro player hands the mobile UI to checkpoint_control before hiding it.
+        checkpoint_control control = Make<checkpoint_control>("CHECKPOINT CONTROL");
+        GameObject mobileUI = new GameObject("MOBILE UI");
+        Make<UIMenuCTRL>("GAMECTRL").MobileUI = mobileUI;
+        Application.platform = RuntimePlatform.Android;
+        Box<BoxCollider2D>("Wave", "WAVE", astro.transform.position);
+        Engine.Frame();
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        Assert.Same(mobileUI, control.MOBILEUI);
+        Assert.False(mobileUI.activeSelf || astro.gameObject.activeSelf);
+        Assert.Equal(2, achiws.achiwmentProgress[0]);
 
         score.LevelScoreApple = 3;
         score.LevelScoreGoldApple = 1;
@@ -309,7 +322,8 @@ public class LevelTests : EngineTest
         EndLevelUI ui = null;
         EndLevelMultiRunnerUI runnerUI = null;
         Rigidbody2D runner = null;
-        SceneManager.RegisterScene("Level44", () => { Level(); squirrel = Player<PlayerManager>(0); ui = EndPanel<EndLevelUI>(endPanel); });
+        PlayerManagerAstro astro = null;
+        SceneManager.RegisterScene("Level44", () => { Level(); astro = Player<PlayerManagerAstro>(0); ui = EndPanel<EndLevelUI>(endPanel); });
         SceneManager.RegisterScene("Level20", () =>
         {
             Level();
@@ -324,9 +338,9 @@ public class LevelTests : EngineTest
         Engine.Seconds(1f);
         score.LevelScoreApple = 2;
         score.LevelScoreGoldApple = 1;
-        Touch(squirrel, sign);
+        Touch(astro, sign);
         Engine.Frame();
-        Assert.True(squirrel == null && ui.btnHome == null && timer.paused && clouds.mute);
+        Assert.True(astro == null && ui.btnHome == null && timer.paused && clouds.mute);
         Assert.Equal(new[] { true, true, true }, Stars(ui));
         Assert.Equal(new[] { "x 2", "x 1", timer.timerText.text }, new[] { ui.appleScoreTxt.text, ui.goldAppleScoreTxt.text, ui.timeScoreTxt.text });
         Assert.StartsWith("0:1:", ui.timeScoreTxt.text);
