@@ -56,12 +56,12 @@ public class CheckPointMulti : MonoBehaviour {
         for (int i = 0; i < 4; i++) {
             if (SaveData.staUseGameData.playerData[i].isPlayerOn && SaveData.staUseGameData.playerData[i].isPlayerDie) {
                 playerObj[i].SetActive(true);
-                // Any player without PlayerManagerMulti1 is taken to be the Winter type.
+                // The astro player has no EnablePlayer; SetActive above brings it back.
                 if (playerObj[i].GetComponent<PlayerManagerMulti1>() != null) {
                     playerObj[i].GetComponent<PlayerManagerMulti1>().EnablePlayer();
                 }
                 else {
-                    playerObj[i].GetComponent<PlayerManagerMultiWinter>().EnablePlayer();
+                    playerObj[i].GetComponent<PlayerManagerMultiWinter>()?.EnablePlayer();
                 }
                 cameraScript.lastPlayer = false;
                 // This runs once per revived player, so the camera's count drops by the number

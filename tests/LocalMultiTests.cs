@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,25 +16,38 @@ public class LocalMultiTests : EngineTest
         SaveData.staUseGameData.countPlayer = on.Length;
     }
 
-    /// <summary>A local player of slot nr, off until the start enables it.</summary>
-    static PlayerManagerMulti1 Player(int nr, Vector3 pos)
+    static void Set(object o, string field, object value) { o.GetType().GetField(field)?.SetValue(o, value); }
+
+    /// <summary>A local player of slot nr (PlayerManagerMulti1, ...Astro or ...Winter), off until the start enables it.</summary>
+    static MonoBehaviour Player(Type kind, int nr, Vector3 pos)
     {
-        PlayerManagerMulti1 p = Make<PlayerManagerMulti1>("Player" + nr);
-        p.tag = "Player" + nr;
+        GameObject g = Go("Player" + nr);
+        g.tag = "Player" + nr;
+        g.transform.position = pos;
+        g.AddComponent<Animator>(); g.AddComponent<Rigidbody2D>(); g.AddComponent<AudioSource>(); g.AddComponent<BoxCollider2D>();
+        MonoBehaviour p = (MonoBehaviour)g.AddComponent(kind);
         p.enabled = false;
-        p.playerNr = nr;
-        p.speedX = 5;
-        p.transform.position = pos;
-        p.gameObject.AddComponent<Animator>();
-        p.gameObject.AddComponent<Rigidbody2D>();
-        p.gameObject.AddComponent<AudioSource>();
-        p.gameObject.AddComponent<BoxCollider2D>();
-        p.grounder = p.transform;
-        p.boom = Go("Boom");
-        p.playerNickCanvas = Go("Nick");
-        p.timerText = MakeText();
-        p.timerTextWynik = MakeText();
+        foreach (var (field, value) in new (string, object)[] { ("playerNr", nr), ("speedX", 5f), ("jumTwoSpeedY", 8f), ("grounder", g.transform),
+            ("boom", Go("Boom")), ("playerNickCanvas", Go("Nick")), ("timerText", MakeText()), ("timerTextWynik", MakeText()) }) Set(p, field, value);
         return p;
+    }
+
+    /// <summary>Gives the players to a start (StartMultiNormal or StartEndlessMulti) in the array of their kind.</summary>
+    static void GivePlayers(MonoBehaviour start, MonoBehaviour[] players)
+    {
+        Set(start, "playerScript", players.OfType<PlayerManagerMulti1>().ToArray());
+        Set(start, "playerScriptWinter", players.OfType<PlayerManagerMultiWinter>().ToArray());
+        Set(start, "playerScriptAstro", players.OfType<PlayerManagerMultiAstro>().ToArray());
+    }
+
+    /// <summary>A scrolled track tile: two animated children.</summary>
+    static GameObject Tile(string name, float x, GameObject parent = null)
+    {
+        GameObject t = Go(name);
+        t.transform.SetParent(parent?.transform);
+        t.transform.position = new Vector3(x, 0, 0);
+        Make<Animator>("A", t); Make<Animator>("B", t);
+        return t;
     }
 
     static Text[] Texts(int n) { return Enumerable.Range(0, n).Select(i => MakeText("T" + i)).ToArray(); }
@@ -42,12 +56,14 @@ public class LocalMultiTests : EngineTest
     {
         Make<Camera>("Main Camera").tag = "MainCamera";
         Make<AudioSource>("Sound", Go("Clouds"));
+        Resources.Register("Prefab/Boom", Go("Boom"));
     }
 
     [Fact]
     public void EndlessRoundRanksByApplesAndCoopKeepsRecord()
     {
-        foreach (bool coop in new[] { false, true })
+        foreach (var (coop, kind) in new[] { (false, typeof(PlayerManagerMulti1)), (false, typeof(PlayerManagerMultiAstro)),
+            (true, typeof(PlayerManagerMultiWinter)), (true, typeof(PlayerManagerMulti1)) })
         {
             Engine.Reset();
             SaveData.staUseGameData = new GameDataClass(6);
@@ -89,18 +105,35 @@ public class LocalMultiTests : EngineTest
             start.levelInfUI = Go("Info"); start.timerStartGame = MakeText(); start.redFlare = Go("Flare", false);
             start.playerStarEndUI = Gos(4); start.playerOnOffPanel = Gos(4); start.playerStatUi = Gos(4, true);
             start.playerScens = Gos(4, true);
-            start.playerScript = new PlayerManagerMulti1[4];
+            MonoBehaviour[] ps = new MonoBehaviour[4];
             start.toxicWaveScript = new ToxicWave[4];
+            // Per split screen: its camera, player and wave; screens 1 and 2 also spawn clouds and birds at
+            // their camera and scroll track tiles after their player.
+            GameObject prefabs = Go("Prefabs", false), cloud = Go("Cloud"), bird = Go("Bird"), tile = Tile("Tile", 0, prefabs);
+            foreach (GameObject g in new[] { cloud, bird }) { g.transform.SetParent(prefabs.transform); g.AddComponent<MoveClouds>(); }
+            RandomSceneScroll.sceneRandEndlArray = new int[1000];
             for (int i = 0; i < 4; i++)
             {
-                Make<Camera>("Cam", start.playerScens[i]);
-                PlayerManagerMulti1 p = start.playerScript[i] = Player(i + 1, new Vector3(0, 10 * i, 0));
-                p.scriptManagerRun = run; p.scriptManagerCoop = coopManager;
+                GameObject camera = Make<Camera>("Cam", start.playerScens[i]).gameObject;
+                start.playerScens[i].transform.position = new Vector3(0, 10 * i, 0);
+                MonoBehaviour p = ps[i] = Player(kind, i + 1, new Vector3(0, 10 * i, 0));
+                Set(p, "scriptManagerRun", run); Set(p, "scriptManagerCoop", coopManager);
+                if (i < 2)
+                {
+                    CloudsSpawnerMulti clouds = Make<CloudsSpawnerMulti>();
+                    clouds.prefabCloud = new[] { cloud }; clouds.playerCam = camera; clouds.delay = 1;
+                    BirdSpawnerMulti birds = Make<BirdSpawnerMulti>();
+                    birds.prefabCloud = new[] { bird }; birds.playerCam = camera; birds.delay = 1;
+                    ScrollingObjectMulti tiles = Make<ScrollingObjectMulti>();
+                    for (int k = 0; k < 3; k++) Tile("L" + i + k, 2 * k, tiles.gameObject);
+                    tiles.backgroundSize = 2; tiles.player = p.transform; tiles.prefBackgrundAll = new[] { tile };
+                }
                 ToxicWave w = start.toxicWaveScript[i] = Make<ToxicWave>("Wave");
                 w.enabled = false; w.tag = "WAVE"; w.speedWave = 10; w.endMenu = Go("Menu", false);
                 w.rbPlayer = p.GetComponent<Rigidbody2D>(); w.gameObject.AddComponent<BoxCollider2D>();
                 w.transform.position = new Vector3(-4, 10 * i, 0);
             }
+            GivePlayers(start, ps);
             Engine.Frame();
             if (!coop)
             {
@@ -113,11 +146,18 @@ public class LocalMultiTests : EngineTest
             score.AddAppleEndless(2, 1);
             score.AddAppleEndless(5, 2);
             Press(KeyCode.Space);
+            Input.SetAxis("Horizontal0", 1);
             Engine.Seconds(3.4f);
             Assert.Equal("GO", start.timerStartGame.text);
             Assert.False(SaveData.staUseGameData.multiPlayerEndLevel);
             Engine.Seconds(1f);
             Assert.True(SaveData.staUseGameData.multiPlayerEndLevel);
+            Assert.False(ps[0].gameObject.activeSelf);
+            // Player 1 ran past one tile: its first tile went and one came after its last; player 2's stayed.
+            Assert.True(GameObject.Find("L00") == null && GameObject.Find("L10") != null);
+            Assert.Equal(6f, GameObject.Find("Tile(Clone)").transform.position.x);
+            foreach (string name in new[] { "Cloud(Clone)", "Bird(Clone)" })
+                Assert.Equal(new[] { 0f, 10f }, UnityEngine.Object.FindObjectsOfType<MoveClouds>().Where(m => m.name == name).Select(m => m.transform.position.y).Distinct().OrderBy(y => y));
             Assert.True(GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
             Assert.True(endUI.activeSelf);
             if (coop)
@@ -140,13 +180,13 @@ public class LocalMultiTests : EngineTest
     }
 
     StartMultiNormal start;
-    PlayerManagerMulti1[] players = new PlayerManagerMulti1[4];
+    MonoBehaviour[] players = new MonoBehaviour[4];
     ScoreCountMultiNormal score;
     CameraResizeFollow cam;
     GameObject scripts;
 
     /// <summary>A local normal level: score, timer, camera, players 1-4 (off until the start) and the start.</summary>
-    void NormalLevel(bool vs)
+    void NormalLevel(bool vs, Type kind)
     {
         World();
         cam = Camera.main.gameObject.AddComponent<CameraResizeFollow>();
@@ -169,13 +209,13 @@ public class LocalMultiTests : EngineTest
         start.playerEndUi = Gos(4); start.playerStatUi = Gos(4); start.playerUpName = Gos(4); start.playerStarEndUI = Gos(4);
         for (int i = 0; i < 4; i++)
         {
-            players[i] = Player(i + 1, new Vector3(10 * i, 0, 0));
+            players[i] = Player(kind, i + 1, new Vector3(10 * i, 0, 0));
             players[i].gameObject.SetActive(false);
-            players[i].normalMulti = true;
+            Set(players[i], "normalMulti", true);
             start.playerEndUi[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(100 * i, 50);
             start.playerStatUi[i].GetComponent<RectTransform>().anchorMin = new Vector2(i, 0);
         }
-        start.playerScript = players;
+        GivePlayers(start, players);
         start.playerObj = players.Select(p => p.gameObject).ToArray();
         cam.cel = start.playerObj;
     }
@@ -196,7 +236,7 @@ public class LocalMultiTests : EngineTest
         SaveData.staUseGameData.playerData[0].inputChoose = 3;
         SaveData.staUseGameData.startPosCount = 2;
         SaveData.staUseGameData.starToWin = 2;
-        NormalLevel(true);
+        NormalLevel(true, typeof(PlayerManagerMulti1));
         ManagerMultiNormalVS vs = scripts.AddComponent<ManagerMultiNormalVS>();
         TranslationManager.languageDictionary["win"] = "To win: {0}";
         Translate tr = Make<Translate>("Win");
@@ -295,19 +335,19 @@ public class LocalMultiTests : EngineTest
         return c;
     }
 
-    ManagerMultiNormalCoop CoopLevel()
+    ManagerMultiNormalCoop CoopLevel(Type kind)
     {
         Players(1, 2);
         SaveData.staUseGameData.modeID = 1;
         SaveData.staUseGameData.singlePlayerMode = false;
-        NormalLevel(false);
+        NormalLevel(false, kind);
         ManagerMultiNormalCoop coop = scripts.AddComponent<ManagerMultiNormalCoop>();
         coop.playerfoxInMenu = Gos(4); coop.nrCurrentLevel = 3; coop.recordMMssSS = 999999;
         coop.endUITeam = Go("Win", false); coop.endUILoseTeam = Go("Lose", false); coop.endPointPlayerUI = Go("Points", false);
         coop.levInfoAppNoAppGoTime = Texts(5); coop.stars = Gos(3); coop.playerSingleEndScoreUI = Gos(4);
         coop.appleTeamScoreTxt = MakeText(); coop.goldAppleTeamScoreTxt = MakeText(); coop.timeTeamScoreTxt = MakeText(); coop.teamScoreTxt = MakeText();
         coop.pScoreAppleText = Texts(4); coop.pScoreGoldAppleText = Texts(4); coop.pScoreAppleGame = Texts(4); coop.LoseWinTxt = Texts(4);
-        foreach (PlayerManagerMulti1 p in players) p.scriptManagerNormalCoop = coop;
+        foreach (MonoBehaviour p in players) Set(p, "scriptManagerNormalCoop", coop);
         Engine.Frame();
         Press(KeyCode.Space);
         Engine.Seconds(3f);
@@ -318,7 +358,7 @@ public class LocalMultiTests : EngineTest
     public void LocalCoopLosesApplesRevivesAndWinsOrLoses()
     {
         SaveData.staUseGameData.lvlMultiNormalCoopBestStars[3] = 1;
-        ManagerMultiNormalCoop coop = CoopLevel();
+        ManagerMultiNormalCoop coop = CoopLevel(typeof(PlayerManagerMulti1));
         CheckPointMulti check = Make<CheckPointMulti>("CHECKPOINT");
         check.transform.position = new Vector3(50, 0, 0);
         check.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -346,12 +386,50 @@ public class LocalMultiTests : EngineTest
 
         Engine.Reset();
         CheckPointMulti.instance = null;
-        coop = CoopLevel();
+        coop = CoopLevel(typeof(PlayerManagerMulti1));
         Sign(players[0].transform.position, "SIGNLVL");
         Sign(players[1].transform.position, "GROUND");
         Engine.Frame();
         Assert.True(coop.endUILoseTeam.activeSelf && !coop.endUITeam.activeSelf);
         Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void AstroAndWinterPlayersRunOnTheirOwnAxesJumpDieAndFinish()
+    {
+        foreach (Type kind in new[] { typeof(PlayerManagerMultiAstro), typeof(PlayerManagerMultiWinter) })
+        {
+            Engine.Reset();
+            SaveData.staUseGameData = new GameDataClass(6);
+            CheckPointMulti.instance = null;
+            CheckPointMulti check = Make<CheckPointMulti>("CHECKPOINT");
+            check.transform.position = new Vector3(50, 0, 0);
+            check.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            check.sign = Go("Sign", false);
+            ManagerMultiNormalCoop coop = CoopLevel(kind);
+            check.playerObj = start.playerObj;
+            float[] x = players.Select(p => p.transform.position.x).ToArray();
+            Input.SetAxis("Horizontal1", 1);
+            Engine.Seconds(0.5f);
+            Input.SetAxis("Horizontal1", 0);
+            Press("Jump0");
+            Assert.Equal(x[0], players[0].transform.position.x);
+            Assert.InRange(players[1].transform.position.x - x[1], 2.4f, 2.6f);
+            Assert.Equal(new[] { 8f, 0f }, players.Take(2).Select(p => p.GetComponent<Rigidbody2D>().velocity.y));
+
+            Sign(players[1].transform.position, "GROUND");
+            Engine.Frame();
+            Assert.True(coop.playerfoxInMenu[1].activeSelf && SaveData.staUseGameData.playerData[1].isPlayerDie);
+            // Player 1 reaches the checkpoint: player 2 comes back there, and both finish at the sign.
+            players[0].transform.position = check.transform.position;
+            Engine.Frame();
+            Assert.True(players[1].gameObject.activeSelf && !SaveData.staUseGameData.playerData[1].isPlayerDie);
+            Assert.Equal(50f, players[1].transform.position.x);
+            Sign(check.transform.position, "SIGNLVL");
+            Engine.Seconds(2f);
+            Assert.True(players[0] == null && players[1] == null && coop.endUITeam.activeSelf && !coop.endUILoseTeam.activeSelf);
+            Assert.Empty(Engine.errors);
+        }
     }
 
     [Fact]
