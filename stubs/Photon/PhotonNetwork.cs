@@ -309,12 +309,16 @@ public static class PhotonNetwork
     {
         GameObject prefab = Resources.Load(prefabName) as GameObject;
         if (prefab == null) { Debug.LogError("PhotonNetwork.Instantiate: no prefab in Resources: " + prefabName); return null; }
-        GameObject go = UnityEngine.Object.Instantiate(prefab, position, rotation);
-        foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
+        // As in PUN, the clone's views have their ids and owner before its scripts wake (Awake, OnEnable).
+        PhotonView[] views = prefab.GetComponentsInChildren<PhotonView>(true);
+        var kept = views.Select(v => (v.viewID, v.ownerId)).ToArray();
+        foreach (PhotonView view in views)
         {
             view.viewID = Math.Max(owner, 1) * 1000 + ++lastViewId % 1000;
             view.ownerId = owner;
         }
+        GameObject go = UnityEngine.Object.Instantiate(prefab, position, rotation);
+        for (int i = 0; i < views.Length; i++) { views[i].viewID = kept[i].viewID; views[i].ownerId = kept[i].ownerId; }
         return go;
     }
 }
