@@ -69,7 +69,7 @@ public class PlayerManagerNetwork1 : Photon.MonoBehaviour
         rb = GetComponent<Rigidbody2D>();
         audioPlayer = GetComponent<AudioSource>();
         facingRight = true;
-        StartEndlessNetwork.instance.scrollingObject.player = GetComponent<Transform>();
+        if (m_PhotonView.isMine) StartEndlessNetwork.instance.scrollingObject.player = GetComponent<Transform>();
 
         // Only level play looks up the scene's CHECKPOINT object.
         if (normalMulti)

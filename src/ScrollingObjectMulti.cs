@@ -105,23 +105,23 @@ public class ScrollingObjectMulti : MonoBehaviour
 		// travelled, e.g. 4.6 sizes gives 4.
 		nrScrollScene = (int)((player.position.x - playerFirstStartPosX)/backgroundSize);
 
-		if(nrScrollScene > 2) { //B&L
+		if(nrScrollScene > 3) { //B&L
 			Debug.Log("NscrollSc " + (nrScrollScene - 4));
 			nextScene = new Vector3(firstLayerPosX
 				+ (nrScrollScene - 1) * backgroundSize, -1, 0);
-			// Uses table entries one step behind nrScrollScene, matching the offset ScrollRight
-			// uses, so the same scenes come back.
-			prefBackTemp = Instantiate(prefBackgrundAll[RandomSceneScroll.sceneRandEndlArray[nrScrollScene - 3]], nextScene, Quaternion.identity);
+			// Builds the pieces ScrollRight leaves after nrScrollScene - 1 scenes, and Update adds
+			// the next one, so the same scenes come back.
+			prefBackTemp = Instantiate(prefBackgrundAll[RandomSceneScroll.sceneRandEndlArray[nrScrollScene - 4]], nextScene, Quaternion.identity);
 			layers[0] = prefBackTemp.transform;
 			
 			nextScene = new Vector3(firstLayerPosX
 				+ (nrScrollScene) * backgroundSize, -1, 0);
-			prefBackTemp = Instantiate(prefBackgrundAll[RandomSceneScroll.sceneRandEndlArray[nrScrollScene - 2]], nextScene, Quaternion.identity);
+			prefBackTemp = Instantiate(prefBackgrundAll[RandomSceneScroll.sceneRandEndlArray[nrScrollScene - 3]], nextScene, Quaternion.identity);
 			layers[1] = prefBackTemp.transform;
 
 			nextScene = new Vector3(firstLayerPosX
 				+ (nrScrollScene + 1) * backgroundSize, -1, 0);
-			prefBackTemp = Instantiate(prefBackgrundAll[RandomSceneScroll.sceneRandEndlArray[nrScrollScene - 1]], nextScene, Quaternion.identity);
+			prefBackTemp = Instantiate(prefBackgrundAll[RandomSceneScroll.sceneRandEndlArray[nrScrollScene - 2]], nextScene, Quaternion.identity);
 			layers[2] = prefBackTemp.transform;
 
 			nrScrollScene --;

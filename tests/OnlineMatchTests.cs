@@ -156,6 +156,144 @@ public class OnlineMatchTests : EngineTest
         Assert.Empty(Engine.errors);
     }
 
+    /// <summary>Another client's copy of a prefab, owned by that player from its first wake.</summary>
+    static GameObject Copy(GameObject prefab, int owner, float x)
+    {
+        PhotonView view = prefab.GetComponent<PhotonView>();
+        view.ownerId = owner;
+        GameObject copy = Object.Instantiate(prefab, new Vector3(x, 0, 0), Quaternion.identity);
+        view.ownerId = 0;
+        return copy;
+    }
+
+    /// <summary>An endless scene piece: two animated layers under one root.</summary>
+    static GameObject Piece(string name, GameObject piece)
+    {
+        piece.name = name;
+        Make<Animator>("Front", piece); Make<Animator>("Back", piece);
+        return piece;
+    }
+
+    static string[] Pieces()
+    {
+        return Object.FindObjectsOfType<Animator>().Select(a => a.transform.parent).Where(t => t != null && t.parent == null).Distinct()
+            .OrderBy(t => t.position.x).Select(t => t.name + "@" + t.position.x).ToArray();
+    }
+
+    [Fact]
+    public void EndlessVersusSharesSceneOrderScoresAndSpectates()
+    {
+        SaveData.staUseGameData.gameStyleID = 0;
+        SaveData.staUseGameData.modeID = 0;
+        PhotonPlayer[] players = Room(true, "Bob");
+        SceneBase();
+        GameObject cam = GameObject.Find("Main Camera");
+        cam.AddComponent<Camera>();
+        cam.tag = "MainCamera";
+        GameObject player = PlayerPrefab();
+        player.GetComponent<PlayerNetOptions>().endlessMode = true;
+        player.GetComponent<PlayerManagerNetwork>().speedX = 25;
+        ScoreCountEndless score = Make<ScoreCountEndless>("Scripts");
+        score.gameObject.AddComponent<PhotonView>();
+        score.gameObject.AddComponent<AudioSource>();
+        score.scoreNet = score.vsMode = true;
+        score.playersScore = Texts(2, "PScore");
+        ApplePointEndless apple = Thing<ApplePointEndless>("Apple", 5);
+        apple.gameObject.AddComponent<SpriteRenderer>(); apple.gameObject.AddComponent<ParticleSystem>();
+        apple.applePoint = 2;
+        ToxicWave wave = Make<ToxicWave>("Wave");
+        wave.enabled = false;
+        wave.endMenu = Objects(1, "EndMenu")[0];
+        wave.transform.position = new Vector3(-20, 0, 0);
+
+        // The scroll follows the camera: three start pieces, then pieces from the shared order.
+        ScrollingObjectMulti scroll = Make<ScrollingObjectMulti>("Scroll");
+        for (int i = 0; i < 3; i++) Piece("Start" + i, new GameObject()).transform.SetParent(scroll.transform);
+        for (int i = 0; i < 3; i++) scroll.transform.GetChild(i).position = new Vector3(10 * i, -1, 0);
+        scroll.backgroundSize = 10;
+        scroll.prefBackgrundAll = Enumerable.Range(0, 6).Select(i => Piece("Scene" + i, Prefab("Scene" + i))).ToArray();
+        scroll.player = cam.transform;
+
+        InstantiatePlayerNet spawner = Make<InstantiatePlayerNet>("Spawner");
+        spawner.instPlayerEndless = true;
+        spawner.SpawnPositions = Points(0);
+        spawner.PrefabsToInstantiate = new[] { player };
+        StartEndlessNetwork start = Make<StartEndlessNetwork>("StartGame");
+        start.gameObject.AddComponent<PhotonView>();
+        start.readyPlayersTxt = MakeText("Ready");
+        start.levelInfUI = new GameObject("LevelInfo");
+        start.timerStartGame = MakeText("Countdown");
+        start.redFlare = Objects(1, "Flare")[0];
+        start.playerStatUi = Objects(2, "Stat");
+        start.playersName = Texts(2, "Name");
+        start.toxicWaveScript = wave;
+        start.lotSceneRandom = 5;
+        start.scrollingObject = scroll;
+        Engine.Frame();
+
+        Assert.Equal("Ready Players: 1/2", start.readyPlayersTxt.text);
+        Assert.Equal(new[] { "Ann", "Bob" }, start.playersName.Select(t => t.text));
+        Assert.True(start.playerStatUi[1].activeSelf);
+        int[] order = RandomSceneScroll.sceneRandEndlArray;
+        Assert.Equal(start.sceneRandEndlArray, order);
+        Assert.True(order.Distinct().Count() > 1 && order.All(i => i >= 0 && i < 5));
+        GameObject mine = InstantiatePlayerNet.localPlayer;
+        Assert.Same(mine.GetComponent<Rigidbody2D>(), ToxicWave.instance.rbPlayer);
+        GameObject his = Copy(player, players[1].ID, 47);
+        Engine.Frame();
+        Assert.False(his.GetComponent<BoxCollider2D>().enabled);
+        Assert.Null(his.GetComponent<Rigidbody2D>());
+
+        start.photonView.RPC("AddReadyPlayer", PhotonTargets.MasterClient);
+        Assert.Equal("Ready Players: 2/2", start.readyPlayersTxt.text);
+        Press(KeyCode.Space);
+        Assert.Equal("3", start.timerStartGame.text);
+        Engine.Seconds(3.52f);
+        Assert.True(mine.GetComponent<PlayerManagerNetwork>().enabled);
+        Assert.True(wave.enabled);
+        Assert.True(GamePhotonManager.isGameStart);
+
+        // Ann runs 35 m: the new pieces come in the shared order; her apple shows per player.
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(1.4f);
+        Input.SetAxis("Horizontal", 0);
+        Assert.True(wave.transform.position.x > -15);
+        Assert.Equal(new[] { 0, 1, 2 }.Select(i => "Scene" + order[i] + "(Clone)@" + (30 + 10 * i)), Pieces().Where(n => n.StartsWith("Scene")));
+        Assert.Equal(2, PhotonNetwork.player.GetScore());
+        players[1].SetScore(3);
+        score.photonView.RPC("ActualAllScore", PhotonTargets.All);
+        Assert.Equal(new[] { "x 2", "x 3" }, score.playersScore.Select(t => t.text));
+
+        // Watching the other players: the camera goes to Bob, and the pieces are built where he is.
+        ChangeSeePlayer see = Make<ChangeSeePlayer>("SeeOther");
+        Engine.Frame();
+        see.ChangePlayer();
+        Assert.Same(his, CameraFollow.instance.cel);
+        Assert.Equal(new Vector3(47, 0, -10), cam.transform.position);
+        Engine.Frame();
+        Assert.Equal(new[] { 1, 2, 3 }.Select(i => "Scene" + order[i] + "(Clone)@" + (30 + 10 * i)), Pieces());
+        see.ChangePlayer();
+        Assert.Same(mine, CameraFollow.instance.cel);
+
+        // The other endless player script: copies named and tagged by owner, only Ann's moves, the scroll follows hers.
+        GameObject p1 = Prefab("PlayerNet1", typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource));
+        PlayerManagerNetwork1 pm1 = p1.AddComponent<PlayerManagerNetwork1>();
+        pm1.name = MakeText("Label", p1);
+        pm1.grounder = p1.transform;
+        pm1.speedX = 5;
+        GameObject mine1 = PhotonNetwork.Instantiate("PlayerNet1", Vector3.zero, Quaternion.identity, 0);
+        GameObject his1 = Copy(p1, players[1].ID, 0);
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(0.2f);
+        Assert.Equal(new[] { "Player1", "Player2" }, new[] { mine1.tag, his1.tag });
+        Assert.Equal(new[] { "Ann", "Bob" }, new[] { mine1, his1 }.Select(g => g.GetComponentInChildren<Text>().text));
+        Assert.Equal("Bob", SaveData.staUseGameData.playerData[1].playerName);
+        Assert.Null(his1.GetComponent<PlayerManagerNetwork1>());
+        Assert.True(mine1.transform.position.x > 0.5f && his1.transform.position.x == 0);
+        Assert.Same(mine1.transform, scroll.player);
+        Assert.Empty(Engine.errors);
+    }
+
     static T Thing<T>(string name, float x, string tag = "Untagged", bool trigger = true) where T : Component
     {
         T c = Make<T>(name);
