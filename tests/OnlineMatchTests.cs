@@ -411,6 +411,77 @@ public class OnlineMatchTests : EngineTest
         Assert.Empty(Engine.errors);
     }
 
+    [Fact]
+    public void WinterVersusGuestSwapsOutfitsBreaksBoxesTakesCratesAndKills()
+    {
+        SaveData.staUseGameData.gameStyleID = 1;
+        SaveData.staUseGameData.modeID = 0;
+        SaveData.staUseGameData.boughtHats = new System.Collections.Generic.List<int> { 0 };
+        SaveData.staUseGameData.boughtShirts = SaveData.staUseGameData.boughtSuits = SaveData.staUseGameData.boughtHats;
+        PlayerPrefs.SetInt("hatID", 1); PlayerPrefs.SetInt("shirtID", 1); PlayerPrefs.SetInt("suitID", 1);
+        PhotonPlayer[] players = Room(false, "Zed");
+        SceneBase();
+        Make<AudioSource>("Scripts");
+        ScoreCount score = NetScore(true);
+        players[0].SetScore(201);
+        GameObject player = PlayerPrefab();
+        player.GetComponent<PlayerManagerNetwork>().winterPlayer = true;
+        SpriteRenderer[] r = Enumerable.Range(0, 9).Select(i => Make<SpriteRenderer>("R" + i, player)).ToArray();
+        Customizable_Character c = player.AddComponent<Customizable_Character>();
+        c.hatRenderers = r.Take(2).ToArray(); c.shirtRenderer = r[2]; c.rightSleve = r[3]; c.leftSleve = r[4]; c.suitRenderers = r.Skip(4).ToArray();
+        CustomizationControll wear = player.AddComponent<CustomizationControll>();
+        wear.netMode = true;
+        wear.price = new float[3];
+        wear.hats = wear.shirts = wear.rightSleves = wear.leftSleves = new[] { new Sprite(), new Sprite() };
+        wear.suits = Enumerable.Range(0, 10).Select(i => new Sprite()).ToArray();
+        Resources.Register("Prefab/SnowBoxFlashNet", Prefab("SnowBoxFlashNet"));
+        SnowBoxNet box = Thing<SnowBoxNet>("SnowBox", 1, "SNOWBOX", false);
+        setNewOwner crate = Thing<setNewOwner>("Crate", 2.5f, "CRATE", false);
+        ApplePointNet apple = Thing<ApplePointNet>("Apple", 3.5f);
+        apple.gameObject.AddComponent<SpriteRenderer>();
+        apple.getPoint = Prefab("GetPoint");
+        EnemieWinterJump blob = Thing<EnemieWinterJump>("Blob", 6, "Untagged", false);
+        blob.gameObject.AddComponent<Rigidbody2D>(); blob.gameObject.AddComponent<Animator>();
+        blob.gameObject.AddComponent<ParticleSystem>(); blob.gameObject.AddComponent<SpriteRenderer>();
+        blob.walkDist = 5;
+        Make<BlobWinterKillSpot>("KillSpot", blob.gameObject).gameObject.AddComponent<BoxCollider2D>().transform.localPosition = Vector3.zero;
+        Engine.Frame();
+
+        // This client's player reads its own outfit as it wakes and sends it; Zed's arrives by his reply.
+        GameObject mine = PhotonNetwork.Instantiate("PlayerNet", new Vector3(-1, 0, 0), Quaternion.identity, 0);
+        Assert.Same(wear.hats[1], mine.GetComponent<Customizable_Character>().hatRenderers[0].sprite);
+        PlayerData d = SaveData.staUseGameData.playerData[2];
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { d.hatID, d.shirtID, d.suitID });
+        GameObject his = Copy(player, players[0].ID, -5);
+        Engine.Frame();
+        his.GetComponent<PhotonView>().RPC("LoadNetworkSuit", PhotonTargets.All, new[] { 0, 1, 0 });
+        Customizable_Character hc = his.GetComponent<Customizable_Character>();
+        Assert.Equal(new[] { wear.hats[0], wear.shirts[1], wear.suits[0] }, new[] { hc.hatRenderers[1].sprite, hc.shirtRenderer.sprite, hc.suitRenderers[0].sprite });
+        Assert.Equal(1, SaveData.staUseGameData.playerData[1].shirtID);
+
+        // The blob waits for the shared timer; Ann slides right through the box, the crate, the apple and the blob.
+        Engine.Frames(5);
+        Assert.Equal(6f, blob.transform.position.x);
+        mine.GetComponent<PlayerManagerNetwork>().enabled = true;
+        LevelTimerNet.instance.paused = false;
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(0.5f);
+        Assert.NotNull(GameObject.Find("SnowBoxFlashNet(Clone)"));
+        Engine.Seconds(0.3f);
+        Assert.True(box == null);
+        Assert.True(crate.GetComponent<PhotonView>().isMine);
+        Assert.Equal(players[1].ID, crate.GetComponent<PhotonView>().ownerId);
+        Assert.Equal(new[] { "x 2", "x 1" }, score.playersScoreNormal.Take(2).Select(t => t.text));
+        Assert.Equal(new[] { "x 1", "x 0" }, score.playersScoreGold.Take(2).Select(t => t.text));
+        Assert.True(blob.transform.position.x > 6);
+        Engine.Seconds(0.8f);
+        Assert.True(blob.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Null(blob.GetComponent<Rigidbody2D>());
+        Engine.Seconds(0.5f);
+        Assert.True(blob == null);
+        Assert.Empty(Engine.errors);
+    }
+
     /// <summary>Rows under one hidden table panel.</summary>
     static GameObject[] Rows(int n, string name)
     {
