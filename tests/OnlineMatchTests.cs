@@ -156,6 +156,144 @@ public class OnlineMatchTests : EngineTest
         Assert.Empty(Engine.errors);
     }
 
+    /// <summary>Another client's copy of a prefab, owned by that player from its first wake.</summary>
+    static GameObject Copy(GameObject prefab, int owner, float x)
+    {
+        PhotonView view = prefab.GetComponent<PhotonView>();
+        view.ownerId = owner;
+        GameObject copy = Object.Instantiate(prefab, new Vector3(x, 0, 0), Quaternion.identity);
+        view.ownerId = 0;
+        return copy;
+    }
+
+    /// <summary>An endless scene piece: two animated layers under one root.</summary>
+    static GameObject Piece(string name, GameObject piece)
+    {
+        piece.name = name;
+        Make<Animator>("Front", piece); Make<Animator>("Back", piece);
+        return piece;
+    }
+
+    static string[] Pieces()
+    {
+        return Object.FindObjectsOfType<Animator>().Select(a => a.transform.parent).Where(t => t != null && t.parent == null).Distinct()
+            .OrderBy(t => t.position.x).Select(t => t.name + "@" + t.position.x).ToArray();
+    }
+
+    [Fact]
+    public void EndlessVersusSharesSceneOrderScoresAndSpectates()
+    {
+        SaveData.staUseGameData.gameStyleID = 0;
+        SaveData.staUseGameData.modeID = 0;
+        PhotonPlayer[] players = Room(true, "Bob");
+        SceneBase();
+        GameObject cam = GameObject.Find("Main Camera");
+        cam.AddComponent<Camera>();
+        cam.tag = "MainCamera";
+        GameObject player = PlayerPrefab();
+        player.GetComponent<PlayerNetOptions>().endlessMode = true;
+        player.GetComponent<PlayerManagerNetwork>().speedX = 25;
+        ScoreCountEndless score = Make<ScoreCountEndless>("Scripts");
+        score.gameObject.AddComponent<PhotonView>();
+        score.gameObject.AddComponent<AudioSource>();
+        score.scoreNet = score.vsMode = true;
+        score.playersScore = Texts(2, "PScore");
+        ApplePointEndless apple = Thing<ApplePointEndless>("Apple", 5);
+        apple.gameObject.AddComponent<SpriteRenderer>(); apple.gameObject.AddComponent<ParticleSystem>();
+        apple.applePoint = 2;
+        ToxicWave wave = Make<ToxicWave>("Wave");
+        wave.enabled = false;
+        wave.endMenu = Objects(1, "EndMenu")[0];
+        wave.transform.position = new Vector3(-20, 0, 0);
+
+        // The scroll follows the camera: three start pieces, then pieces from the shared order.
+        ScrollingObjectMulti scroll = Make<ScrollingObjectMulti>("Scroll");
+        for (int i = 0; i < 3; i++) Piece("Start" + i, new GameObject()).transform.SetParent(scroll.transform);
+        for (int i = 0; i < 3; i++) scroll.transform.GetChild(i).position = new Vector3(10 * i, -1, 0);
+        scroll.backgroundSize = 10;
+        scroll.prefBackgrundAll = Enumerable.Range(0, 6).Select(i => Piece("Scene" + i, Prefab("Scene" + i))).ToArray();
+        scroll.player = cam.transform;
+
+        InstantiatePlayerNet spawner = Make<InstantiatePlayerNet>("Spawner");
+        spawner.instPlayerEndless = true;
+        spawner.SpawnPositions = Points(0);
+        spawner.PrefabsToInstantiate = new[] { player };
+        StartEndlessNetwork start = Make<StartEndlessNetwork>("StartGame");
+        start.gameObject.AddComponent<PhotonView>();
+        start.readyPlayersTxt = MakeText("Ready");
+        start.levelInfUI = new GameObject("LevelInfo");
+        start.timerStartGame = MakeText("Countdown");
+        start.redFlare = Objects(1, "Flare")[0];
+        start.playerStatUi = Objects(2, "Stat");
+        start.playersName = Texts(2, "Name");
+        start.toxicWaveScript = wave;
+        start.lotSceneRandom = 5;
+        start.scrollingObject = scroll;
+        Engine.Frame();
+
+        Assert.Equal("Ready Players: 1/2", start.readyPlayersTxt.text);
+        Assert.Equal(new[] { "Ann", "Bob" }, start.playersName.Select(t => t.text));
+        Assert.True(start.playerStatUi[1].activeSelf);
+        int[] order = RandomSceneScroll.sceneRandEndlArray;
+        Assert.Equal(start.sceneRandEndlArray, order);
+        Assert.True(order.Distinct().Count() > 1 && order.All(i => i >= 0 && i < 5));
+        GameObject mine = InstantiatePlayerNet.localPlayer;
+        Assert.Same(mine.GetComponent<Rigidbody2D>(), ToxicWave.instance.rbPlayer);
+        GameObject his = Copy(player, players[1].ID, 47);
+        Engine.Frame();
+        Assert.False(his.GetComponent<BoxCollider2D>().enabled);
+        Assert.Null(his.GetComponent<Rigidbody2D>());
+
+        start.photonView.RPC("AddReadyPlayer", PhotonTargets.MasterClient);
+        Assert.Equal("Ready Players: 2/2", start.readyPlayersTxt.text);
+        Press(KeyCode.Space);
+        Assert.Equal("3", start.timerStartGame.text);
+        Engine.Seconds(3.52f);
+        Assert.True(mine.GetComponent<PlayerManagerNetwork>().enabled);
+        Assert.True(wave.enabled);
+        Assert.True(GamePhotonManager.isGameStart);
+
+        // Ann runs 35 m: the new pieces come in the shared order; her apple shows per player.
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(1.4f);
+        Input.SetAxis("Horizontal", 0);
+        Assert.True(wave.transform.position.x > -15);
+        Assert.Equal(new[] { 0, 1, 2 }.Select(i => "Scene" + order[i] + "(Clone)@" + (30 + 10 * i)), Pieces().Where(n => n.StartsWith("Scene")));
+        Assert.Equal(2, PhotonNetwork.player.GetScore());
+        players[1].SetScore(3);
+        score.photonView.RPC("ActualAllScore", PhotonTargets.All);
+        Assert.Equal(new[] { "x 2", "x 3" }, score.playersScore.Select(t => t.text));
+
+        // Watching the other players: the camera goes to Bob, and the pieces are built where he is.
+        ChangeSeePlayer see = Make<ChangeSeePlayer>("SeeOther");
+        Engine.Frame();
+        see.ChangePlayer();
+        Assert.Same(his, CameraFollow.instance.cel);
+        Assert.Equal(new Vector3(47, 0, -10), cam.transform.position);
+        Engine.Frame();
+        Assert.Equal(new[] { 1, 2, 3 }.Select(i => "Scene" + order[i] + "(Clone)@" + (30 + 10 * i)), Pieces());
+        see.ChangePlayer();
+        Assert.Same(mine, CameraFollow.instance.cel);
+
+        // The other endless player script: copies named and tagged by owner, only Ann's moves, the scroll follows hers.
+        GameObject p1 = Prefab("PlayerNet1", typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource));
+        PlayerManagerNetwork1 pm1 = p1.AddComponent<PlayerManagerNetwork1>();
+        pm1.name = MakeText("Label", p1);
+        pm1.grounder = p1.transform;
+        pm1.speedX = 5;
+        GameObject mine1 = PhotonNetwork.Instantiate("PlayerNet1", Vector3.zero, Quaternion.identity, 0);
+        GameObject his1 = Copy(p1, players[1].ID, 0);
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(0.2f);
+        Assert.Equal(new[] { "Player1", "Player2" }, new[] { mine1.tag, his1.tag });
+        Assert.Equal(new[] { "Ann", "Bob" }, new[] { mine1, his1 }.Select(g => g.GetComponentInChildren<Text>().text));
+        Assert.Equal("Bob", SaveData.staUseGameData.playerData[1].playerName);
+        Assert.Null(his1.GetComponent<PlayerManagerNetwork1>());
+        Assert.True(mine1.transform.position.x > 0.5f && his1.transform.position.x == 0);
+        Assert.Same(mine1.transform, scroll.player);
+        Assert.Empty(Engine.errors);
+    }
+
     static T Thing<T>(string name, float x, string tag = "Untagged", bool trigger = true) where T : Component
     {
         T c = Make<T>(name);
@@ -269,6 +407,77 @@ public class OnlineMatchTests : EngineTest
         blob.KillBlob();
         Assert.True(blob.GetComponentInChildren<ParticleSystem>().isPlaying);
         Engine.Seconds(2.1f);
+        Assert.True(blob == null);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void WinterVersusGuestSwapsOutfitsBreaksBoxesTakesCratesAndKills()
+    {
+        SaveData.staUseGameData.gameStyleID = 1;
+        SaveData.staUseGameData.modeID = 0;
+        SaveData.staUseGameData.boughtHats = new System.Collections.Generic.List<int> { 0 };
+        SaveData.staUseGameData.boughtShirts = SaveData.staUseGameData.boughtSuits = SaveData.staUseGameData.boughtHats;
+        PlayerPrefs.SetInt("hatID", 1); PlayerPrefs.SetInt("shirtID", 1); PlayerPrefs.SetInt("suitID", 1);
+        PhotonPlayer[] players = Room(false, "Zed");
+        SceneBase();
+        Make<AudioSource>("Scripts");
+        ScoreCount score = NetScore(true);
+        players[0].SetScore(201);
+        GameObject player = PlayerPrefab();
+        player.GetComponent<PlayerManagerNetwork>().winterPlayer = true;
+        SpriteRenderer[] r = Enumerable.Range(0, 9).Select(i => Make<SpriteRenderer>("R" + i, player)).ToArray();
+        Customizable_Character c = player.AddComponent<Customizable_Character>();
+        c.hatRenderers = r.Take(2).ToArray(); c.shirtRenderer = r[2]; c.rightSleve = r[3]; c.leftSleve = r[4]; c.suitRenderers = r.Skip(4).ToArray();
+        CustomizationControll wear = player.AddComponent<CustomizationControll>();
+        wear.netMode = true;
+        wear.price = new float[3];
+        wear.hats = wear.shirts = wear.rightSleves = wear.leftSleves = new[] { new Sprite(), new Sprite() };
+        wear.suits = Enumerable.Range(0, 10).Select(i => new Sprite()).ToArray();
+        Resources.Register("Prefab/SnowBoxFlashNet", Prefab("SnowBoxFlashNet"));
+        SnowBoxNet box = Thing<SnowBoxNet>("SnowBox", 1, "SNOWBOX", false);
+        setNewOwner crate = Thing<setNewOwner>("Crate", 2.5f, "CRATE", false);
+        ApplePointNet apple = Thing<ApplePointNet>("Apple", 3.5f);
+        apple.gameObject.AddComponent<SpriteRenderer>();
+        apple.getPoint = Prefab("GetPoint");
+        EnemieWinterJump blob = Thing<EnemieWinterJump>("Blob", 6, "Untagged", false);
+        blob.gameObject.AddComponent<Rigidbody2D>(); blob.gameObject.AddComponent<Animator>();
+        blob.gameObject.AddComponent<ParticleSystem>(); blob.gameObject.AddComponent<SpriteRenderer>();
+        blob.walkDist = 5;
+        Make<BlobWinterKillSpot>("KillSpot", blob.gameObject).gameObject.AddComponent<BoxCollider2D>().transform.localPosition = Vector3.zero;
+        Engine.Frame();
+
+        // This client's player reads its own outfit as it wakes and sends it; Zed's arrives by his reply.
+        GameObject mine = PhotonNetwork.Instantiate("PlayerNet", new Vector3(-1, 0, 0), Quaternion.identity, 0);
+        Assert.Same(wear.hats[1], mine.GetComponent<Customizable_Character>().hatRenderers[0].sprite);
+        PlayerData d = SaveData.staUseGameData.playerData[2];
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { d.hatID, d.shirtID, d.suitID });
+        GameObject his = Copy(player, players[0].ID, -5);
+        Engine.Frame();
+        his.GetComponent<PhotonView>().RPC("LoadNetworkSuit", PhotonTargets.All, new[] { 0, 1, 0 });
+        Customizable_Character hc = his.GetComponent<Customizable_Character>();
+        Assert.Equal(new[] { wear.hats[0], wear.shirts[1], wear.suits[0] }, new[] { hc.hatRenderers[1].sprite, hc.shirtRenderer.sprite, hc.suitRenderers[0].sprite });
+        Assert.Equal(1, SaveData.staUseGameData.playerData[1].shirtID);
+
+        // The blob waits for the shared timer; Ann slides right through the box, the crate, the apple and the blob.
+        Engine.Frames(5);
+        Assert.Equal(6f, blob.transform.position.x);
+        mine.GetComponent<PlayerManagerNetwork>().enabled = true;
+        LevelTimerNet.instance.paused = false;
+        Input.SetAxis("Horizontal", 1);
+        Engine.Seconds(0.5f);
+        Assert.NotNull(GameObject.Find("SnowBoxFlashNet(Clone)"));
+        Engine.Seconds(0.3f);
+        Assert.True(box == null);
+        Assert.True(crate.GetComponent<PhotonView>().isMine);
+        Assert.Equal(players[1].ID, crate.GetComponent<PhotonView>().ownerId);
+        Assert.Equal(new[] { "x 2", "x 1" }, score.playersScoreNormal.Take(2).Select(t => t.text));
+        Assert.Equal(new[] { "x 1", "x 0" }, score.playersScoreGold.Take(2).Select(t => t.text));
+        Assert.True(blob.transform.position.x > 6);
+        Engine.Seconds(0.8f);
+        Assert.True(blob.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Null(blob.GetComponent<Rigidbody2D>());
+        Engine.Seconds(0.5f);
         Assert.True(blob == null);
         Assert.Empty(Engine.errors);
     }
