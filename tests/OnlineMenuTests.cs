@@ -20,7 +20,7 @@ public class OnlineMenuTests : EngineTest
         }, host);
     }
 
-    static string[] Texts(Transform list, int child) { return list.Cast<Transform>().Select(t => t.GetChild(child).GetComponent<Text>().text).ToArray(); }
+    static string[] Texts(Transform list, int child) { return Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).GetChild(child).GetComponent<Text>().text).ToArray(); }
 
     [Fact]
     public void LobbyListsRoomsJoinsCreatesKicksAndStarts()
@@ -191,7 +191,7 @@ public class OnlineMenuTests : EngineTest
         Engine.Frame();
         Send("gg");
         Assert.Equal(new[] { "<color=green>Ann:_</color>hi", "<color=red>Ann:_</color>gg" },
-            chat.transform.Cast<Transform>().Select(t => t.GetChild(1).GetComponent<Text>().text));
+            Texts(chat.transform, 1));
         Assert.True(chat.transform.GetChild(0).gameObject.activeSelf);
         Assert.Empty(Engine.errors);
     }

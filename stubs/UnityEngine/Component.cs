@@ -19,7 +19,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
@@ -48,13 +47,10 @@ namespace UnityEngine
                     Engine.Call(mb, value ? "OnEnable" : "OnDisable", null);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
     {
-        internal MonoBehaviour owner;
-        internal string methodName;
         internal IEnumerator routine;
         internal object waitingFor;
         internal float resumeAt;
@@ -76,18 +72,13 @@ namespace UnityEngine
 
         public static void print(object message) { Debug.Log(message); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName)
         {
-            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, null, true), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, null, true));
         }
-        public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 
         public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.Key == methodName); }
     }
 }

@@ -30,13 +30,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool mute;
         public bool isPlaying { get; private set; }
         /// <summary>Host: the clips played once, in order.</summary>
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
     }
 
@@ -54,13 +52,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         AnimatorStateInfo state;
-        /// <summary>Host: how long one loop of the current state lasts, in seconds.</summary>
-        public float stateLength = 1f;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
         public void Play(int stateNameHash, int layer, float normalizedTime) { state.fullPathHash = stateNameHash; state.normalizedTime = normalizedTime; }
-        public void Update(float deltaTime) { state.normalizedTime += deltaTime / stateLength; }
+        public void Update(float deltaTime) { state.normalizedTime += deltaTime; }
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
@@ -78,9 +73,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationState this[string name] { get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(); return s; } }
-        public string lastPlayed { get; private set; }
-        public bool Play(string animationName) { lastPlayed = animationName; return true; }
-        public bool Play() { return Play(""); }
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
     }
 
     public class Canvas : Behaviour

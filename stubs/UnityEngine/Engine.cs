@@ -124,7 +124,7 @@ namespace UnityEngine
                     mb.started = true;
                     any = true;
                     object r = Call(mb, "Start", null);
-                    if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                    if (r is IEnumerator e) StartCoroutine(mb, e);
                 });
             }
         }
@@ -181,9 +181,9 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { routine = routine };
             owner.coroutines.Add(co);
             Step(co);
             return co;
@@ -292,9 +292,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        internal static void Reset() { timeScale = 1f; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = 0; }
-        internal static void BeginFrame(float dt) { unscaledDeltaTime = dt; deltaTime = dt * timeScale; time += deltaTime; }
+        internal static void Reset() { timeScale = 1f; fixedDeltaTime = 0.02f; deltaTime = time = 0; }
+        internal static void BeginFrame(float dt) { deltaTime = dt * timeScale; time += deltaTime; }
     }
 }

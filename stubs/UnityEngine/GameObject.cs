@@ -30,7 +30,6 @@ namespace UnityEngine
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -101,7 +100,6 @@ namespace UnityEngine
             return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

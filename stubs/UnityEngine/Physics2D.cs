@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public struct LayerMask
@@ -22,11 +21,10 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints;
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass); }
+        // A force over one fixed step, on a body of mass 1.
+        public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public class Collider2D : Behaviour
@@ -56,10 +54,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.Body; } }
     }
 
     public static class Physics2D
@@ -127,7 +123,7 @@ namespace UnityEngine
             foreach (var (self, other) in new[] { (pair.a, pair.b), (pair.b, pair.a) })
             {
                 if (self.destroyed || other.destroyed) continue;
-                object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self };
+                object arg = trigger ? (object)other : new Collision2D { collider = other };
                 self.gameObject.SendMessage((trigger ? "OnTrigger" : "OnCollision") + phase + "2D", arg);
             }
         }

@@ -73,8 +73,6 @@ namespace UnityEngine.UI
         }
         public List<OptionData> options = new List<OptionData>();
         public int value;
-        public void ClearOptions() { options.Clear(); }
         public void AddOptions(List<string> items) { foreach (string s in items) options.Add(new OptionData(s)); }
-        public void RefreshShownValue() { }
     }
 }
