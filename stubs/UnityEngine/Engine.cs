@@ -45,7 +45,7 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> AllObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
 
         /// <summary>Runs Awake and OnEnable of every component of an active object that has not woken yet.</summary>
-        public static void Awaken() { foreach (GameObject go in AllObjects()) if (go.transform.parent == null) Awaken(go); }
+        internal static void Awaken() { foreach (GameObject go in AllObjects()) if (go.transform.parent == null) Awaken(go); }
 
         internal static void Awaken(GameObject go)
         {
