@@ -99,7 +99,7 @@ public class OptionsShopTests : EngineTest
         Assert.Equal("Apples: 3", apples.text);
         Assert.Equal(" ", flash.text);
         Assert.Equal("Press any key", tap.text);
-        Assert.Equal("Squirrel Lands", typed.text);
+        Assert.Equal("Squirrel Platformer", typed.text);
         Engine.Seconds(0.1f);
         Assert.Equal("Play", flash.text);
 
