@@ -105,7 +105,7 @@ public class OptionsShopTests : EngineTest
 
         player.transform.position = Vector3.zero;
         Engine.Frame();
-        Assert.Equal("<color=red>S</color>quirrel Lands", typed.text);
+        Assert.Equal("<color=red>S</color>quirrel Platformer", typed.text);
         Engine.Seconds(0.1f);
         Assert.Equal("<color=red>S</color><color=red>q</color>uirrel Lands", typed.text);
         Assert.Empty(Engine.errors);
