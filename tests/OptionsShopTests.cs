@@ -107,7 +107,7 @@ public class OptionsShopTests : EngineTest
         Engine.Frame();
         Assert.Equal("<color=red>S</color>quirrel Platformer", typed.text);
         Engine.Seconds(0.1f);
-        Assert.Equal("<color=red>S</color><color=red>q</color>uirrel Lands", typed.text);
+        Assert.Equal("<color=red>S</color><color=red>q</color>uirrel Platformer", typed.text);
         Assert.Empty(Engine.errors);
     }
 
