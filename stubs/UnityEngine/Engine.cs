@@ -98,6 +98,7 @@ namespace UnityEngine
                     ForEachBehaviour(mb => Call(mb, "FixedUpdate", null));
                     Physics2D.Step(Time.fixedDeltaTime);
                 }
+                StartPending();
                 ForEachBehaviour(mb => Call(mb, "Update", null));
                 RunCoroutines(false);
                 RunInvokes();
