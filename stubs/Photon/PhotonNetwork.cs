@@ -240,24 +240,30 @@ public static class PhotonNetwork
     public static bool LeaveRoom(bool becomeInactive = true)
     {
         if (room == null) return false;
-        Room left = room;
         Exit();
-        PhotonServer.Remove(left, player);
         Callback("OnLeftRoom");
         if (autoJoinLobby) events.Add(() => { if (connected) JoinLobby(); });
         return true;
     }
 
+    // The server takes this player out while it still has its actor number, so a leaving master is
+    // replaced.
     static void Exit()
     {
+        Room left = room;
         room = null;
-        player.room = null;
+        PhotonServer.Remove(left, player);
         player.ID = -1;
     }
 
     public static void Disconnect()
     {
-        if (room != null) { Room left = room; Exit(); PhotonServer.Remove(left, player); }
+        if (room != null) Exit();
+        Offline();
+    }
+
+    static void Offline()
+    {
         connected = inLobby = false;
         connectionStateDetailed = ConnectionState.Disconnected;
         Callback("OnDisconnectedFromPhoton");
@@ -268,9 +274,7 @@ public static class PhotonNetwork
     {
         lastRoom = room;
         room = null;
-        connected = inLobby = false;
-        connectionStateDetailed = ConnectionState.Disconnected;
-        Callback("OnDisconnectedFromPhoton");
+        Offline();
     }
 
     public static bool ReconnectAndRejoin()
