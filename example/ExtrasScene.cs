@@ -100,21 +100,8 @@ static partial class Scenes
         BoxCollider2D floor = LevelBody<BoxCollider2D>("Floor", "Untagged", 10, -1);
         floor.size = new Vector2(40, 1);
         floor.gameObject.layer = LevelGroundLayer;
-        GameObject player = LevelBody<BoxCollider2D>("Squirrel", "Player", 0, 0).gameObject;
-        player.AddComponent<Rigidbody2D>();
-        player.AddComponent<Animator>();
-        player.AddComponent<AudioSource>();
-        player.AddComponent<LevelGravity>();
+        GameObject player = LevelSquirrel().gameObject;
         player.AddComponent<ScalePlayerTreasureRoom>().vTempScale = new Vector3(0.5f, 0.5f, 1);
-        PlayerManager squirrel = player.AddComponent<PlayerManager>();
-        squirrel.speedX = 5;
-        squirrel.jumSpeedY = 8;
-        squirrel.jumTwoSpeedY = 6;
-        squirrel.grounder = new GameObject("Grounder").transform;
-        squirrel.grounder.SetParent(player.transform);
-        squirrel.grounder.localPosition = new Vector3(0, -1, 0);
-        squirrel.radius = 0.1f;
-        squirrel.ground = 1 << LevelGroundLayer;
 
         // One panel shared by the progress trophies: apples collected (1) and wardrobe items bought (5).
         TreasureCanvasScript canvas = Add<TreasureCanvasScript>("TrophyPanel");

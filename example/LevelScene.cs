@@ -40,6 +40,26 @@ static partial class Scenes
         return c;
     }
 
+    // The squirrel: runs at 5, jumps at 8 and again at 6, grounded on a floor whose top is at -0.5.
+    static PlayerManager LevelSquirrel()
+    {
+        GameObject player = LevelBody<BoxCollider2D>("Squirrel", "Player", 0, 0).gameObject;
+        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<Animator>();
+        player.AddComponent<AudioSource>();
+        PlayerManager squirrel = player.AddComponent<PlayerManager>();
+        player.AddComponent<LevelGravity>();
+        squirrel.speedX = 5;
+        squirrel.jumSpeedY = 8;
+        squirrel.jumTwoSpeedY = 6;
+        squirrel.grounder = new GameObject("Grounder").transform;
+        squirrel.grounder.SetParent(player.transform);
+        squirrel.grounder.localPosition = new Vector3(0, -0.5f, 0);
+        squirrel.radius = 0.1f;
+        squirrel.ground = 1 << LevelGroundLayer;
+        return squirrel;
+    }
+
     static void LevelApple(float x, float y, bool gold = false)
     {
         ApplePoint apple = LevelBody<CircleCollider2D>(gold ? "GoldApple" : "Apple", "Untagged", x, y, true).gameObject.AddComponent<ApplePoint>();
@@ -71,21 +91,8 @@ static partial class Scenes
         floor.size = new Vector2(110, 1);
         floor.gameObject.layer = LevelGroundLayer;
 
-        // The squirrel: runs at 5, jumps at 8 and again at 6; the floor's top is at -0.5.
-        GameObject player = LevelBody<BoxCollider2D>("Squirrel", "Player", 0, 0).gameObject;
-        player.AddComponent<Rigidbody2D>();
-        player.AddComponent<Animator>();
-        player.AddComponent<AudioSource>();
-        PlayerManager squirrel = player.AddComponent<PlayerManager>();
-        player.AddComponent<LevelGravity>();
-        squirrel.speedX = 5;
-        squirrel.jumSpeedY = 8;
-        squirrel.jumTwoSpeedY = 6;
-        squirrel.grounder = new GameObject("Grounder").transform;
-        squirrel.grounder.SetParent(player.transform);
-        squirrel.grounder.localPosition = new Vector3(0, -0.5f, 0);
-        squirrel.radius = 0.1f;
-        squirrel.ground = 1 << LevelGroundLayer;
+        PlayerManager squirrel = LevelSquirrel();
+        GameObject player = squirrel.gameObject;
         squirrel.boom = LevelHidden("Boom");
         squirrel.Blob = LevelHidden("Blob");
         squirrel.BlobText = LevelText("BlobText", "The squirrel is lost. Replay or Menu.").gameObject;
