@@ -81,9 +81,6 @@ namespace UnityEngine
             copy.activeSelfValue = source.activeSelf;
             map[source] = copy;
             map[source.transform] = copy.transform;
-            copy.transform.localPosition = source.transform.localPosition;
-            copy.transform.localScale = source.transform.localScale;
-            copy.transform.rotation = source.transform.rotation;
             foreach (Component c in source.components)
             {
                 if (c is Transform) continue;
@@ -92,11 +89,8 @@ namespace UnityEngine
                 copy.components.Add(n);
                 map[c] = n;
             }
-            foreach (Transform child in source.transform.children.ToArray())
-            {
-                GameObject cc = CopyTree(child.gameObject, map);
-                cc.transform.SetParent(copy.transform, false);
-            }
+            // The transforms' own fields (position, scale, parent, children) are copied with the rest.
+            foreach (Transform child in source.transform.children) CopyTree(child.gameObject, map);
             return copy;
         }
 
