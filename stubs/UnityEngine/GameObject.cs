@@ -84,21 +84,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !c.destroyed) Engine.Call(mb, methodName, value == null ? null : new[] { value });
         }
 
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                foreach (GameObject root in Engine.AllObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
-                {
-                    Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1) return root;
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
+        public static GameObject Find(string name) { return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
         public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Transform and RectTransform: local position and scale under a
-// parent (rotation is kept but not applied to children), children in order, Find by path.
+// parent (rotation is kept but not applied to children), children in order, Find of a child by name.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -44,16 +44,7 @@ namespace UnityEngine
         public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
         public void Translate(Vector3 translation) { position += translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.children.Find(c => !c.destroyed && c.gameObject.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
+        public Transform Find(string name) { return children.Find(c => !c.destroyed && c.gameObject.name == name); }
     }
 
     public class RectTransform : Transform
