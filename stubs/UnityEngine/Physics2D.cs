@@ -104,12 +104,13 @@ namespace UnityEngine
                         (body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? 0 : body.velocity.y * dt);
 
             Collider2D[] all = Active();
+            Rigidbody2D[] bodies = all.Select(c => c.Body).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    if (ignored.Contains((a, b)) || (a.Body == null && b.Body == null) || a.Body != null && a.Body == b.Body) continue;
+                    if (ignored.Contains((a, b)) || (bodies[i] == null && bodies[j] == null) || bodies[i] != null && bodies[i] == bodies[j]) continue;
                     if (Overlaps(a, b)) now.Add((a, b));
                 }
             foreach (var pair in now.Where(p => !contacts.Contains(p)).ToArray()) Send(pair, "Enter");
