@@ -74,7 +74,7 @@ static partial class Scenes
 
     public static void Level()
     {
-        EventSystem.current = Add<EventSystem>("EventSystem");
+        Add<EventSystem>("EventSystem");
         Add<AudioSource>("Sound", new GameObject("Clouds"));
 
         GameObject scripts = new GameObject("Scripts");

@@ -38,7 +38,7 @@ static partial class Scenes
     static void BuildMenu()
     {
         Label("Title", "title");
-        EventSystem.current = Add<EventSystem>("EventSystem");
+        Add<EventSystem>("EventSystem");
         MainMenuControls m = Add<MainMenuControls>("MainMenuControls");
         m.gameObject.AddComponent<AudioSource>();
         GameObject canvas = Obj("Canvas");

@@ -176,7 +176,7 @@ public class LevelTests : EngineTest
         Level();
         squirrel = Player<PlayerManager>(0);
         cam.cel = squirrel.gameObject;
-        EventSystem.current = Make<EventSystem>();
+        Make<EventSystem>();
         menu = Make<UIMenuCTRL>("GAMECTRL");
         menu.GamePanel = Hidden("GamePanel");
         menu.btnResume = Make<AddToEventSystem>("Resume", menu.GamePanel).gameObject;

@@ -267,7 +267,7 @@ public class LocalMultiTests : EngineTest
         GameObject menu = Go("Pause", false);
         UIMenuCtrlMulti pause = Make<UIMenuCtrlMulti>("PauseCtrl");
         pause.GamePanel = menu; pause.OptionsPanel = Go("Options", false);
-        UnityEngine.EventSystems.EventSystem.current = Make<UnityEngine.EventSystems.EventSystem>();
+        Make<UnityEngine.EventSystems.EventSystem>();
 
         Engine.Frame();
         Assert.Equal("To win: 2", vs.txtStarToWin.text);
@@ -287,12 +287,16 @@ public class LocalMultiTests : EngineTest
         Assert.Equal(0f, players[1].transform.position.x);
         Engine.Frame();
         Assert.InRange(Camera.main.transform.position.x, 11f, 12f);
-        Press("Cancel");
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(menu.activeSelf && GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
-        Engine.Frame();
-        Press("Cancel");
-        Assert.Equal(1f, Time.timeScale);
+        for (int i = 0; i < 2; i++)
+        {
+            Press("Cancel");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(menu.activeSelf && GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
+            Engine.Frame();
+            Press("Cancel");
+            Assert.Equal(1f, Time.timeScale);
+            Engine.Frame();
+        }
 
         score.AddAppleMulti(false, 1); score.AddAppleMulti(false, 2); score.AddAppleMulti(true, 3);
         Sign(players[0].transform.position, "SIGNLVL");

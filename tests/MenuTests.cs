@@ -26,6 +26,7 @@ public class MenuTests : EngineTest
     /// <summary>The main-menu object with its buttons shown and its panels hidden, as the scene holds them.</summary>
     internal static MainMenuControls MainMenu()
     {
+        Make<EventSystem>();
         MainMenuControls m = Make<MainMenuControls>("MainMenuControls");
         m.gameObject.AddComponent<AudioSource>();
         m.chooseLand = Table("ChooseLand");
@@ -35,10 +36,10 @@ public class MenuTests : EngineTest
         m.landRibbonSprite = new[] { new Sprite(), new Sprite() };
         m.landBgRender = Make<Image>("BgRender");
         m.ribbonRender = Make<Image>("Ribbon");
-        m.playButt = Obj("Play"); m.credButt = Obj("Credits"); m.optionsButt = Obj("Options");
+        m.playButt = Obj("Play"); m.playButt.AddComponent<AddToEventSystem>(); m.credButt = Obj("Credits"); m.optionsButt = Obj("Options");
         m.multiButt = Obj("Multi"); m.multiOnlineButt = Obj("Online"); m.exitButton = Obj("Exit");
         m.REALoptionsButton = Obj("OptionsButton"); m.treasureRoomButton = Obj("Treasure"); m.mainMenuFox = Obj("Fox");
-        m.creditsMenu = Obj("CreditsMenu", false); m.exitPanel = Obj("ExitPanel", false);
+        m.creditsMenu = Obj("CreditsMenu", false); Obj("Back", true, m.creditsMenu).AddComponent<AddToEventSystem>(); m.exitPanel = Obj("ExitPanel", false);
         m.customizationMenu = Obj("Customization", false); m.REALoptionsMenu = Obj("OptionsMenu", false);
         m.multiPlayerMenu = Obj("MultiMenu", false); m.selectModeMenu = Obj("SelectMode", false);
         m.versusProgressSelectStartLvl = Obj("VsProgress", false); m.coopProgressSelectStartLvl = Obj("CoopProgress", false);
@@ -87,6 +88,15 @@ public class MenuTests : EngineTest
         Assert.Equal(0, m.id);
         Assert.False(m.chooseLand.activeSelf);
         Assert.All(MainButtons(m), b => Assert.True(b.activeSelf));
+
+        // A panel opened a second time selects its button again, and the main menu its own.
+        for (int i = 0; i < 2; i++)
+        {
+            m.CreditsButton();
+            Assert.Same(m.creditsMenu.transform.GetChild(0).gameObject, EventSystem.current.currentSelectedGameObject);
+            Escape();
+            Assert.Same(m.playButt, EventSystem.current.currentSelectedGameObject);
+        }
 
         // Each main screen, and Escape on the main menu itself (the exit panel).
         var screens = new (System.Action open, GameObject panel, int id)[]
@@ -162,7 +172,7 @@ public class MenuTests : EngineTest
         {
             Make<MenuCtrl>();
             Make<AudioSource>("MainMenuControls");
-            EventSystem.current = Make<EventSystem>();
+            Make<EventSystem>();
             first = Make<AddToEventSystem>("PlayButton").gameObject;
             pause = new GameObject("PowrotDoGry"); pause.SetActive(false); pause.AddComponent<AddToEventSystem>();
             land = Land(15); lockedLand = Land(25);

@@ -732,7 +732,7 @@ public class OnlineMatchTests : EngineTest
         Room(true, "Bob");
         ResultsBase();
         Make<InputManagerNet>("InputManager");
-        UnityEngine.EventSystems.EventSystem.current = Make<UnityEngine.EventSystems.EventSystem>("EventSystem");
+        Make<UnityEngine.EventSystems.EventSystem>("EventSystem");
         UIMenuCtrlNet menu = Make<UIMenuCtrlNet>("Menu");
         menu.networkMode = true;
         menu.GamePanel = Objects(1, "Pause")[0];

@@ -72,6 +72,14 @@ public class OnlineMenuTests : EngineTest
         Assert.Equal(new[] { "Cooperation Endless | 1 / 4" }, Texts(rooms.transform, 1));
         Assert.Equal(new[] { "3" }, Texts(rooms.transform, 2));
 
+        // Back to the menu ends the connection; opening Online again connects again.
+        Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.False(PhotonNetwork.connected);
+        m.MultiOnlineButton();
+        Engine.Frames(2);
+        Assert.True(PhotonNetwork.connected);
+
         // Choose and join Bob's room: its settings taken, Bob the host, this player "you".
         m.MultiOnlineJoinButton();
         Assert.Equal(15, m.id);
@@ -143,7 +151,7 @@ public class OnlineMenuTests : EngineTest
         Engine.Frame();
         Room bobs = OpenRoom("Bob_1", "Bob", 0, 1, 3, 0);
         PhotonNetwork.JoinRoom("Bob_1");
-        EventSystem.current = Make<EventSystem>();
+        Make<EventSystem>();
         InputManagerNet input = Make<InputManagerNet>();
         GameObject prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);

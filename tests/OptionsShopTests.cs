@@ -45,7 +45,7 @@ public class OptionsShopTests : EngineTest
         pc.soundSli = Make<Slider>(); pc.musicSli = Make<Slider>();
         pc.resolDrop = Make<Dropdown>(); pc.langDrop = Make<Dropdown>(); pc.windowTog = Make<Toggle>();
         GameObject list = Make<ResDropList>().gameObject;
-        Text title = Label("play");
+        Text title = Label("play"), hidden = Label("play");
         SaveData.staUseGameData.Options.language = 0;
         Engine.Frame();
         Assert.Equal(-10, pc.soundSli.value); Assert.Equal(-20, pc.musicSli.value);
@@ -59,10 +59,13 @@ public class OptionsShopTests : EngineTest
         pc.ChangeResolution(1); pc.WindowMode(true);
         Assert.Equal(1920, Screen.width); Assert.False(Screen.fullScreen);
         pc.LowGraphicsQuality(true);
+        hidden.gameObject.SetActive(false);
         pc.ChangeLang(1);
         Assert.True(SaveData.staUseGameData.Options.lowGrapQuality);
         Assert.Equal(1, SaveData.staUseGameData.Options.language);
         Assert.Equal("Graj", title.text);
+        hidden.gameObject.SetActive(true);
+        Assert.Equal("Graj", hidden.text);
 
         Application.platform = RuntimePlatform.Android;
         SaveData.staUseGameData.Options.soundOn = false;

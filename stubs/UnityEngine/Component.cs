@@ -44,7 +44,10 @@ namespace UnityEngine
                 if (enabledValue == value) return;
                 enabledValue = value;
                 if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.awoken)
+                {
+                    mb.onEnabled = value;
                     Engine.Call(mb, value ? "OnEnable" : "OnDisable", null);
+                }
             }
         }
     }
@@ -59,13 +62,13 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started;
+        internal bool awoken, started, onEnabled;
         internal List<Coroutine> coroutines = new List<Coroutine>();
         internal List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
         internal void ResetRuntimeState()
         {
-            awoken = started = false;
+            awoken = started = onEnabled = false;
             coroutines = new List<Coroutine>();
             invokes = new List<KeyValuePair<string, float>>();
         }

@@ -44,7 +44,7 @@ namespace UnityEngine
         internal static void Register(GameObject go) { objects.Add(go); }
         internal static IEnumerable<GameObject> AllObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
 
-        /// <summary>Runs Awake and OnEnable of every component of an active object that has not woken yet.</summary>
+        /// <summary>Runs Awake of every component of an active object that has not woken yet, and OnEnable of each that has become enabled.</summary>
         internal static void Awaken() { foreach (GameObject go in AllObjects()) if (go.transform.parent == null) Awaken(go); }
 
         internal static void Awaken(GameObject go)
@@ -52,11 +52,10 @@ namespace UnityEngine
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed)
+                if (c is MonoBehaviour mb && !mb.destroyed)
                 {
-                    mb.awoken = true;
-                    Call(mb, "Awake", null);
-                    if (mb.enabledValue && go.activeInHierarchy) Call(mb, "OnEnable", null);
+                    if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake", null); }
+                    if (mb.enabledValue && !mb.onEnabled && go.activeInHierarchy) { mb.onEnabled = true; Call(mb, "OnEnable", null); }
                 }
             }
             foreach (Transform child in go.transform.children.ToArray()) Awaken(child.gameObject);
@@ -66,8 +65,9 @@ namespace UnityEngine
         {
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour mb && mb.awoken && mb.enabledValue)
+                if (c is MonoBehaviour mb && mb.onEnabled)
                 {
+                    mb.onEnabled = false;
                     Call(mb, "OnDisable", null);
                     foreach (Coroutine co in mb.coroutines) co.done = true;
                 }
@@ -263,7 +263,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is Transform) return;
-                if (c is MonoBehaviour mb && mb.enabledValue && mb.awoken && c.gameObject.activeInHierarchy) Call(mb, "OnDisable", null);
+                if (c is MonoBehaviour mb && mb.onEnabled) Call(mb, "OnDisable", null);
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }

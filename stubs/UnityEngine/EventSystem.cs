@@ -1,14 +1,15 @@
-// Stand-in for the Unity engine's event system: the current selection and the select/deselect
-// handlers that the host drives.
+// Stand-in for the Unity engine's event system: the one last enabled is current; the current selection
+// and the select/deselect handlers that the host drives.
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
     public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler { void OnDeselect(BaseEventData eventData); }
 
-    public class EventSystem : Behaviour
+    public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
+        void OnEnable() { current = this; }
         public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get; private set; }
         public void UpdateModules() { }
