@@ -452,6 +452,7 @@ public class LocalMultiTests : EngineTest
         name.gameObject.AddComponent<InputField>();
         name.playerNr = 2;
         name.scriptWASD = Make<GamePadChoose>(); name.scriptArrow = Make<GamePadChoose>();
+        name.scriptWASD.inputs = new[] { 1 }; name.scriptArrow.inputs = new[] { 2, 5 };
         CustomizationControllMenuMulti outfit = Make<CustomizationControllMenuMulti>("Outfit");
         Squirrel(outfit.gameObject);
         outfit.character = outfit.GetComponent<Customizable_Character>();
@@ -471,8 +472,15 @@ public class LocalMultiTests : EngineTest
         Assert.Equal(8, GameObject.Find("MainMenuControls").GetComponent<MainMenuControls>().id);
         Assert.Equal((1, 1, 0, 10), (SaveData.staUseGameData.modeID, SaveData.staUseGameData.lvlSelectionID, SaveData.staUseGameData.gameStyleID, SaveData.staUseGameData.starToWin));
 
+        // Jump on an input switches its slot in on that input, or out again; typing a name drives nothing.
+        PlayerData[] slots = SaveData.staUseGameData.playerData;
+        Press("Jump1"); Press("Jump5"); Press("Jump2");
+        Engine.Frame();
+        Assert.Equal(new[] { true, true, false, true }, slots.Take(4).Select(p => p.isPlayerOn));
+        Assert.Equal((1, 5, 3), (slots[1].inputChoose, slots[3].inputChoose, SaveData.staUseGameData.countPlayer));
         name.ChangeName("Ala");
-        Assert.False(name.scriptWASD.enabled || name.scriptArrow.enabled);
+        Press("Jump1");
+        Assert.True(slots[1].isPlayerOn);
         name.SaveName();
         Assert.True(name.scriptWASD.enabled && name.scriptArrow.enabled);
         LoadNameGame shown = Make<LoadNameGame>();
