@@ -29,7 +29,9 @@ public class InputManagerNet : MonoBehaviour
 
     public void Jump()
     {
-        playerScript.Jump();
+        jump = 1;
+        if (playerScript != null)
+            playerScript.Jump();
     }
     public void JumpUp()
     {
@@ -58,16 +60,17 @@ public class InputManagerNet : MonoBehaviour
 
     void Update()
     {
-        // On mobile, jumping comes only from on-screen buttons calling Jump. playerScript must be
-        // assigned before any jump.
+        // On mobile, jumping comes only from on-screen buttons calling Jump and JumpUp. On desktop
+        // the Jump button holds jump for one frame.
         if (mobileMode == true)
         {
             return;
         }
 
+        JumpUp();
         if (Input.GetButtonDown("Jump"))
         {
-            playerScript.Jump();
+            Jump();
         }
     }
 }

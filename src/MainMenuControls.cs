@@ -254,8 +254,8 @@ public class MainMenuControls : MonoBehaviour
 
 
     /// <summary>
-    /// Offline, id is left at 4, so Escape from mode select closes the local multiplayer menu path
-    /// instead of returning to state 5.
+    /// Opens mode select as state 5; Escape case 5 returns online to the rooms, offline to the
+    /// local multiplayer menu.
     /// </summary>
     public void SelectModeButton()
     {
@@ -269,7 +269,7 @@ public class MainMenuControls : MonoBehaviour
         {
             selectModeMenu.SetActive(true);
             multiPlayerMenu.SetActive(false);
-
+            id = 5;
         }
     }
 

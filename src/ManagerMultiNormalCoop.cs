@@ -190,10 +190,11 @@ public class ManagerMultiNormalCoop : MonoBehaviour {
     }
 
     /// <summary>
-    /// Both counters are fields, so they carry over between calls. Any active player still running
-    /// resets them to zero.
+    /// Both counters start from zero on each call. Any active player still running resets them to
+    /// zero.
     /// </summary>
     void CheckAllPlayerEnd() {
+        scorePlayerEnd = scorePlayerWin = 0;
         for (int i = 0; i < 4; i++) {
             if (SaveData.staUseGameData.playerData[i].isPlayerOn) {
                 if (SaveData.staUseGameData.playerData[i].isPlayerDie || SaveData.staUseGameData.playerData[i].isPlayerEnd) {

@@ -167,7 +167,7 @@ public class ManagerMultiNormalVS : MonoBehaviour {
         if (scoreBoardList[0].score >= starToWin) {        
             SaveData.staUseGameData.multiPlayerEnd1Game = true;
         }
-        score1Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[0].playerNr;
+        score1Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[0].playerNr - 1;
         score1Place[1].GetComponent<Text>().text = scoreBoardList[0].name;
         score1Place[2].GetComponent<Text>().text = scoreBoardList [0].score.ToString();
             if (scoreBoardList[0].score >= starToWin) {
@@ -177,7 +177,7 @@ public class ManagerMultiNormalVS : MonoBehaviour {
         score1Place[5].GetComponent<Image>().fillAmount = (float)scoreBoardList[0].score / (float)starToWin;
 
 
-        score2Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[1].playerNr;
+        score2Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[1].playerNr - 1;
         score2Place[1].GetComponent<Text>().text = scoreBoardList[1].name;
         score2Place[2].GetComponent<Text>().text = scoreBoardList[1].score.ToString();
         if (scoreBoardList[1].score >= starToWin) {
@@ -188,7 +188,7 @@ public class ManagerMultiNormalVS : MonoBehaviour {
 
 
         if (SaveData.staUseGameData.countPlayer > 2) {
-            score3Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[2].playerNr;
+            score3Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[2].playerNr - 1;
             score3Place[1].GetComponent<Text>().text = scoreBoardList[2].name;
             score3Place[2].GetComponent<Text>().text = scoreBoardList[2].score.ToString();
         if (scoreBoardList[2].score >= starToWin) {
@@ -199,7 +199,7 @@ public class ManagerMultiNormalVS : MonoBehaviour {
 
         }
         if (SaveData.staUseGameData.countPlayer > 3) {
-            score4Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[3].playerNr;
+            score4Place[0].GetComponent<CustomizationControllMultiPlayer>().playerNumber = scoreBoardList[3].playerNr - 1;
             score4Place[1].GetComponent<Text>().text = scoreBoardList[3].name;
             score4Place[2].GetComponent<Text>().text = scoreBoardList[3].score.ToString();
         if (scoreBoardList[3].score >= starToWin) {

@@ -89,7 +89,7 @@ public class PlayerManager : MonoBehaviour
 			if (isGrounded)
 				liczSkok = 0;
 
-			speed = Input.GetAxisRaw("Horizontal") * speedX;
+			if (!Application.isMobilePlatform) speed = Input.GetAxisRaw("Horizontal") * speedX;
 
 			Flip();
 

@@ -43,7 +43,7 @@ public class PlayerManagerAstro : MonoBehaviour
         }
         // GetAxisRaw gives -1, 0 or 1 for keys, so with speedX 5 the speed is -5, 0 or 5 and there
         // is no ramp-up.
-        this.speed = Input.GetAxisRaw("Horizontal") * this.speedX;
+        if (!Application.isMobilePlatform) this.speed = Input.GetAxisRaw("Horizontal") * this.speedX;
         this.Flip();
         if (Input.GetButtonDown("Jump"))
         {

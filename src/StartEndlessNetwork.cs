@@ -130,16 +130,16 @@ public class StartEndlessNetwork : Photon.MonoBehaviour
 
     public void OnSettingsMultiGame()
     {
-        playersName[0].text = PhotonNetwork.player.NickName;
+        playersName[PhotonNetwork.player.ID - 1].text = PhotonNetwork.player.NickName;
         if ((modeEndless && !modeCoop )|| !modeEndless)
         {
-            playerStatUi[0].SetActive(true);
+            playerStatUi[PhotonNetwork.player.ID - 1].SetActive(true);
             int temp = 0;
             for (int i=0; i < PhotonNetwork.playerList.Length; i++)
             {
                 if (!PhotonNetwork.playerList[i].IsLocal)
                 {
-                    temp++;
+                    temp = PhotonNetwork.playerList[i].ID - 1;
                     playerStatUi[temp].SetActive(true);
                     playersName[temp].text = PhotonNetwork.playerList[i].NickName;
                 }

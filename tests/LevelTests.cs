@@ -110,11 +110,16 @@ public class LevelTests : EngineTest
         Input.SetAxis("Horizontal", 0);
         winter.mobileUIOn = true;
         winter.SideWalkRight();
+        Application.platform = RuntimePlatform.Android;
+        squirrel.WalkRight(); astro.WalkRight();
         Engine.Frames(20);
         Assert.InRange(Body(winter).velocity.x, 5f, 5.7f);
-        winter.StopMoving();
+        Assert.Equal(new[] { 5f, 5f }, new[] { Body(squirrel).velocity.x, Body(astro).velocity.x });
+        winter.StopMoving(); squirrel.StopMoving(); astro.StopMoving();
         Engine.Frames(100);
+        Application.platform = RuntimePlatform.LinuxPlayer;
         Assert.InRange(Body(winter).velocity.x, 0f, 0.01f);
+        Assert.Equal(new[] { 0f, 0f }, new[] { Body(squirrel).velocity.x, Body(astro).velocity.x });
 
         Press("Jump");
         Assert.Equal(10f, Body(squirrel).velocity.y);

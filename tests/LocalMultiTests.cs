@@ -234,6 +234,7 @@ public class LocalMultiTests : EngineTest
     {
         Players(1, 2, 3);
         SaveData.staUseGameData.playerData[0].inputChoose = 3;
+        for (int i = 0; i < 3; i++) SaveData.staUseGameData.playerData[i].hatID = i;
         SaveData.staUseGameData.startPosCount = 2;
         SaveData.staUseGameData.starToWin = 2;
         NormalLevel(true, typeof(PlayerManagerMulti1));
@@ -307,6 +308,7 @@ public class LocalMultiTests : EngineTest
         Assert.Equal(new[] { 2, 1, 1 }, SaveData.staUseGameData.playerData.Take(3).Select(p => p.multPoinsStar));
         Assert.True(vs.endPointUI.activeSelf && SaveData.staUseGameData.multiPlayerEnd1Game);
         Assert.Equal(new[] { "Player 1", "Player 3", "Player 2" }, places.Take(3).Select(p => p[1].GetComponent<Text>().text));
+        Assert.Equal(new[] { wardrobe.hats[0], wardrobe.hats[2], wardrobe.hats[1] }, places.Take(3).Select(p => p[0].GetComponent<Customizable_Character>().hatRenderers[0].sprite));
         Assert.True(places[0][3].activeSelf && !places[1][3].activeSelf);
         Assert.Equal(0.5f, places[1][5].GetComponent<Image>().fillAmount);
         Assert.Empty(Engine.errors);
@@ -335,9 +337,9 @@ public class LocalMultiTests : EngineTest
         return c;
     }
 
-    ManagerMultiNormalCoop CoopLevel(Type kind)
+    ManagerMultiNormalCoop CoopLevel(Type kind, params int[] on)
     {
-        Players(1, 2);
+        Players(on.Length > 0 ? on : new[] { 1, 2 });
         SaveData.staUseGameData.modeID = 1;
         SaveData.staUseGameData.singlePlayerMode = false;
         NormalLevel(false, kind);
@@ -386,8 +388,9 @@ public class LocalMultiTests : EngineTest
 
         Engine.Reset();
         CheckPointMulti.instance = null;
-        coop = CoopLevel(typeof(PlayerManagerMulti1));
-        Sign(players[0].transform.position, "SIGNLVL");
+        coop = CoopLevel(typeof(PlayerManagerMulti1), 2, 4);
+        Sign(players[3].transform.position, "SIGNLVL");
+        Engine.Frame();
         Sign(players[1].transform.position, "GROUND");
         Engine.Frame();
         Assert.True(coop.endUILoseTeam.activeSelf && !coop.endUITeam.activeSelf);

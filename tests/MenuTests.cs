@@ -101,6 +101,7 @@ public class MenuTests : EngineTest
             Assert.Equal(s.id, m.id);
             Assert.True(s.panel.activeSelf);
             Assert.All(MainButtons(m), b => Assert.False(b.activeSelf));
+            if (s.id == 4) { m.SelectModeButton(); Assert.Equal(5, m.id); Escape(); Assert.Equal(4, m.id); Assert.True(m.multiPlayerMenu.activeSelf && !m.selectModeMenu.activeSelf); }
             if (s.id != 15) { Escape(); Assert.Equal(0, m.id); Assert.False(s.panel.activeSelf); Assert.All(MainButtons(m), b => Assert.True(b.activeSelf)); }
         }
 

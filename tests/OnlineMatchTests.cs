@@ -292,6 +292,17 @@ public class OnlineMatchTests : EngineTest
         Assert.True(mine1.transform.position.x > 0.5f && his1.transform.position.x == 0);
         Assert.Same(mine1.transform, scroll.player);
         Assert.Empty(Engine.errors);
+
+        // A guest (ID 2) names the rows by ID too, as ActualAllScore fills them.
+        Engine.Reset();
+        Room(false, "Zed");
+        start = Make<StartEndlessNetwork>("StartGame");
+        start.gameObject.AddComponent<PhotonView>();
+        start.playerStatUi = Objects(2, "Stat");
+        start.playersName = Texts(2, "Name");
+        Engine.Frame();
+        Assert.Equal(new[] { "Zed", "Ann" }, start.playersName.Select(t => t.text));
+        Assert.True(start.playerStatUi.All(g => g.activeSelf));
     }
 
     static T Thing<T>(string name, float x, string tag = "Untagged", bool trigger = true) where T : Component

@@ -37,12 +37,14 @@ public class TrueSyncTests : EngineTest
         Assert.Equal(0.3f, player.transform.localScale.x);
         Assert.Same(player.gameObject, CameraFollow.instance.cel);
 
-        InputManagerNet.instance.jump = 1;
+        Press("Jump");
         Input.SetAxis("Horizontal", -0.5f);
         Engine.Frame();
         Assert.Equal(12f, (float)player.tsRigidBody2D.velocity.y);
         Assert.Equal(3, player.GetComponent<Animator>().GetInteger("State"));
         Assert.Equal(-0.3f, player.transform.localScale.x);
+        Engine.Frame();
+        Assert.Equal(2, player.GetComponent<Animator>().GetInteger("State"));
         Assert.Empty(Engine.errors);
     }
 }
