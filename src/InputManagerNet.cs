@@ -60,17 +60,19 @@ public class InputManagerNet : MonoBehaviour
 
     void Update()
     {
-        // On mobile, jumping comes only from on-screen buttons calling Jump and JumpUp. On desktop
-        // the Jump button holds jump for one frame.
+        // On mobile, jumping comes only from on-screen buttons calling Jump and JumpUp.
         if (mobileMode == true)
         {
             return;
         }
 
-        JumpUp();
         if (Input.GetButtonDown("Jump"))
         {
             Jump();
+        }
+        if (Input.GetButtonUp("Jump"))
+        {
+            JumpUp();
         }
     }
 }

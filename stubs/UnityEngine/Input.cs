@@ -32,6 +32,7 @@ namespace UnityEngine
 
         public static float GetAxisRaw(string name) { float v; return !cleared && axes.TryGetValue(name, out v) ? v : 0f; }
         public static bool GetButtonDown(string name) { return !cleared && down.Contains("b:" + name); }
+        public static bool GetButtonUp(string name) { return !cleared && up.Contains("b:" + name); }
         public static bool GetKey(KeyCode key) { return !cleared && held.Contains("k:" + key); }
         public static bool GetKeyDown(KeyCode key) { return !cleared && down.Contains("k:" + key); }
         public static bool GetKeyUp(KeyCode key) { return !cleared && up.Contains("k:" + key); }
