@@ -29,7 +29,9 @@ public class InputManagerNet : MonoBehaviour
 
     public void Jump()
     {
-        playerScript.Jump();
+        jump = 1;
+        if (playerScript != null)
+            playerScript.Jump();
     }
     public void JumpUp()
     {
@@ -58,8 +60,7 @@ public class InputManagerNet : MonoBehaviour
 
     void Update()
     {
-        // On mobile, jumping comes only from on-screen buttons calling Jump. playerScript must be
-        // assigned before any jump.
+        // On mobile, jumping comes only from on-screen buttons calling Jump and JumpUp.
         if (mobileMode == true)
         {
             return;
@@ -67,7 +68,11 @@ public class InputManagerNet : MonoBehaviour
 
         if (Input.GetButtonDown("Jump"))
         {
-            playerScript.Jump();
+            Jump();
+        }
+        if (Input.GetButtonUp("Jump"))
+        {
+            JumpUp();
         }
     }
 }
