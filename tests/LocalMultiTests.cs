@@ -482,6 +482,7 @@ public class LocalMultiTests : EngineTest
         Assert.Equal(new[] { true, true, false, true }, slots.Take(4).Select(p => p.isPlayerOn));
         Assert.Equal((1, 5, 3), (slots[1].inputChoose, slots[3].inputChoose, SaveData.staUseGameData.countPlayer));
         name.ChangeName("Ala");
+        Assert.False(name.scriptWASD.enabled || name.scriptArrow.enabled);
         Press("Jump1");
         Assert.True(slots[1].isPlayerOn);
         name.SaveName();
