@@ -66,7 +66,7 @@ public class CameraResizeFollow : MonoBehaviour
 	{
 			//maximum cords
 			distMaxX = -1000;
-			distMaxY = 0;
+			distMaxY = -1000;
 
 			distMinX = 0;
 			distMinY = 0;

@@ -40,13 +40,13 @@ public class CheckPointMulti : MonoBehaviour {
         sign.SetActive(true);
         checkPointOn = true;
         GameObject.Find("Scripts").GetComponent<AudioSource>().PlayOneShot(checkSignAudio);
-        // Players are revived only when no CheckpointNet instance exists. Otherwise this
-        // checkpoint becomes the current instance only if it lies further right.
-        if (CheckpointNet.instance == null) {
+        // Players are revived only by the first checkpoint reached. A later one becomes the
+        // current instance only if it lies further right.
+        if (instance == null) {
             instance = this;
             AlivePlayer();
         }
-        else if (transform.position.x > CheckpointNet.instance.transform.position.x) {
+        else if (transform.position.x > instance.transform.position.x) {
             instance = this;
         }
     }

@@ -40,9 +40,9 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     {
         // Float Random.Range is floored. It can return max, which would index one past the last
         // item.
-        int hatID = SaveData.staUseGameData.boughtHats [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtHats.Count))];
-        int shirtID = SaveData.staUseGameData.boughtShirts [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtShirts.Count))];
-        int suitID = SaveData.staUseGameData.boughtSuits [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtSuits.Count))];
+        hatID = SaveData.staUseGameData.boughtHats [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtHats.Count))];
+        shirtID = SaveData.staUseGameData.boughtShirts [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtShirts.Count))];
+        suitID = SaveData.staUseGameData.boughtSuits [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtSuits.Count))];
         
         SaveData.staUseGameData.playerData[playerNumber].hatID = hatID;
         SaveData.staUseGameData.playerData[playerNumber].shirtID = shirtID;
@@ -78,7 +78,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
         }
 
         // The stored item ID is taken from the bought list at the current position.
-        SaveData.staUseGameData.playerData[playerNumber].hatID = SaveData.staUseGameData.boughtHats[iHat];
+        SaveData.staUseGameData.playerData[playerNumber].hatID = hatID = SaveData.staUseGameData.boughtHats[iHat];
 
         character.hatRenderers[0].sprite = wardrobe.hats[SaveData.staUseGameData.playerData[playerNumber].hatID];
         character.hatRenderers[1].sprite = wardrobe.hats[SaveData.staUseGameData.playerData[playerNumber].hatID];
@@ -98,7 +98,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
             iShirt += direction;
         }
 
-        SaveData.staUseGameData.playerData[playerNumber].shirtID = SaveData.staUseGameData.boughtShirts[iShirt];
+        SaveData.staUseGameData.playerData[playerNumber].shirtID = shirtID = SaveData.staUseGameData.boughtShirts[iShirt];
 
         character.shirtRenderer.sprite = wardrobe.shirts[SaveData.staUseGameData.playerData[playerNumber].shirtID];
         character.rightSleve.sprite = wardrobe.rightSleves[SaveData.staUseGameData.playerData[playerNumber].shirtID];
@@ -119,7 +119,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
             iSuit += direction;
         }
 
-        SaveData.staUseGameData.playerData[playerNumber].suitID = SaveData.staUseGameData.boughtSuits[iSuit];
+        SaveData.staUseGameData.playerData[playerNumber].suitID = suitID = SaveData.staUseGameData.boughtSuits[iSuit];
 
 
             for (int i = 0; i <= 4; i++)
@@ -134,7 +134,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes back the IDs read by Load, not the ones changed by browsing.
+    /// Writes back the IDs read by Load or last chosen by browsing or RandomSuit.
     /// </summary>
     public void SaveChanges()
     {

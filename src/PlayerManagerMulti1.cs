@@ -277,9 +277,7 @@ public class PlayerManagerMulti1 : MonoBehaviour
 
         timer += Time.deltaTime;
 
-        // scoreTime adds the running timer, not the frame delta, so it grows faster than real time
-        // and resets its step size each second.
-        scoreTime += timer;
+        scoreTime += Time.deltaTime;
 
         // Hundredths come from timer; when it reaches 100 the second counter ticks and timer
         // restarts at 0.

@@ -277,7 +277,7 @@ public class PlayerManagerMultiAstro : MonoBehaviour
 
         timer += Time.deltaTime;
 
-        scoreTime += timer;
+        scoreTime += Time.deltaTime;
 
         setne = Mathf.Round((timer) * 100);
 

@@ -251,9 +251,7 @@ public class PlayerManagerMultiWinter : MonoBehaviour {
 
     void CountTime() {
         timer += Time.deltaTime;
-        // scoreTime adds up the running timer each frame, not the frame delta, so it grows faster
-        // the longer a second lasts and depends on frame rate.
-        scoreTime += timer;
+        scoreTime += Time.deltaTime;
         setne = Mathf.Round(timer * 100);
         // Hundredths are derived from timer; when they reach 100 a second is counted and timer
         // restarts, e.g. timer 1.004 gives setne 100.

@@ -288,6 +288,11 @@ public class LocalMultiTests : EngineTest
         Assert.Equal(0f, players[1].transform.position.x);
         Engine.Frame();
         Assert.InRange(Camera.main.transform.position.x, 11f, 12f);
+        // Below y 0 the camera still follows; a second passes, so the finish times are whole seconds.
+        float y = Camera.main.transform.position.y;
+        foreach (MonoBehaviour p in players) p.transform.position += new Vector3(0, -10, 0);
+        Engine.Seconds(1f);
+        Assert.Equal(y - 10, Camera.main.transform.position.y, 0.1f);
         for (int i = 0; i < 2; i++)
         {
             Press("Cancel");
@@ -310,6 +315,7 @@ public class LocalMultiTests : EngineTest
         Engine.Seconds(3f);
         // Apples: players 1 and 2 tie; gold: player 3; time: player 1 (player 2 died).
         Assert.Equal(new[] { 2, 1, 1 }, SaveData.staUseGameData.playerData.Take(3).Select(p => p.multPoinsStar));
+        Assert.Equal(new[] { 1, 999999, 2 }, vs.playerEndTime.Take(3));
         Assert.True(vs.endPointUI.activeSelf && SaveData.staUseGameData.multiPlayerEnd1Game);
         Assert.Equal(new[] { "Player 1", "Player 3", "Player 2" }, places.Take(3).Select(p => p[1].GetComponent<Text>().text));
         Assert.Equal(new[] { wardrobe.hats[0], wardrobe.hats[2], wardrobe.hats[1] }, places.Take(3).Select(p => p[0].GetComponent<Customizable_Character>().hatRenderers[0].sprite));
@@ -360,15 +366,22 @@ public class LocalMultiTests : EngineTest
         return coop;
     }
 
+    static CheckPointMulti Check(float x)
+    {
+        CheckPointMulti check = Make<CheckPointMulti>("CHECKPOINT");
+        check.transform.position = new Vector3(x, 0, 0);
+        check.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        check.sign = Go("Sign", false);
+        return check;
+    }
+
     [Fact]
     public void LocalCoopLosesApplesRevivesAndWinsOrLoses()
     {
         SaveData.staUseGameData.lvlMultiNormalCoopBestStars[3] = 1;
+        CheckPointMulti.instance = null;
         ManagerMultiNormalCoop coop = CoopLevel(typeof(PlayerManagerMulti1));
-        CheckPointMulti check = Make<CheckPointMulti>("CHECKPOINT");
-        check.transform.position = new Vector3(50, 0, 0);
-        check.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-        check.sign = Go("Sign", false);
+        CheckPointMulti check = Check(50);
         check.playerObj = start.playerObj;
         for (int i = 0; i < 45; i++) score.AddAppleMulti(false, 1);
         Sign(players[0].transform.position, "GROUND");
@@ -382,6 +395,14 @@ public class LocalMultiTests : EngineTest
         Engine.Frame();
         Assert.Equal(check.transform.position, players[0].transform.position);
         Assert.False(SaveData.staUseGameData.playerData[0].isPlayerDie);
+        // A checkpoint reached later but further back does not become the one players come back to.
+        Check(30).playerObj = start.playerObj;
+        Engine.Frame();
+        players[1].transform.position = new Vector3(30, 0, 0);
+        Engine.Frame();
+        Sign(players[1].transform.position, "GROUND");
+        Engine.Frame();
+        Assert.Equal(check.transform.position, players[1].transform.position);
         Sign(players[1].transform.position, "SIGNLVL");
         Engine.Seconds(2f);
         Assert.True(coop.endUITeam.activeSelf && !coop.endUILoseTeam.activeSelf);
@@ -409,10 +430,7 @@ public class LocalMultiTests : EngineTest
             Engine.Reset();
             SaveData.staUseGameData = new GameDataClass(6);
             CheckPointMulti.instance = null;
-            CheckPointMulti check = Make<CheckPointMulti>("CHECKPOINT");
-            check.transform.position = new Vector3(50, 0, 0);
-            check.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            check.sign = Go("Sign", false);
+            CheckPointMulti check = Check(50);
             ManagerMultiNormalCoop coop = CoopLevel(kind);
             check.playerObj = start.playerObj;
             float[] x = players.Select(p => p.transform.position.x).ToArray();
@@ -435,6 +453,8 @@ public class LocalMultiTests : EngineTest
             Sign(check.transform.position, "SIGNLVL");
             Engine.Seconds(2f);
             Assert.True(players[0] == null && players[1] == null && coop.endUITeam.activeSelf && !coop.endUILoseTeam.activeSelf);
+            // The finish time is the time run, in seconds.
+            Assert.InRange(coop.playerEndTime[0], 0.5f, 0.7f);
             Assert.Empty(Engine.errors);
         }
     }
@@ -497,9 +517,14 @@ public class LocalMultiTests : EngineTest
         Assert.Equal(2, SaveData.staUseGameData.playerData[1].hatID);
         Assert.Same(outfit.wardrobe.hats[2], outfit.character.hatRenderers[0].sprite);
         Assert.Equal("CAP", outfit.namespaces[0].text);
+        // Save keeps the outfit chosen, by hand or at random.
+        outfit.SaveChanges();
+        Assert.Equal(2, SaveData.staUseGameData.playerData[1].hatID);
         outfit.RandomSuit();
         Assert.Equal(1, SaveData.staUseGameData.playerData[1].shirtID);
         Assert.Equal("TIE", outfit.namespaces[1].text);
+        outfit.SaveChanges();
+        Assert.Equal(1, SaveData.staUseGameData.playerData[1].shirtID);
 
         SetSceneMulti roots = Make<SetSceneMulti>();
         roots.sceneLocalSingle = Go("Single", false); roots.sceneLocal = Go("Local", false); roots.sceneNetwork = Go("Net", false);
