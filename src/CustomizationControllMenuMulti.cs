@@ -68,6 +68,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     {
 
         // Change ID
+        iHat = System.Math.Max(0, SaveData.staUseGameData.boughtHats.IndexOf(hatID));
         if(direction == -1 && iHat != 0)
         {
             iHat += direction;
@@ -89,6 +90,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     public void ChangeShirt(int direction)
     {
         // Change ID
+        iShirt = System.Math.Max(0, SaveData.staUseGameData.boughtShirts.IndexOf(shirtID));
         if(direction == -1 && iShirt != 0)
         {
             iShirt += direction;
@@ -110,6 +112,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     public void ChangeSuit(int direction)
     {
         // Change ID
+        iSuit = System.Math.Max(0, SaveData.staUseGameData.boughtSuits.IndexOf(suitID));
         if(direction == -1 && iSuit != 0)
         {
             iSuit += direction;

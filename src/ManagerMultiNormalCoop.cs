@@ -76,7 +76,7 @@ public class ManagerMultiNormalCoop : MonoBehaviour {
             m = minutes.ToString();
         }
 
-        levInfoAppNoAppGoTime[2].text = m + ":" + s + ":" + setne + "0";
+        levInfoAppNoAppGoTime[2].text = m + ":" + s + ":" + (setne < 10 ? "0" : "") + setne + "0";
     }
 
     public void EndLevel() {

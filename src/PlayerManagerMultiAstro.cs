@@ -189,6 +189,8 @@ public class PlayerManagerMultiAstro : MonoBehaviour
     public IEnumerator GameLose()
     {
         Instantiate(boom, gameObject.transform.position, Quaternion.identity);
+        // Set before the wait so a second GROUND or WAVE contact cannot start another GameLose.
+        SaveData.staUseGameData.playerData[playerNr - 1].isPlayerDie = true;
         anim.SetInteger("State", 0);
 
         // Waits one frame before deactivating so the explosion spawns while the object is still
@@ -197,9 +199,6 @@ public class PlayerManagerMultiAstro : MonoBehaviour
 
         gameObject.SetActive(false);
         playerNickCanvas.SetActive(false);
-        // The die flag is set only after the wait, so another GROUND contact during that frame can
-        // start GameLose again.
-        SaveData.staUseGameData.playerData[playerNr - 1].isPlayerDie = true;
 
         timerTextWynik.text = "" + minutes + ":" + seconds + ":" + setne;
 
