@@ -40,9 +40,9 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     {
         // Float Random.Range is floored. It can return max, which would index one past the last
         // item.
-        int hatID = SaveData.staUseGameData.boughtHats [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtHats.Count))];
-        int shirtID = SaveData.staUseGameData.boughtShirts [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtShirts.Count))];
-        int suitID = SaveData.staUseGameData.boughtSuits [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtSuits.Count))];
+        hatID = SaveData.staUseGameData.boughtHats [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtHats.Count))];
+        shirtID = SaveData.staUseGameData.boughtShirts [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtShirts.Count))];
+        suitID = SaveData.staUseGameData.boughtSuits [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtSuits.Count))];
         
         SaveData.staUseGameData.playerData[playerNumber].hatID = hatID;
         SaveData.staUseGameData.playerData[playerNumber].shirtID = shirtID;
@@ -68,6 +68,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     {
 
         // Change ID
+        iHat = System.Math.Max(0, SaveData.staUseGameData.boughtHats.IndexOf(hatID));
         if(direction == -1 && iHat != 0)
         {
             iHat += direction;
@@ -78,7 +79,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
         }
 
         // The stored item ID is taken from the bought list at the current position.
-        SaveData.staUseGameData.playerData[playerNumber].hatID = SaveData.staUseGameData.boughtHats[iHat];
+        SaveData.staUseGameData.playerData[playerNumber].hatID = hatID = SaveData.staUseGameData.boughtHats[iHat];
 
         character.hatRenderers[0].sprite = wardrobe.hats[SaveData.staUseGameData.playerData[playerNumber].hatID];
         character.hatRenderers[1].sprite = wardrobe.hats[SaveData.staUseGameData.playerData[playerNumber].hatID];
@@ -89,6 +90,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     public void ChangeShirt(int direction)
     {
         // Change ID
+        iShirt = System.Math.Max(0, SaveData.staUseGameData.boughtShirts.IndexOf(shirtID));
         if(direction == -1 && iShirt != 0)
         {
             iShirt += direction;
@@ -98,7 +100,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
             iShirt += direction;
         }
 
-        SaveData.staUseGameData.playerData[playerNumber].shirtID = SaveData.staUseGameData.boughtShirts[iShirt];
+        SaveData.staUseGameData.playerData[playerNumber].shirtID = shirtID = SaveData.staUseGameData.boughtShirts[iShirt];
 
         character.shirtRenderer.sprite = wardrobe.shirts[SaveData.staUseGameData.playerData[playerNumber].shirtID];
         character.rightSleve.sprite = wardrobe.rightSleves[SaveData.staUseGameData.playerData[playerNumber].shirtID];
@@ -110,6 +112,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     public void ChangeSuit(int direction)
     {
         // Change ID
+        iSuit = System.Math.Max(0, SaveData.staUseGameData.boughtSuits.IndexOf(suitID));
         if(direction == -1 && iSuit != 0)
         {
             iSuit += direction;
@@ -119,7 +122,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
             iSuit += direction;
         }
 
-        SaveData.staUseGameData.playerData[playerNumber].suitID = SaveData.staUseGameData.boughtSuits[iSuit];
+        SaveData.staUseGameData.playerData[playerNumber].suitID = suitID = SaveData.staUseGameData.boughtSuits[iSuit];
 
 
             for (int i = 0; i <= 4; i++)
@@ -134,7 +137,7 @@ public class CustomizationControllMenuMulti : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes back the IDs read by Load, not the ones changed by browsing.
+    /// Writes back the IDs read by Load or last chosen by browsing or RandomSuit.
     /// </summary>
     public void SaveChanges()
     {
