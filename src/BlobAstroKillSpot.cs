@@ -22,15 +22,15 @@ public class BlobAstroKillSpot : MonoBehaviour
 
         sourceSound = GameObject.Find("Scripts").GetComponent<AudioSource>();
         //Sprawdzanie czy obiekt jest w PlayerDeath u niektórych przeciwników można to zapisac tylko w jednym miejscu a nie na wszystkich pozostałych
-        if (killSound == null)
+        if (killSound == null && GameObject.Find("Scripts").GetComponent<ScoreCount>() != null)
         {
             killSound = GameObject.Find("Scripts").GetComponent<ScoreCount>().killBlob;
         }
-        if (killSound == null)
+        if (killSound == null && GameObject.Find("Scripts").GetComponent<ScoreCountEndless>() != null)
         {
             killSound = GameObject.Find("Scripts").GetComponent<ScoreCountEndless>().killBlob;
         }
-        if (killSound == null)
+        if (killSound == null && GameObject.Find("Scripts").GetComponent<ScoreCountMultiEndless>() != null)
         {
             killSound = GameObject.Find("Scripts").GetComponent<ScoreCountMultiEndless>().killBlob;
         }

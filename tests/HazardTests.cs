@@ -89,6 +89,9 @@ public class HazardTests : EngineTest
     {
         AudioSource sound = Scripts();
         EnemieAstroFly fly = AstroBlob(0, 2), other = AstroBlob(20, 3);
+        AudioClip blobSound = new AudioClip();
+        Resources.Register("Sound/KillBlob", blobSound);
+        other.killSound = null;
         GameObject toxic = fly.transform.GetChild(0).gameObject, spot = fly.transform.GetChild(1).gameObject;
         Rigidbody2D player = Body("Player", -10), crate = Body("STONECRATE", -20);
 
@@ -111,6 +114,7 @@ public class HazardTests : EngineTest
         Assert.Equal(fly.killSound, sound.oneShots.Last());
         Assert.True(fly.GetComponent<ParticleSystem>().isPlaying);
         Touch(crate, other.transform.GetChild(1).gameObject);
+        Assert.Equal(blobSound, sound.oneShots.Last());
         Assert.Equal(2, SaveData.staUseGameData.achiws.stats[5]);
         Assert.Equal(2, SaveData.staUseGameData.achiws.achiwmentProgress[0]);
         float y = fly.transform.position.y;
