@@ -36,8 +36,8 @@ public class CutSceneCtrl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Any key skips or advances. Reset input so the same press does not also reach the game.
-        if (Input.anyKey)
+        // Any key press skips or advances. Reset input so the same press does not also reach the game.
+        if (Input.anyKeyDown)
         {
             Input.ResetInputAxes();
 

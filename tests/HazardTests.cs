@@ -275,10 +275,14 @@ public class HazardTests : EngineTest
         Assert.True(mobileOnly.activeSelf && desktopOnly == null);
         Assert.True(!text.gameObject.activeSelf && mobileText.activeSelf);
         Assert.True(lastAnim.GetBool("OffScene") && lastSound.isPlaying);
-        Press(KeyCode.Space);
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Seconds(0.1f);
+        Input.SetKey(KeyCode.Space, false);
+        Engine.Frame();
         Assert.Equal(new[] { false, true, false }, panels.Select(p => p.activeSelf));
         Press(KeyCode.Space);
         Assert.Equal(new[] { false, false, true }, panels.Select(p => p.activeSelf));
+        Engine.Frame();
         Press(KeyCode.Space);
         Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
         Engine.Seconds(1.1f);

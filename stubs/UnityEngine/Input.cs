@@ -37,6 +37,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return !cleared && down.Contains("k:" + key); }
         public static bool GetKeyUp(KeyCode key) { return !cleared && up.Contains("k:" + key); }
         public static bool anyKey { get { return !cleared && heldLast.Count > 0; } }
+        public static bool anyKeyDown { get { return !cleared && down.Count > 0; } }
         public static void ResetInputAxes() { cleared = true; }
     }
 }
