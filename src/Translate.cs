@@ -58,7 +58,7 @@ public class Translate : MonoBehaviour
 
             if (numbIndex == null)
             {
-                numbIndex = new object[index + 1];
+                numbIndex = new object[System.Math.Max(index + 1, numbers.Length)];
                 refresh = true;
             }
             else if (index >= numbIndex.Length)

@@ -86,7 +86,8 @@ public class OptionsShopTests : EngineTest
     public void TextsTranslateFormatBlinkShowPlatformAndType()
     {
         Language();
-        Text apples = Label("apples", 3);
+        TranslationManager.languageDictionary["pair"] = "{0} of {1}";
+        Text apples = Label("apples", 3), pair = Label("pair", 2, 5);
         Text flash = Label("play");
         FlashingText flashing = flash.gameObject.AddComponent<FlashingText>();
         flashing.flashTime = 0.1f; flashing.isFlashing = true;
@@ -99,7 +100,7 @@ public class OptionsShopTests : EngineTest
         sign.AddComponent<TextTrigger>();
         GameObject player = Player(5);
         Engine.Frame();
-        Assert.Equal("Apples: 3", apples.text);
+        Assert.Equal(new[] { "Apples: 3", "2 of 5" }, new[] { apples.text, pair.text });
         Assert.Equal(" ", flash.text);
         Assert.Equal("Press any key", tap.text);
         Assert.Equal("Squirrel Platformer", typed.text);
