@@ -309,7 +309,7 @@ public class PlayerManagerWinter : MonoBehaviour
     /// </summary>
     public void EnablePlayer()
     {
-        this.facingRight = true;
+        this.facingRight = base.transform.localScale.x > 0f;
         CameraFollow.instance.cel = base.gameObject;
         this.rb.bodyType = RigidbodyType2D.Dynamic;
     }
@@ -385,9 +385,9 @@ public class PlayerManagerWinter : MonoBehaviour
                 if (this.isGrounded)
                 {
                     // Ground speed grows by acceleration per second while |speed| ≤ speedX, so it
-                    // can end one step past speedX. With acceleration 30 at 60 fps the step is
-                    // 0.5.
-                    if (Mathf.Abs(this.speed) <= this.speedX)
+                    // can end one step past speedX, and always against the current direction. With
+                    // acceleration 30 at 60 fps the step is 0.5.
+                    if (Mathf.Abs(this.speed) <= this.speedX || this.speed * this.pressedKey < 0f)
                     {
                         this.speed += this.pressedKey * Time.deltaTime * this.acceleration;
                     }

@@ -97,6 +97,9 @@ public class LevelTests : EngineTest
         Engine.Frames(10);
         float slide = Body(winter).velocity.x;
         Assert.InRange(slide, 5f, 5.7f);
+        Input.SetAxis("Horizontal", -1);
+        Engine.Frames(2);
+        Assert.True(Body(winter).velocity.x < slide - 0.5f);
         Input.SetAxis("Horizontal", 0);
         Engine.Frames(2);
         Assert.Equal(0f, Body(squirrel).velocity.x);
@@ -147,6 +150,9 @@ public class LevelTests : EngineTest
         Assert.Equal(new Vector3(-100, -100, -100), winter.transform.position);
         Assert.Equal(RigidbodyType2D.Static, Body(winter).bodyType);
         Assert.Null(cam.cel);
+        winter.EnablePlayer();
+        winter.WalkRight();
+        Assert.Equal(0.3f, winter.transform.localScale.x);
 
         // On Android the astro player hands the mobile UI to checkpoint_control before hiding it.
         checkpoint_control control = Make<checkpoint_control>("CHECKPOINT CONTROL");
