@@ -237,6 +237,7 @@ public class EndLevelUI : MonoBehaviour {
                 SaveData.staUseGameData.achiws.achiwmentsSingle[6])
             {
                 SaveData.staUseGameData.achiws.achiwmentsSingle[7] = true;
+                Achievments.SetSingleAchievment(7);
                 SaveData.staUseGameData.achiws.completed++;
                 CheckForNolife();
             }

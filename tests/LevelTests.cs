@@ -389,13 +389,21 @@ public class LevelTests : EngineTest
         EndLevelUI ui = null;
         SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
         SceneManager.RegisterScene("Level5", () => { Level(); ui = EndPanel<EndLevelUI>(endPanel); });
-        foreach (int gold in new[] { 1, 0 })
+        SaveData.staUseGameData.achiws.achiwmentsSingle[6] = true;
+        SaveData.staUseGameData.achiws.achiwmentProgress[3] = 118;
+        SteamManager.SetInitializedForTest(true);
+        try
         {
-            SceneManager.LoadNow(5);
-            score.LevelScoreGoldApple = gold;
-            endPanel.SetActive(true);
-            Engine.Frame();
+            foreach (int gold in new[] { 1, 0 })
+            {
+                SceneManager.LoadNow(5);
+                score.LevelScoreGoldApple = gold;
+                endPanel.SetActive(true);
+                Engine.Frame();
+            }
+            Assert.True(Steamworks.SteamUserStats.GetAchievement("SINGLE_7", out bool got) && got);
         }
+        finally { SteamManager.SetInitializedForTest(false); }
         Assert.Equal(new[] { false, false, true }, Stars(ui));
         Assert.Equal(new[] { 2, 1, 1 }, new[] { "LevelStars5", "LevelScr5", "Level6" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal(1, SaveData.staUseGameData.achiws.stats[6]);
