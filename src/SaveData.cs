@@ -39,8 +39,14 @@ public class SaveData : MonoBehaviour
         BinaryFormatter binaryFormatter = new BinaryFormatter();
         // The binder makes loading throw SerializationException on any type outside allowedTypes.
         binaryFormatter.Binder = new SaveData.GameDataBinder();
-        SaveData.staUseGameData = (GameDataClass)binaryFormatter.Deserialize(fileStream);
-        fileStream.Close();
+        try
+        {
+            SaveData.staUseGameData = (GameDataClass)binaryFormatter.Deserialize(fileStream);
+        }
+        finally
+        {
+            fileStream.Close();
+        }
     }
 
     /// <summary>

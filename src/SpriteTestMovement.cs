@@ -18,7 +18,7 @@ public class SpriteTestMovement : MonoBehaviour {
 	void Update () {
         // Each frame covers timeToLerp * deltaTime of the remaining gap, so movement slows as it
         // nears the target.
-        gameObject.transform.position = Vector3.Lerp(currentPosition, newPosition, timeToLerp * Time.deltaTime);
+        gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, newPosition, timeToLerp * Time.deltaTime);
 
         // Snaps to the target when more than 5 units behind.
         if (Vector3.Distance(transform.position, newPosition) > 5f)

@@ -54,8 +54,8 @@ public class TextAnimationColor : MonoBehaviour
                 {
                     if (charRandomColor)
                     {
-                        // Integer Random.Range excludes the maximum, so indices 0–8 are picked.
-                        oneColorNr = Random.Range(0, 9);
+                        // Integer Random.Range excludes the maximum, so any index of TextColor is picked.
+                        oneColorNr = Random.Range(0, TextColor.Length);
                     }
 
                     // oneColorNr must be a valid index into TextColor.
@@ -83,7 +83,7 @@ public class TextAnimationColor : MonoBehaviour
 
             if (randomColor)
             {
-                oneColorNr = Random.Range(0, 9);
+                oneColorNr = Random.Range(0, TextColor.Length);
             }
         }
     }
