@@ -89,6 +89,9 @@ public class HazardTests : EngineTest
     {
         AudioSource sound = Scripts();
         EnemieAstroFly fly = AstroBlob(0, 2), other = AstroBlob(20, 3);
+        AudioClip blobSound = new AudioClip();
+        Resources.Register("Sound/KillBlob", blobSound);
+        other.killSound = null;
         GameObject toxic = fly.transform.GetChild(0).gameObject, spot = fly.transform.GetChild(1).gameObject;
         Rigidbody2D player = Body("Player", -10), crate = Body("STONECRATE", -20);
 
@@ -111,6 +114,7 @@ public class HazardTests : EngineTest
         Assert.Equal(fly.killSound, sound.oneShots.Last());
         Assert.True(fly.GetComponent<ParticleSystem>().isPlaying);
         Touch(crate, other.transform.GetChild(1).gameObject);
+        Assert.Equal(blobSound, sound.oneShots.Last());
         Assert.Equal(2, SaveData.staUseGameData.achiws.stats[5]);
         Assert.Equal(2, SaveData.staUseGameData.achiws.achiwmentProgress[0]);
         float y = fly.transform.position.y;
@@ -271,10 +275,14 @@ public class HazardTests : EngineTest
         Assert.True(mobileOnly.activeSelf && desktopOnly == null);
         Assert.True(!text.gameObject.activeSelf && mobileText.activeSelf);
         Assert.True(lastAnim.GetBool("OffScene") && lastSound.isPlaying);
-        Press(KeyCode.Space);
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Seconds(0.1f);
+        Input.SetKey(KeyCode.Space, false);
+        Engine.Frame();
         Assert.Equal(new[] { false, true, false }, panels.Select(p => p.activeSelf));
         Press(KeyCode.Space);
         Assert.Equal(new[] { false, false, true }, panels.Select(p => p.activeSelf));
+        Engine.Frame();
         Press(KeyCode.Space);
         Assert.Equal("EmptyLoadScene", SceneManager.GetActiveScene().name);
         Engine.Seconds(1.1f);

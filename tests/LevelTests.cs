@@ -97,6 +97,9 @@ public class LevelTests : EngineTest
         Engine.Frames(10);
         float slide = Body(winter).velocity.x;
         Assert.InRange(slide, 5f, 5.7f);
+        Input.SetAxis("Horizontal", -1);
+        Engine.Frames(2);
+        Assert.True(Body(winter).velocity.x < slide - 0.5f);
         Input.SetAxis("Horizontal", 0);
         Engine.Frames(2);
         Assert.Equal(0f, Body(squirrel).velocity.x);
@@ -147,6 +150,9 @@ public class LevelTests : EngineTest
         Assert.Equal(new Vector3(-100, -100, -100), winter.transform.position);
         Assert.Equal(RigidbodyType2D.Static, Body(winter).bodyType);
         Assert.Null(cam.cel);
+        winter.EnablePlayer();
+        winter.WalkRight();
+        Assert.Equal(0.3f, winter.transform.localScale.x);
 
         // On Android the astro player hands the mobile UI to checkpoint_control before hiding it.
         checkpoint_control control = Make<checkpoint_control>("CHECKPOINT CONTROL");
@@ -383,13 +389,21 @@ public class LevelTests : EngineTest
         EndLevelUI ui = null;
         SceneManager.RegisterScene("EmptyLoadScene", () => Make<RestartLevelScene>());
         SceneManager.RegisterScene("Level5", () => { Level(); ui = EndPanel<EndLevelUI>(endPanel); });
-        foreach (int gold in new[] { 1, 0 })
+        SaveData.staUseGameData.achiws.achiwmentsSingle[6] = true;
+        SaveData.staUseGameData.achiws.achiwmentProgress[3] = 118;
+        SteamManager.SetInitializedForTest(true);
+        try
         {
-            SceneManager.LoadNow(5);
-            score.LevelScoreGoldApple = gold;
-            endPanel.SetActive(true);
-            Engine.Frame();
+            foreach (int gold in new[] { 1, 0 })
+            {
+                SceneManager.LoadNow(5);
+                score.LevelScoreGoldApple = gold;
+                endPanel.SetActive(true);
+                Engine.Frame();
+            }
+            Assert.True(Steamworks.SteamUserStats.GetAchievement("SINGLE_7", out bool got) && got);
         }
+        finally { SteamManager.SetInitializedForTest(false); }
         Assert.Equal(new[] { false, false, true }, Stars(ui));
         Assert.Equal(new[] { 2, 1, 1 }, new[] { "LevelStars5", "LevelScr5", "Level6" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal(1, SaveData.staUseGameData.achiws.stats[6]);
