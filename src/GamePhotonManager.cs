@@ -84,9 +84,10 @@ public class GamePhotonManager : Photon.MonoBehaviour
         int time = 20;
         print("rejoin");
         reconnectObj.gameObject.SetActive(true);
-        // The loop ends as soon as ReconnectAndRejoin returns true.
-        while (time > 0 && !PhotonNetwork.ReconnectAndRejoin())
+        // A rejoin that starts connects later, so the loop ends only once connected.
+        while (time > 0 && !PhotonNetwork.connected)
         { 
+            PhotonNetwork.ReconnectAndRejoin();
             yield return new WaitForSeconds(1.0f);
             time--;
             reconnectObj.text = TranslationManager.languageDictionary["recon"] + System.Environment.NewLine + time;

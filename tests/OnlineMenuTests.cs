@@ -239,6 +239,8 @@ public class OnlineMenuTests : EngineTest
         Engine.Seconds(1f);
         Assert.True(PhotonNetwork.inRoom);
         Assert.Equal(2, room.PlayerCount);
+        // The rejoin connects after it starts; the retry loop sees it at its next second.
+        Engine.Seconds(1f);
         Assert.False(text.gameObject.activeSelf);
         Assert.Equal("Level60", SceneManager.GetActiveScene().name);
 

@@ -277,14 +277,21 @@ public static class PhotonNetwork
         Offline();
     }
 
+    // As in PUN, a started rejoin connects later (at the next frame); a call while one is under way
+    // returns false.
     public static bool ReconnectAndRejoin()
     {
-        if (!PhotonServer.reachable || lastRoom == null || !PhotonServer.rooms.Contains(lastRoom)) return false;
-        connected = true;
-        connectionStateDetailed = ConnectionState.Connected;
-        room = lastRoom;
-        lastRoom = null;
-        Callback("OnJoinedRoom");
+        if (!PhotonServer.reachable || lastRoom == null || !PhotonServer.rooms.Contains(lastRoom)
+            || connectionStateDetailed != ConnectionState.Disconnected) return false;
+        connectionStateDetailed = ConnectionState.Connecting;
+        events.Add(() =>
+        {
+            connected = true;
+            connectionStateDetailed = ConnectionState.Connected;
+            room = lastRoom;
+            lastRoom = null;
+            Callback("OnJoinedRoom");
+        });
         return true;
     }
 
