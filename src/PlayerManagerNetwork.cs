@@ -159,10 +159,11 @@ public class PlayerManagerNetwork : MonoBehaviour
 
                 if (isGrounded == true)
                 {
-                    // Acceleration only adds while speed is within speedX, so it can overshoot by
-                    // one step. Example: acceleration 10 at 60 frames a second adds about 0.17 per
-                    // frame and reaches a speedX of 5 in about 30 frames.
-                    if(Mathf.Abs(speed) <= speedX)
+                    // Acceleration adds while speed is within speedX, so it can overshoot by one
+                    // step, and always against the current direction, so the player can turn.
+                    // Example: acceleration 10 at 60 frames a second adds about 0.17 per frame and
+                    // reaches a speedX of 5 in about 30 frames.
+                    if(Mathf.Abs(speed) <= speedX || speed * pressedKey < 0)
                     {
                         if(stop == false)
                         speed += pressedKey* Time.deltaTime * acceleration;

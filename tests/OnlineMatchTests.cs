@@ -490,6 +490,19 @@ public class OnlineMatchTests : EngineTest
         Assert.Null(blob.GetComponent<Rigidbody2D>());
         Engine.Seconds(0.5f);
         Assert.True(blob == null);
+
+        // On the ground she speeds up past speedX, then turns back against her slide.
+        PlayerManagerNetwork pm = mine.GetComponent<PlayerManagerNetwork>();
+        mine.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        pm.acceleration = 30;
+        pm.ground = 1 << 8;
+        Make<BoxCollider2D>("Floor").size = new Vector2(1000, 1);
+        GameObject.Find("Floor").layer = 8;
+        GameObject.Find("Floor").transform.position = mine.transform.position - new Vector3(0, 0.5f, 0);
+        Engine.Seconds(0.2f);
+        Input.SetAxis("Horizontal", -1);
+        Engine.Seconds(0.5f);
+        Assert.True(mine.GetComponent<Rigidbody2D>().velocity.x < 0);
         Assert.Empty(Engine.errors);
     }
 
