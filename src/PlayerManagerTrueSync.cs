@@ -12,8 +12,8 @@ public class PlayerManagerTrueSync : TrueSyncBehaviour {
     SpriteRenderer spriteRenderer;
     // Use this for initialization
     void Start () {
-        // The camera follows this player. Each Start overwrites cel, so the last player to start
-        // wins.
+        // The camera follows this client's own player only.
+        if (owner.Id == localOwner.Id)
         CameraFollow.instance.cel = gameObject;
 
         animator = GetComponent<Animator>();

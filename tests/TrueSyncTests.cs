@@ -21,6 +21,11 @@ public class TrueSyncTests : EngineTest
             player.gameObject.AddComponent<Animator>();
             player.gameObject.AddComponent<TSRigidBody2D>();
             player.gameObject.AddComponent<TSTransform2D>();
+            // The other player's object starts after this client's: the camera stays on this one.
+            PlayerManagerTrueSync other = Make<PlayerManagerTrueSync>("Player2");
+            other.owner = new TSPlayerInfo { Id = 2 };
+            other.gameObject.AddComponent<Animator>();
+            other.gameObject.AddComponent<TSRigidBody2D>();
         });
         Make<MenuTrueCtrl>();
         Engine.Frames(4);

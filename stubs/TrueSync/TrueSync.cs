@@ -1,7 +1,8 @@
 // Stand-in for TrueSync, only what PlayerManagerTrueSync and IPhysicsManager use: FP as a real
 // 32.32 fixed-point number, TSVector and TSVector2, the synced body and transform, the per-tick
-// input, and TrueSyncManager, the object of the TrueSync scene that each fixed step calls
-// OnSyncedInput and then OnSyncedUpdate on every TrueSyncBehaviour and moves the bodies.
+// input, a behaviour's owner and local player, and TrueSyncManager, the object of the TrueSync
+// scene that each fixed step calls OnSyncedInput and then OnSyncedUpdate on every
+// TrueSyncBehaviour and moves the bodies.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -60,9 +61,18 @@ namespace TrueSync
         public static byte GetByte(byte key) { return (byte)GetInt(key); }
     }
 
+    public class TSPlayerInfo
+    {
+        public byte Id;
+    }
+
     public class TrueSyncBehaviour : MonoBehaviour
     {
         internal readonly Dictionary<byte, int> input = new Dictionary<byte, int>();
+        // The player that owns this behaviour and this machine's player, both this client's Photon
+        // player unless the host gives another owner.
+        public TSPlayerInfo owner = new TSPlayerInfo { Id = (byte)PhotonNetwork.player.ID };
+        public TSPlayerInfo localOwner = new TSPlayerInfo { Id = (byte)PhotonNetwork.player.ID };
         public TSRigidBody2D tsRigidBody2D { get { return GetComponent<TSRigidBody2D>(); } }
         public TSTransform2D tsTransform2D { get { return GetComponent<TSTransform2D>(); } }
         public virtual void OnSyncedInput() { }
