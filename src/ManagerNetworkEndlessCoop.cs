@@ -129,6 +129,7 @@ public class ManagerNetworkEndlessCoop : Photon.MonoBehaviour {
 
 	[PunRPC]
 	void SendDie(){
+        if (!endLevelNet)
         CheckAllPlayerEnd();
 	}
 

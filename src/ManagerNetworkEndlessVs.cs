@@ -231,6 +231,7 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
     [PunRPC]
     void SendDie()
     {
+        if (!endLevelNet)
         CheckAllPlayerEnd();
     }
 

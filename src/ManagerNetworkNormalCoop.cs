@@ -197,6 +197,7 @@ public class ManagerNetworkNormalCoop : Photon.MonoBehaviour
     [PunRPC]
     void SendDie()
     {
+        if (!endLevelNet)
         CheckAllPlayerEnd();
     }
 

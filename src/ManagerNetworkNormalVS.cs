@@ -204,6 +204,7 @@ public class ManagerNetworkNormalVS : Photon.MonoBehaviour
     [PunRPC]
     void SendDie()
     {
+        if (!endLevelNet)
         CheckAllPlayerEnd();
     }
 

@@ -580,6 +580,7 @@ public class OnlineMatchTests : EngineTest
         Ends(players[1], 11000f, 302);
         Ends(players[0], 12345f, 305, 1);
         m.PlayerEnd();
+        m.photonView.RPC("SendDie", PhotonTargets.MasterClient);
         Assert.True(GameObject.Find("Clouds").GetComponentInChildren<AudioSource>().mute);
         Assert.True(m.plaEndUI[0].transform.parent.gameObject.activeSelf);
         Assert.Equal(new[] { "x 3", "x 3" }, m.pScoreTextEnd.Take(2).Select(t => t.text));
@@ -627,6 +628,7 @@ public class OnlineMatchTests : EngineTest
         PhotonNetwork.player.SetScore(7);
         LevelTimerNet.instance.minutes = 1; LevelTimerNet.instance.seconds = 5; LevelTimerNet.instance.setne = 37;
         m.PlayerEnd();
+        m.photonView.RPC("SendDie", PhotonTargets.MasterClient);
         Assert.Equal(10537f, PhotonNetwork.player.CustomProperties["time"]);
         Assert.True(LevelTimerNet.instance.paused);
         Assert.Equal(new[] { " x 7", " x 7", " x 4" }, m.pScoreTextEnd.Take(3).Select(t => t.text));
@@ -676,6 +678,8 @@ public class OnlineMatchTests : EngineTest
         Assert.False(m.plaEndUI[1].activeSelf);
         Ends(players[0], 13050f, 0);
         m.PlayerEnd();
+        // Bob's end call reaching the master late ends nothing a second time.
+        m.photonView.RPC("SendDie", PhotonTargets.MasterClient);
         Assert.Equal(new[] { "Ann", "Bob" }, m.pNameTextEnd.Skip(1).Take(2).Select(t => t.text));
         Assert.Equal(" x 2", m.pScoreTextEnd[2].text);
         Assert.Equal("1:30:50", m.pTimeTextEnd[1].text);
