@@ -194,7 +194,7 @@ public class PlayerManagerNetwork1 : Photon.MonoBehaviour
         // timer counts within the current second, and setne is its rounded hundredths. Reaching
         // 100 adds a second and restarts timer, and 60 seconds roll over into a minute.
         timer += Time.deltaTime;
-        scoreTime += timer;
+        scoreTime += Time.deltaTime;
 
         setne = Mathf.Round(timer * 100);
 
