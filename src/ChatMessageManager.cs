@@ -31,6 +31,7 @@ public class ChatMessageManager : Photon.MonoBehaviour {
                 temp = "<color=green>" + PhotonNetwork.playerName + ":_</color>" + message ;
             }
             photonView.RPC("SendMessNet", PhotonTargets.All, temp);
+            message = string.Empty;
         }
 
         inputFieldMes.text = string.Empty;
@@ -77,8 +78,11 @@ public class ChatMessageManager : Photon.MonoBehaviour {
     [PunRPC]
     private void SendMessNet(string mess)
     {
+        // The line goes through message; the text this player has not sent yet is kept.
+        string pending = message;
         message = mess;
         AddLine();
+        message = pending;
     }
 
     public void ScrollDown()

@@ -504,7 +504,7 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
         // podzielenie takich samych jeżeli dalej mają to samo to miejsce id wyśże
         for (int i = 1; i < scoreBoardListEnd.Count; i++)
         {
-            if (scoreBoardListEnd[i].score == scoreBoardListEnd[i - 1].score)
+            if (scoreBoardListEnd[i].allStar == scoreBoardListEnd[i - 1].allStar)
             {
                 player.playerNr = scoreBoardListEnd[i].playerNr;
                 player.name = scoreBoardListEnd[i].name;

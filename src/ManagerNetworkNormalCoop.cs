@@ -64,8 +64,8 @@ public class ManagerNetworkNormalCoop : Photon.MonoBehaviour
         levInfoAppNoAppGoTime[3].text = "x 0" + System.Environment.NewLine + "/" + maxLvlScoreApple;
         levInfoAppNoAppGoTime[4].text = "x 0" + System.Environment.NewLine + "/" + maxLvlScoreGoldApple;
 
-        // Record time uses the same MMSSss packing; seconds and minutes are zero padded here, and
-        // a "0" is appended after the hundredths.
+        // Record time uses the same MMSSss packing; minutes, seconds and hundredths are zero padded
+        // here.
         setne = recordMMssSS % 100;
         seconds = ((recordMMssSS % 10000) - setne) / 100;
         minutes = ((recordMMssSS % 1000000) - ((seconds * 100) + setne)) / 10000;
@@ -73,7 +73,7 @@ public class ManagerNetworkNormalCoop : Photon.MonoBehaviour
         string tempSec = (seconds < 10) ? "0" + seconds : "" + seconds;
         string tempMin = (minutes < 10) ? "0" + minutes : "" + minutes;
 
-        levInfoAppNoAppGoTime[2].text = tempMin + ":" + tempSec + ":" + setne + "0";
+        levInfoAppNoAppGoTime[2].text = tempMin + ":" + tempSec + ":" + ((setne < 10) ? "0" + setne : "" + setne);
     }
 
 

@@ -422,9 +422,9 @@ public class ManagerNetworkNormalVS : Photon.MonoBehaviour
             ps.name = scoreBoardListEnd[i].name;
             ps.id = scoreBoardListEnd[i].id;
             ps.score = scoreBoardListEnd[i].score;
-            ps.scoreGold = scoreBoardLevel[i].scoreGold;
+            ps.scoreGold = scoreBoardListEnd[i].scoreGold;
             ps.time = scoreBoardListEnd[i].time;
-            ps.lvlStar = scoreBoardLevel[i].lvlStar;
+            ps.lvlStar = scoreBoardListEnd[i].lvlStar;
             ps.allStar = scoreBoardListEnd[i].allStar;
 
             ps.place = i + 1;
@@ -433,15 +433,15 @@ public class ManagerNetworkNormalVS : Photon.MonoBehaviour
 
         for (int i = 1; i < scoreBoardListEnd.Count; i++)
         {
-            if (scoreBoardListEnd[i].score == scoreBoardListEnd[i - 1].score)
+            if (scoreBoardListEnd[i].allStar == scoreBoardListEnd[i - 1].allStar)
             {
                 ps.playerNr = scoreBoardListEnd[i].playerNr;
                 ps.name = scoreBoardListEnd[i].name;
                 ps.id = scoreBoardListEnd[i].id;
                 ps.score = scoreBoardListEnd[i].score;
-                ps.scoreGold = scoreBoardLevel[i].scoreGold;
+                ps.scoreGold = scoreBoardListEnd[i].scoreGold;
                 ps.time = scoreBoardListEnd[i].time;
-                ps.lvlStar = scoreBoardLevel[i].lvlStar;
+                ps.lvlStar = scoreBoardListEnd[i].lvlStar;
                 ps.allStar = scoreBoardListEnd[i].allStar;
                 ps.place = scoreBoardListEnd[i - 1].place;
                 scoreBoardListEnd[i] = ps;
