@@ -57,7 +57,7 @@ public class ManagerMultiNormalCoop : MonoBehaviour {
         levInfoAppNoAppGoTime[4].text = "x 0" + System.Environment.NewLine + "/" + scriptScore.MaxLvlScoreGoldApple;
 
         // The record is packed as minutes*10000 + seconds*100 + hundredths. For example, 12345
-        // gives setne 45, seconds 23 and minutes 1, shown as "01:23:450".
+        // gives setne 45, seconds 23 and minutes 1, shown as "01:23:45".
         setne = recordMMssSS % 100;
         seconds = ((recordMMssSS % 10000) - setne) / 100;
         minutes = ((recordMMssSS % 1000000) - (seconds * 100 + setne)) / 10000;
@@ -76,7 +76,7 @@ public class ManagerMultiNormalCoop : MonoBehaviour {
             m = minutes.ToString();
         }
 
-        levInfoAppNoAppGoTime[2].text = m + ":" + s + ":" + (setne < 10 ? "0" : "") + setne + "0";
+        levInfoAppNoAppGoTime[2].text = m + ":" + s + ":" + (setne < 10 ? "0" : "") + setne;
     }
 
     public void EndLevel() {
