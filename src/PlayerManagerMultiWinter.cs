@@ -99,8 +99,8 @@ public class PlayerManagerMultiWinter : MonoBehaviour {
             stopPlayer = false;
             if (isGrounded) {
                 // On the ground speed builds up gradually and stops growing once its magnitude
-                // passes speedX, so it can overshoot speedX by at most one frame's step.
-                if (Mathf.Abs(speed) <= speedX) { speed += pressedKey * Time.deltaTime * acceleration; }
+                // passes speedX (so it can overshoot by one frame's step), except against the run.
+                if (Mathf.Abs(speed) <= speedX || speed * pressedKey < 0) { speed += pressedKey * Time.deltaTime * acceleration; }
             } else  // po skoku kontroluje oddaloscprefabPlayerFinal od ziemi
             speed = pressedKey * speedX;
         }

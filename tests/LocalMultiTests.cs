@@ -436,11 +436,27 @@ public class LocalMultiTests : EngineTest
             float[] x = players.Select(p => p.transform.position.x).ToArray();
             Input.SetAxis("Horizontal1", 1);
             Engine.Seconds(0.5f);
+            float run = 0.5f;
             Input.SetAxis("Horizontal1", 0);
             Press("Jump0");
             Assert.Equal(x[0], players[0].transform.position.x);
             Assert.InRange(players[1].transform.position.x - x[1], 2.4f, 2.6f);
             Assert.Equal(new[] { 8f, 0f }, players.Take(2).Select(p => p.GetComponent<Rigidbody2D>().velocity.y));
+            if (kind == typeof(PlayerManagerMultiWinter))
+            {
+                // On the ground she runs past speedX, then still turns against her run.
+                BoxCollider2D floor = Make<BoxCollider2D>("Floor");
+                floor.size = new Vector2(1000, 1); floor.gameObject.layer = 8;
+                floor.transform.position = players[1].transform.position - new Vector3(0, 0.4f, 0);
+                Set(players[1], "ground", (LayerMask)(1 << 8)); Set(players[1], "acceleration", 30f);
+                Input.SetAxis("Horizontal1", 1);
+                Engine.Seconds(0.5f);
+                Input.SetAxis("Horizontal1", -1);
+                Engine.Seconds(0.2f);
+                run += 0.7f;
+                Input.SetAxis("Horizontal1", 0);
+                Assert.True(players[1].GetComponent<Rigidbody2D>().velocity.x < 4f);
+            }
 
             Sign(players[1].transform.position, "GROUND");
             Engine.Frame();
@@ -454,7 +470,7 @@ public class LocalMultiTests : EngineTest
             Engine.Seconds(2f);
             Assert.True(players[0] == null && players[1] == null && coop.endUITeam.activeSelf && !coop.endUILoseTeam.activeSelf);
             // The finish time is the time run, in seconds.
-            Assert.InRange(coop.playerEndTime[0], 0.5f, 0.7f);
+            Assert.InRange(coop.playerEndTime[0], run, run + 0.2f);
             Assert.Empty(Engine.errors);
         }
     }
