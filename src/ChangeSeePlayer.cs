@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ChangeSeePlayer : MonoBehaviour
 {
-    int countPlayer;
+    int watchedIndex;
 
     void Start()
     {
@@ -15,14 +15,14 @@ public class ChangeSeePlayer : MonoBehaviour
         PlayerNetOptions[] playerOptions = FindObjectsOfType<PlayerNetOptions>();
         if (playerOptions.Length > 0)
         {
-            countPlayer++;
-            if (countPlayer > (playerOptions.Length - 1))
+            watchedIndex++;
+            if (watchedIndex > (playerOptions.Length - 1))
             {
-                countPlayer = 0;
+                watchedIndex = 0;
             }
-            CameraFollow.instance.cel = playerOptions[countPlayer].gameObject;
+            CameraFollow.instance.cel = playerOptions[watchedIndex].gameObject;
             // The camera keeps y at 0 and z at -10, and only x follows the target.
-            CameraFollow.instance.transform.position = new Vector3(playerOptions[countPlayer].transform.position.x, 0, -10f);
+            CameraFollow.instance.transform.position = new Vector3(playerOptions[watchedIndex].transform.position.x, 0, -10f);
             ScrollingObjectMulti.instance.CountScrollScene();
         }
     }

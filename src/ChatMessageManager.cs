@@ -21,16 +21,16 @@ public class ChatMessageManager : Photon.MonoBehaviour {
     {
         if (message != string.Empty)
         {
-            string temp;
+            string line;
             if (PhotonNetwork.isMasterClient)
             {
-                temp = "<color=red>" + PhotonNetwork.playerName + ":_</color>" + message;
+                line = "<color=red>" + PhotonNetwork.playerName + ":_</color>" + message;
             }
             else
             {
-                temp = "<color=green>" + PhotonNetwork.playerName + ":_</color>" + message ;
+                line = "<color=green>" + PhotonNetwork.playerName + ":_</color>" + message ;
             }
-            photonView.RPC("SendMessNet", PhotonTargets.All, temp);
+            photonView.RPC("SendMessNet", PhotonTargets.All, line);
             message = string.Empty;
         }
 

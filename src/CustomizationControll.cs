@@ -460,11 +460,11 @@ public class CustomizationControll : MonoBehaviour
         }
 
         // The sender's Photon player ID is the key for storing its outfit in playerData.
-        int name = mPhotonView.owner.ID;
+        int ownerId = mPhotonView.owner.ID;
 
-        SaveData.staUseGameData.playerData[name].hatID = suitsT [0];
-        SaveData.staUseGameData.playerData[name].shirtID = suitsT [1];
-        SaveData.staUseGameData.playerData[name].suitID = suitsT [2];
+        SaveData.staUseGameData.playerData[ownerId].hatID = suitsT [0];
+        SaveData.staUseGameData.playerData[ownerId].shirtID = suitsT [1];
+        SaveData.staUseGameData.playerData[ownerId].suitID = suitsT [2];
     }
 
     /// <summary>

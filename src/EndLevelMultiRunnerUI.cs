@@ -63,8 +63,8 @@ public class EndLevelMultiRunnerUI : MonoBehaviour
         }
         else
         {
-            int nomporarny = PlayerPrefs.GetInt("LevelScr" + (nrNastLevelu - 1));
-            if (score > nomporarny)
+            int tempLvlScore = PlayerPrefs.GetInt("LevelScr" + (nrNastLevelu - 1));
+            if (score > tempLvlScore)
             {
                 PlayerPrefs.SetInt("LevelScr" + (nrNastLevelu - 1), score);
             }

@@ -115,9 +115,9 @@ public class EnemieAstroFly : MonoBehaviour
             GetComponent<ParticleSystem>().Play();
             Destroy(GetComponent<Collider2D>());
             Destroy(GetComponent<SpriteRenderer>());
-            foreach (BoxCollider2D h in GetComponents<BoxCollider2D>())
+            foreach (BoxCollider2D box2D in GetComponents<BoxCollider2D>())
             {
-                Destroy(h);
+                Destroy(box2D);
             }
             toxBallAttack.SetActive(false);
 
@@ -134,9 +134,9 @@ public class EnemieAstroFly : MonoBehaviour
         GetComponent<ParticleSystem>().Play();
         Destroy(GetComponent<Collider2D>());
         Destroy(GetComponent<SpriteRenderer>());
-        foreach (BoxCollider2D h in GetComponents<BoxCollider2D>())
+        foreach (BoxCollider2D box2D in GetComponents<BoxCollider2D>())
         {
-            Destroy(h);
+            Destroy(box2D);
         }
         toxBallAttack.SetActive(false);
     }

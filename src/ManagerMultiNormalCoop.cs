@@ -132,11 +132,11 @@ public class ManagerMultiNormalCoop : MonoBehaviour {
 
         playerfoxInMenu[playerNr - 1].SetActive(true);
         if (isDie) {
-            int t = scriptScore.PLevelScoreApple[playerNr - 1] / 20;
-            if (t < 1 && scriptScore.PLevelScoreApple[playerNr - 1] > 0) {
-                t = 1;
+            int applesLost = scriptScore.PLevelScoreApple[playerNr - 1] / 20;
+            if (applesLost < 1 && scriptScore.PLevelScoreApple[playerNr - 1] > 0) {
+                applesLost = 1;
             }
-            StartCoroutine(LosePlayerPoint(t, playerNr - 1));
+            StartCoroutine(LosePlayerPoint(applesLost, playerNr - 1));
         }
         switch (playerNr) {
             case 1:

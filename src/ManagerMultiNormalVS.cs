@@ -98,30 +98,30 @@ public class ManagerMultiNormalVS : MonoBehaviour {
     /// directly because the inner loop does not run on an empty list.
     /// </summary>
     void CreateArraBoard() {
-        PlayerStat temp;
-        temp = new PlayerStat();
-        bool tempB = true;
+        PlayerStat entry;
+        entry = new PlayerStat();
+        bool first = true;
         for (int i = 0; i < 4; i++) {
             if (SaveData.staUseGameData.playerData[i].isPlayerOn) {
-                temp.name = SaveData.staUseGameData.playerData[i].playerName;
-                temp.score = SaveData.staUseGameData.playerData[i].multPoinsStar;
-                print(temp.score + "star" + i);
-                temp.place = SaveData.staUseGameData.countPlayer;
-                temp.playerNr = i + 1;
-                if (tempB) {
-                    scoreBoardList.Add(temp);
-                    tempB = false;
+                entry.name = SaveData.staUseGameData.playerData[i].playerName;
+                entry.score = SaveData.staUseGameData.playerData[i].multPoinsStar;
+                print(entry.score + "star" + i);
+                entry.place = SaveData.staUseGameData.countPlayer;
+                entry.playerNr = i + 1;
+                if (first) {
+                    scoreBoardList.Add(entry);
+                    first = false;
                     continue;
                 }
                 else {
                     for (int j = 0; j < scoreBoardList.Count; j++) {
-                        if (temp.score >= scoreBoardList[j].score) {
-                            scoreBoardList.Insert(j, temp);
+                        if (entry.score >= scoreBoardList[j].score) {
+                            scoreBoardList.Insert(j, entry);
                             break;
                         }
                         else {
                             if (j == scoreBoardList.Count - 1) {
-                                scoreBoardList.Add(temp);
+                                scoreBoardList.Add(entry);
                                 break;
                             }
                         }
@@ -137,23 +137,23 @@ public class ManagerMultiNormalVS : MonoBehaviour {
     /// </summary>
     void ScoreEndPlaceCoun() {
 
-        PlayerStat temp;
-        temp = new PlayerStat();
+        PlayerStat entry;
+        entry = new PlayerStat();
         for (int i = 0; i < scoreBoardList.Count; i++) {
-            temp.name = scoreBoardList[i].name;
-            temp.score = scoreBoardList[i].score;
-            temp.playerNr = scoreBoardList[i].playerNr;
-            temp.place = i + 1;
-            scoreBoardList[i] = temp;
-            temp.playerNr = scoreBoardList[i].playerNr;
+            entry.name = scoreBoardList[i].name;
+            entry.score = scoreBoardList[i].score;
+            entry.playerNr = scoreBoardList[i].playerNr;
+            entry.place = i + 1;
+            scoreBoardList[i] = entry;
+            entry.playerNr = scoreBoardList[i].playerNr;
         }
         for (int i = 1; i < scoreBoardList.Count; i++) {
             if (scoreBoardList[i].score == scoreBoardList[i - 1].score) {
-                temp.name = scoreBoardList[i].name;
-                temp.score = scoreBoardList[i].score;
-                temp.place = scoreBoardList[i - 1].place;
-                temp.playerNr = scoreBoardList[i].playerNr;
-                scoreBoardList[i] = temp;
+                entry.name = scoreBoardList[i].name;
+                entry.score = scoreBoardList[i].score;
+                entry.place = scoreBoardList[i - 1].place;
+                entry.playerNr = scoreBoardList[i].playerNr;
+                scoreBoardList[i] = entry;
             }
         }
     }

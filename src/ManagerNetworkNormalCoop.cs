@@ -171,11 +171,11 @@ public class ManagerNetworkNormalCoop : Photon.MonoBehaviour
 
             // Score packs both counts: normal apples in the hundreds and gold apples in the last
             // two digits, e.g. 1203 means 12 apples and 3 gold.
-            int temp1 = ScoreExtensions.GetScore(PhotonNetwork.playerList[i]) % 100;
-            int temp2 = ((ScoreExtensions.GetScore(PhotonNetwork.playerList[i]) % 10000) - temp1) / 100;
+            int goldApples = ScoreExtensions.GetScore(PhotonNetwork.playerList[i]) % 100;
+            int apples = ((ScoreExtensions.GetScore(PhotonNetwork.playerList[i]) % 10000) - goldApples) / 100;
 
-            pScoreTextEnd[id].text = " x " + temp2;
-            pScoreGoldTextEnd[id].text = " x " + temp1;
+            pScoreTextEnd[id].text = " x " + apples;
+            pScoreGoldTextEnd[id].text = " x " + goldApples;
             pNameTextEnd[id].text = PhotonNetwork.playerList[i].NickName;
 
             tempActTime = (float)PhotonNetwork.playerList[i].customProperties["time"];

@@ -274,10 +274,10 @@ public class ManagerNetworkNormalVS : Photon.MonoBehaviour
         {
             // The score is packed as apples*100 + gold apples. For example, 1207 gives 7 gold and
             // 12 apples, so each count only ranges from 0 to 99.
-            int getGoldScore = PhotonNetwork.playerList[i].GetScore() % 100;
-            int getNowScore = (PhotonNetwork.playerList[i].GetScore() % 10000 - getGoldScore) / 100;
-            ps.score = getNowScore;
-            ps.scoreGold = getGoldScore;
+            int goldApples = PhotonNetwork.playerList[i].GetScore() % 100;
+            int apples = (PhotonNetwork.playerList[i].GetScore() % 10000 - goldApples) / 100;
+            ps.score = apples;
+            ps.scoreGold = goldApples;
             ps.allStar = (int)PhotonNetwork.playerList[i].customProperties["scoreStar"];
             ps.time = (float)PhotonNetwork.playerList[i].customProperties["time"];
             ps.name = PhotonNetwork.playerList[i].NickName;
@@ -519,12 +519,12 @@ public class ManagerNetworkNormalVS : Photon.MonoBehaviour
 
         // Only the local player's own properties are written. The new total is then read as
         // "scoreStar" by ScoreCheckStar in the next level.
-        foreach (PlayerScore tag in scoreBoardListEnd)
+        foreach (PlayerScore entry in scoreBoardListEnd)
         {
-            if (PhotonNetwork.player.ID == tag.id)
+            if (PhotonNetwork.player.ID == entry.id)
             {
                 Hashtable setProps = new Hashtable();
-                setProps.Add("scoreStar", tag.allStar);
+                setProps.Add("scoreStar", entry.allStar);
                 PhotonNetwork.player.SetCustomProperties(setProps, null, false);
                 break;
             }

@@ -17,27 +17,27 @@ public class MultiReplayControll : MonoBehaviour {
                         if (SaveData.staUseGameData.modeID == 0) {
                             // Integer Random.Range excludes the upper bound, so this gives one of
                             // scenes 49 to 52.
-                            int left = Random.Range(49, 53);
-                            if (left == 53)
-                                left--;
+                            int versusScene = Random.Range(49, 53);
+                            if (versusScene == 53)
+                                versusScene--;
 
                             if (SaveData.staUseGameData.networkMode) {
                                 // The online copies of these levels sit 8 build indices later,
                                 // e.g. 50 becomes 58.
-                                left += 8;
+                                versusScene += 8;
                             }
-                            RestartLevelScene.sceneReloadIndex = left;
+                            RestartLevelScene.sceneReloadIndex = versusScene;
                         }
                         else {
                             // Gives one of scenes 53 to 56, the Endeavour block.
-                            int right = Random.Range(53, 57);
-                            if (right == 57)
-                                right--;
+                            int coopScene = Random.Range(53, 57);
+                            if (coopScene == 57)
+                                coopScene--;
 
                             if (SaveData.staUseGameData.networkMode) {
-                                right += 8;
+                                coopScene += 8;
                             }
-                            RestartLevelScene.sceneReloadIndex = right;
+                            RestartLevelScene.sceneReloadIndex = coopScene;
                         }
                         break;
                     //PlayNext
@@ -54,22 +54,22 @@ public class MultiReplayControll : MonoBehaviour {
                         if (SaveData.staUseGameData.modeID == 0) {
                             // Cycles through 49 to 52, so 52 is followed by 49. Online the block
                             // is 57 to 60, and 61 wraps to 57.
-                            int left = (SceneManager.GetActiveScene().buildIndex + 1);
-                            if (left == 53)
-                                left = 49;
-                            if (SaveData.staUseGameData.networkMode && left == 53 + 8)
-                                left = 49 + 8;
-                            RestartLevelScene.sceneReloadIndex = left;
+                            int versusScene = (SceneManager.GetActiveScene().buildIndex + 1);
+                            if (versusScene == 53)
+                                versusScene = 49;
+                            if (SaveData.staUseGameData.networkMode && versusScene == 53 + 8)
+                                versusScene = 49 + 8;
+                            RestartLevelScene.sceneReloadIndex = versusScene;
                         }
                         else {
                             // Cycles through 53 to 56. Online the block is 61 to 64, and 65 wraps
                             // to 61.
-                            int right = (SceneManager.GetActiveScene().buildIndex + 1);
-                            if (right == 57)
-                                right = 53;
-                            if (SaveData.staUseGameData.networkMode && right == 57 + 8)
-                                right = 53 + 8;
-                            RestartLevelScene.sceneReloadIndex = right;
+                            int coopScene = (SceneManager.GetActiveScene().buildIndex + 1);
+                            if (coopScene == 57)
+                                coopScene = 53;
+                            if (SaveData.staUseGameData.networkMode && coopScene == 57 + 8)
+                                coopScene = 53 + 8;
+                            RestartLevelScene.sceneReloadIndex = coopScene;
                         }
                         break;
                 }

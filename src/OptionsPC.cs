@@ -67,11 +67,11 @@ public class OptionsPC : MonoBehaviour
         //Używa się tylko na PC nie robic tego na mobile bo nie ma ich jako feature
         resolutionsTab = Screen.resolutions;
         int i = 0;
-        foreach (Resolution h in resolutionsTab)
+        foreach (Resolution resolution in resolutionsTab)
         {
             // The options are added to whatever the dropdown already lists.
-            resolDrop.options.Add(new Dropdown.OptionData(h.ToString()));
-            if (h.width == Screen.width && h.height == Screen.height)
+            resolDrop.options.Add(new Dropdown.OptionData(resolution.ToString()));
+            if (resolution.width == Screen.width && resolution.height == Screen.height)
             {
                 resolDrop.value = i;
             }

@@ -97,9 +97,9 @@ public class PlayerManagerAstro : MonoBehaviour
         if (this.speed < 0f && this.facingRight)
         {
             this.facingRight = !this.facingRight;
-            Vector3 localScale2 = base.transform.localScale;
-            localScale2.x *= -1f;
-            base.transform.localScale = localScale2;
+            Vector3 localScale = base.transform.localScale;
+            localScale.x *= -1f;
+            base.transform.localScale = localScale;
         }
     }
 

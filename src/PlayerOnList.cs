@@ -12,7 +12,7 @@ public class PlayerOnList : MonoBehaviour {
     public GameObject btnKick;
 
     private PhotonPlayer thisPlayer;
-    Coroutine refreshNumHolder;
+    Coroutine refreshCoroutine;
 
     System.Collections.IEnumerator RefreshDataIE(PhotonPlayer player)
     {
@@ -45,7 +45,7 @@ public class PlayerOnList : MonoBehaviour {
 
     public void RefreshData(PhotonPlayer player)
     {
-        refreshNumHolder = StartCoroutine(RefreshDataIE(player));
+        refreshCoroutine = StartCoroutine(RefreshDataIE(player));
     }
 
     public void RemovePlayer()

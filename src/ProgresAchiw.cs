@@ -29,14 +29,14 @@ public class ProgresAchiw : MonoBehaviour {
     /// silver.
     /// </summary>
     void ActualRank(int progress) {
-        int tmp = 0;
+        int rank = 0;
         if (progress >= scoreToRank[0])
-            tmp++;
+            rank++;
         if (progress >= scoreToRank[1])
-            tmp++;
+            rank++;
         if (progress >= scoreToRank[2])
-            tmp++;
+            rank++;
 
-        actualRank = tmp;
+        actualRank = rank;
     }
 }

@@ -35,10 +35,10 @@ public class ScrollingObject : MonoBehaviour
 
     private void ScrollRight()
     {
-        Animator component = this.prefBackTemp.transform.GetChild(0).gameObject.GetComponent<Animator>();
+        Animator animator = this.prefBackTemp.transform.GetChild(0).gameObject.GetComponent<Animator>();
         // The new tile's animations start at this normalized time, so they stay in step with the
         // previous newest tile.
-        this.animPlayFrame = component.GetCurrentAnimatorStateInfo(0).normalizedTime;
+        this.animPlayFrame = animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
         if (this.tempTimeRScen > this.timeToRandomScene)
         {
             // The gold timer resets only when a gold tile is placed. With timeToRandomScene 30,
@@ -50,11 +50,11 @@ public class ScrollingObject : MonoBehaviour
         {
             this.prefBackTemp = UnityEngine.Object.Instantiate<GameObject>(this.prefBackgrund[UnityEngine.Random.Range(0, this.prefBackgrund.Length)], new Vector3(this.layers[this.rightIndex].position.x + this.backgroundSize, this.layers[this.rightIndex].position.y, this.layers[this.rightIndex].position.z), Quaternion.identity);
         }
-        component = this.prefBackTemp.transform.GetChild(0).gameObject.GetComponent<Animator>();
-        component.Play(component.GetCurrentAnimatorStateInfo(0).fullPathHash, -1, this.animPlayFrame);
+        animator = this.prefBackTemp.transform.GetChild(0).gameObject.GetComponent<Animator>();
+        animator.Play(animator.GetCurrentAnimatorStateInfo(0).fullPathHash, -1, this.animPlayFrame);
         // Every prefab needs Animators on both child 0 and child 1.
-        component = this.prefBackTemp.transform.GetChild(1).gameObject.GetComponent<Animator>();
-        component.Play(component.GetCurrentAnimatorStateInfo(0).fullPathHash, -1, this.animPlayFrame);
+        animator = this.prefBackTemp.transform.GetChild(1).gameObject.GetComponent<Animator>();
+        animator.Play(animator.GetCurrentAnimatorStateInfo(0).fullPathHash, -1, this.animPlayFrame);
         // The destroyed tile's slot is reused, so layers keeps its length.
         UnityEngine.Object.Destroy(this.layers[this.leftIndex].gameObject);
         this.layers[this.leftIndex] = this.prefBackTemp.transform;

@@ -86,15 +86,15 @@ public class StartMultiNormal : MonoBehaviour {
     /// 2 goes to panel 0's spot and player 4 to panel 1's.
     /// </summary>
     public void OnSettingsEndUI() {
-        Vector2 end1 = playerEndUi[1].GetComponent<RectTransform>().anchoredPosition;
-        Vector2 end2 = playerEndUi[0].GetComponent<RectTransform>().anchoredPosition;
-        float postt = end2.x;
+        Vector2 panel1Pos = playerEndUi[1].GetComponent<RectTransform>().anchoredPosition;
+        Vector2 panel0Pos = playerEndUi[0].GetComponent<RectTransform>().anchoredPosition;
+        float panelX = panel0Pos.x;
         for (int i = 0; i < 4; i++) {
             if (SaveData.staUseGameData.playerData[i].isPlayerOn) {
                 playerEndUi[i].SetActive(true);
                 if (SaveData.staUseGameData.countPlayer < 3) {
-                    playerEndUi[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(postt, 0);
-                    postt = end1.x;
+                    playerEndUi[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(panelX, 0);
+                    panelX = panel1Pos.x;
                 }
             }
         }
@@ -106,19 +106,19 @@ public class StartMultiNormal : MonoBehaviour {
         for (int i = 0; i < 4; i++) {
             startPos[i] = playerObj[i].transform.position;
         }
-        int temp0 = 0;
-        int temp1 = 0;
+        int spawnIndex = 0;
+        int spawnOrder = 0;
         // Each active player, counted in order, takes spawn point (order + startPosCount),
         // wrapping past countPlayer. For example, with 3 players and startPosCount 2 they get
         // points 2, 0, 1.
         for (int i = 0; i < 4; i++) {
             if (SaveData.staUseGameData.playerData[i].isPlayerOn) {
-                temp0 = temp1 + SaveData.staUseGameData.startPosCount;
-                if (temp0 >= SaveData.staUseGameData.countPlayer) {
-                    temp0 -= SaveData.staUseGameData.countPlayer;
+                spawnIndex = spawnOrder + SaveData.staUseGameData.startPosCount;
+                if (spawnIndex >= SaveData.staUseGameData.countPlayer) {
+                    spawnIndex -= SaveData.staUseGameData.countPlayer;
                 }
-                playerObj[i].transform.position = startPos[temp0];
-                temp1++;
+                playerObj[i].transform.position = startPos[spawnIndex];
+                spawnOrder++;
             }
         }
         // The offset advances after every match so spawn points rotate between matches.
@@ -134,7 +134,7 @@ public class StartMultiNormal : MonoBehaviour {
     /// that are still to be read.
     /// </summary>
     public void OnSettingsStatUI() {
-        int value = 0;
+        int slot = 0;
         Vector2[] wartSMax = new Vector2[4];
         wartSMax[0] = playerStatUi[0].GetComponent<RectTransform>().anchorMax;
         wartSMax[1] = playerStatUi[1].GetComponent<RectTransform>().anchorMax;
@@ -153,11 +153,11 @@ public class StartMultiNormal : MonoBehaviour {
                 playerObj[i].SetActive(true);
                 playerUpName[i].SetActive(true);
                 playerStatUi[i].SetActive(true);
-                print("i" + i + "j" + value);
-                playerStatUi[i].GetComponent<RectTransform>().anchorMax = wartSMax[value];
-                playerStatUi[i].GetComponent<RectTransform>().anchorMin = wartSMin[value];
+                print("i" + i + "j" + slot);
+                playerStatUi[i].GetComponent<RectTransform>().anchorMax = wartSMax[slot];
+                playerStatUi[i].GetComponent<RectTransform>().anchorMin = wartSMin[slot];
 
-                value++;
+                slot++;
             }
         }
     }

@@ -50,17 +50,17 @@ public class TranslationManager : MonoBehaviour
     {
         currentlanguageTextFile = (TextAsset)Resources.Load("Language/" + currentLanguage, typeof(TextAsset));
 
-        string[] brackets = { "\r", "\n" };
+        string[] lineBreaks = { "\r", "\n" };
         // Each line is a key and a text split by a tab or '='. Lines with any other number of
         // parts are skipped, so the text itself cannot contain '=' or a tab.
-        string[] lines = currentlanguageTextFile.text.Split(brackets, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] lines = currentlanguageTextFile.text.Split(lineBreaks, System.StringSplitOptions.RemoveEmptyEntries);
 
         languageDictionary.Clear();
 
         for (int i = 0; i < lines.Length; i++)
         {
-            string[] digits = { "\t", "=" };
-            string[] parts = lines[i].Split(digits, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] separators = { "\t", "=" };
+            string[] parts = lines[i].Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length > 1 && !string.IsNullOrEmpty(@"\n"))
             {
                 // A literal backslash-n in the file becomes a real line break.

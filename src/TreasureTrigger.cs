@@ -25,7 +25,7 @@ public class TreasureTrigger : MonoBehaviour {
             ActualAchiw();
             // Stops the other zoom so the enter and exit zooms never fight over orthographicSize.
             StopAllCoroutines();
-            // Zooms to size 4 over about 2 s (time 0.5). The exit zooms to 5 in about 0.2 s (time
+            // Zooms to size 4 over about 2 s (speed 0.5). The exit zooms to 5 in about 0.2 s (speed
             // 5).
             StartCoroutine(Zoom(4, 0.5f));
             frame.SetActive(true);
@@ -56,15 +56,15 @@ public class TreasureTrigger : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each frame lerps from the current size toward b by a growing t, so the loop lasts about
-    /// 1/time seconds.
+    /// Each frame lerps from the current size toward targetSize by a growing t, so the loop lasts
+    /// about 1/speed seconds.
     /// </summary>
-    IEnumerator Zoom(int b, float time) {
+    IEnumerator Zoom(int targetSize, float speed) {
         float t = 0;
         while (t <= 1.0f) {
-            Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, b, t);
+            Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, targetSize, t);
             yield return new WaitForEndOfFrame();
-            t += Time.deltaTime * time;
+            t += Time.deltaTime * speed;
         }
         yield return null;
     }

@@ -29,14 +29,14 @@ public class TreasureTriggerStats : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs about 1/time seconds: 2 s in, 0.2 s out.
+    /// Runs about 1/speed seconds: 2 s in, 0.2 s out.
     /// </summary>
-    IEnumerator Zoom(int b, float time) {
+    IEnumerator Zoom(int targetSize, float speed) {
         float t = 0;
         while (t <= 1.0f) {
-            Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, b, t);
+            Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, targetSize, t);
             yield return new WaitForEndOfFrame();
-            t += Time.deltaTime * time;
+            t += Time.deltaTime * speed;
         }
     }
 }

@@ -25,12 +25,12 @@ public class TreasureTriggerTrophies : MonoBehaviour {
         }
     }
 
-    IEnumerator Zoom(int b, float time) {
+    IEnumerator Zoom(int targetSize, float speed) {
         float t = 0;
         while (t <= 1.0f) {
-            Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, b, t);
+            Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, targetSize, t);
             yield return new WaitForEndOfFrame();
-            t += Time.deltaTime * time;
+            t += Time.deltaTime * speed;
         }
     }
 }

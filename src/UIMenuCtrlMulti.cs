@@ -57,13 +57,13 @@ public class UIMenuCtrlMulti : MonoBehaviour {
 		}
 
         void RemoveEventSystemSelect(){
-            EventSystem buSy = EventSystem.current;
+            EventSystem currentEv = EventSystem.current;
 
-            buSy.firstSelectedGameObject = AddToEventSystem.lastSelectEvent;
+            currentEv.firstSelectedGameObject = AddToEventSystem.lastSelectEvent;
             // Turning the EventSystem off and on makes it apply firstSelectedGameObject again,
             // which gives controller focus back.
-            buSy.enabled = false;
-            buSy.enabled = true;
+            currentEv.enabled = false;
+            currentEv.enabled = true;
         }
 
         void Update(){

@@ -61,10 +61,10 @@ public class UIMenuCtrlNet : MonoBehaviour
 
     void RemoveEventSystemSelect()
     {
-        EventSystem hmm = EventSystem.current;
-        hmm.firstSelectedGameObject = AddToEventSystem.lastSelectEvent;
-        hmm.enabled = false;
-        hmm.enabled = true;
+        EventSystem currentEv = EventSystem.current;
+        currentEv.firstSelectedGameObject = AddToEventSystem.lastSelectEvent;
+        currentEv.enabled = false;
+        currentEv.enabled = true;
     }
 
     public void LoadScenePun(string sceneName)
