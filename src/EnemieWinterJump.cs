@@ -36,7 +36,7 @@ public class EnemieWinterJump : MonoBehaviour
         ruch = 1;
         startPoz = transform.position.x;
         startPozY = transform.position.y;
-        oldPozX = transform.transform.position.x;
+        oldPozX = transform.position.x;
         sourceSound = GameObject.Find("Scripts").GetComponent<AudioSource>();
     }
 
@@ -76,14 +76,14 @@ public class EnemieWinterJump : MonoBehaviour
     //Tworzenie kulek przez jelegoga 
     public void BlobSnowAttack()
     {
-        Vector3 temp = new Vector3(transform.position.x - 0.7f, transform.position.y + 0.2f, 0);
-        GameObject obj = Instantiate(toxSnowBallObj, temp, Quaternion.identity);
+        Vector3 spawnPos = new Vector3(transform.position.x - 0.7f, transform.position.y + 0.2f, 0);
+        GameObject obj = Instantiate(toxSnowBallObj, spawnPos, Quaternion.identity);
         obj.GetComponent<Rigidbody2D>().AddForce(new Vector2(-forceBallX, forceBallY));
         // Also sets the blob's own scale to 1.
         obj.transform.localScale = transform.localScale = new Vector3(1, 1, 1);
 
-        temp = new Vector3(transform.position.x + 0.7f, transform.position.y + 0.2f, 0);
-        obj = Instantiate(toxSnowBallObj, temp, Quaternion.identity);
+        spawnPos = new Vector3(transform.position.x + 0.7f, transform.position.y + 0.2f, 0);
+        obj = Instantiate(toxSnowBallObj, spawnPos, Quaternion.identity);
         obj.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceBallX, forceBallY));
     }
 

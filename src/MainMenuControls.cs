@@ -96,7 +96,7 @@ public class MainMenuControls : MonoBehaviour
             // deactivating the object, so the toggles elsewhere still flip it without showing it.
             multiButt.GetComponent<Button>().enabled = false;
             multiButt.GetComponent<Image>().enabled = false;
-            multiButt.transform.GetChild(0).transform.gameObject.SetActive(false);
+            multiButt.transform.GetChild(0).gameObject.SetActive(false);
         }
     }
 
@@ -128,8 +128,8 @@ public class MainMenuControls : MonoBehaviour
     {
         GetComponent<AudioSource>().Play();
         customizationMenu.SetActive(true);
-        Animation mmmm = chooseLand.GetComponentInChildren<Animation>(true);
-        mmmm["TableLandStart"].speed = 1;
+        Animation anim = chooseLand.GetComponentInChildren<Animation>(true);
+        anim["TableLandStart"].speed = 1;
         id = 3;
             mainMenuFox.active = !mainMenuFox.active;
         exitButton.active = !exitButton.active;
@@ -158,8 +158,8 @@ public class MainMenuControls : MonoBehaviour
         SaveData.staUseGameData.singlePlayerMode = true;
         SaveData.staUseGameData.modeID = 1;
         chooseLand.SetActive(true);
-        Animation begn = chooseLand.GetComponentInChildren<Animation>();
-        begn["TableLandStart"].speed = 1;
+        Animation anim = chooseLand.GetComponentInChildren<Animation>();
+        anim["TableLandStart"].speed = 1;
         id = 1;
             mainMenuFox.active = !mainMenuFox.active;
         exitButton.active = !exitButton.active;
@@ -377,9 +377,9 @@ public class MainMenuControls : MonoBehaviour
             case 1:
                 // A negative speed plays the opening animation backwards before the panel is
                 // hidden.
-                Animation aaa = chooseLand.GetComponentInChildren<Animation>();
-                aaa["TableLandStart"].speed = -1;
-                aaa.Play();
+                Animation landAnim = chooseLand.GetComponentInChildren<Animation>();
+                landAnim["TableLandStart"].speed = -1;
+                landAnim.Play();
                 chooseLand.SetActive(false);
                 // 1 becomes 0, the main menu.
                 id -= 1;
@@ -394,9 +394,9 @@ public class MainMenuControls : MonoBehaviour
                 treasureRoomButton.active = !treasureRoomButton.active;
                 break;
             case 2:
-                Animation somm = chooseLevel[activeLand].GetComponentInChildren<Animation>();
-                somm["TableLandStart"].speed = -1;
-                somm.Play();
+                Animation levelAnim = chooseLevel[activeLand].GetComponentInChildren<Animation>();
+                levelAnim["TableLandStart"].speed = -1;
+                levelAnim.Play();
                 chooseLevel[activeLand].SetActive(false);
                 chooseLand.SetActive(true);
                 // 2 becomes 1, back to land choice, without main-menu toggles because they stay

@@ -78,7 +78,7 @@ public class ManagerNetworkEndlessCoop : Photon.MonoBehaviour {
 		endEndlessUI.SetActive(true);
         while (elapsedTime <= time)
         {
-            scoreTextAll.text = "x" + (int)Mathf.RoundToInt(Mathf.Lerp(0, ScoreCountEndless.LevelScoreApple, elapsedTime/time));
+            scoreTextAll.text = "x" + Mathf.RoundToInt(Mathf.Lerp(0, ScoreCountEndless.LevelScoreApple, elapsedTime/time));
 			// This fills over 1 s while the loop runs 1.5 s; Lerp clamps, so the bar stays full
 			// for the last half second.
 			recordBar.fillAmount = Mathf.Lerp(0, 1, elapsedTime/1f);
@@ -105,14 +105,14 @@ public class ManagerNetworkEndlessCoop : Photon.MonoBehaviour {
 	public void PlayerEndScoreTab(){
 		for (int i = 0; i < PhotonNetwork.playerList.Length; i++)
 		{
-			int x = PhotonNetwork.playerList[i].ID;
+			int id = PhotonNetwork.playerList[i].ID;
 			// Slots are indexed by Photon player ID, not by list position, so every ID must be
 			// below the array lengths. For example, ID 3 needs 4 entries.
-			plaEndEndlessUI[x].SetActive(true);
+			plaEndEndlessUI[id].SetActive(true);
 
 
-			pScoreTextEnd[x].text = " x " + PhotonNetwork.playerList[i].GetScore();
-			pNameTextEnd[x].text =  PhotonNetwork.playerList[i].NickName;
+			pScoreTextEnd[id].text = " x " + PhotonNetwork.playerList[i].GetScore();
+			pNameTextEnd[id].text =  PhotonNetwork.playerList[i].NickName;
 			
             // Every listed player must have set "time" as a float. It packs minutes, seconds and
             // hundredths as decimal digits: 10537 gives setne 37, seconds (537-37)/100 = 5,
@@ -122,7 +122,7 @@ public class ManagerNetworkEndlessCoop : Photon.MonoBehaviour {
         	seconds = ((tempActTime % 10000) - setne) / 100;
         	minutes = ((tempActTime % 1000000) - ((seconds * 100) + setne)) / 10000;
         	actualMMssSS = (minutes * 10000) + (seconds * 100) + (setne);
-			pTimeTextEnd[x].text = (minutes + ":" + seconds + ":" + setne);
+			pTimeTextEnd[id].text = (minutes + ":" + seconds + ":" + setne);
 		}
 		plaEndEndlessUI[0].transform.parent.gameObject.SetActive(true);
 	}
@@ -153,10 +153,10 @@ public class ManagerNetworkEndlessCoop : Photon.MonoBehaviour {
 	{
 		//licze czy wszyscy gracze maja parametr playerEnd na true;
 		scorePlayerEnd = 0;
-		foreach (var key in PhotonNetwork.playerList)
+		foreach (var player in PhotonNetwork.playerList)
 		{
 			// Every player in the list must already carry "playerEnd" as a bool.
-			if ((bool)key.customProperties["playerEnd"]){
+			if ((bool)player.customProperties["playerEnd"]){
 				scorePlayerEnd++;
 			}
 		}

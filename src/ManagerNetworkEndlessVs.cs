@@ -135,8 +135,8 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
     public void SchowStar()
     {
 
-        int arC = scoreBoardLevel.Count;
-        if (arC > 0)
+        int countCharEnd = scoreBoardLevel.Count;
+        if (countCharEnd > 0)
         {
 
             // The star array is chosen by Photon ID (1 to 4), not by place; other IDs show no
@@ -160,7 +160,7 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
                 }
             }
         }
-        if (arC > 1)
+        if (countCharEnd > 1)
         {
             for (int i = 0; i < scoreBoardLevel[1].lvlStar; i++)
             {
@@ -182,7 +182,7 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
             }
 
         }
-        if (arC > 2)
+        if (countCharEnd > 2)
         {
             for (int i = 0; i < scoreBoardLevel[2].lvlStar; i++)
             {
@@ -204,7 +204,7 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
             }
 
         }
-        if (arC > 3)
+        if (countCharEnd > 3)
         {
             for (int i = 0; i < scoreBoardLevel[3].lvlStar; i++)
             {
@@ -319,7 +319,7 @@ public class ManagerNetworkEndlessVs : Photon.MonoBehaviour
     /// </summary>
     private void ScoreCheckStar()
     {
-        int arrayCount = (int)PhotonNetwork.playerList.Length;
+        int arrayCount = PhotonNetwork.playerList.Length;
         PlayerScore player;
         player = new PlayerScore();
         // The first player seeds the list because the insertion loop below needs at least one

@@ -43,9 +43,9 @@ public class StartEndlessNetwork : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    void SendRandomScene(int[] arrayT)
+    void SendRandomScene(int[] sceneArray)
     {
-        arrayT.CopyTo(RandomSceneScroll.sceneRandEndlArray, 0);
+        sceneArray.CopyTo(RandomSceneScroll.sceneRandEndlArray, 0);
     }
 
     private void Awake()
@@ -134,14 +134,14 @@ public class StartEndlessNetwork : Photon.MonoBehaviour
         if ((modeEndless && !modeCoop )|| !modeEndless)
         {
             playerStatUi[PhotonNetwork.player.ID - 1].SetActive(true);
-            int temp = 0;
+            int slot = 0;
             for (int i=0; i < PhotonNetwork.playerList.Length; i++)
             {
                 if (!PhotonNetwork.playerList[i].IsLocal)
                 {
-                    temp = PhotonNetwork.playerList[i].ID - 1;
-                    playerStatUi[temp].SetActive(true);
-                    playersName[temp].text = PhotonNetwork.playerList[i].NickName;
+                    slot = PhotonNetwork.playerList[i].ID - 1;
+                    playerStatUi[slot].SetActive(true);
+                    playersName[slot].text = PhotonNetwork.playerList[i].NickName;
                 }
             }
         }
@@ -160,11 +160,11 @@ public class StartEndlessNetwork : Photon.MonoBehaviour
         levelInfUI.SetActive(false);
         timerStartGame.gameObject.SetActive(true);
         timerStartGame.text = 3.ToString();
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(secondTemp);
         timerStartGame.text = 2.ToString();
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(secondTemp);
         timerStartGame.text = 1.ToString();
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(secondTemp);
         timerStartGame.text = "GO";
         redFlare.SetActive(true);
         yield return new WaitForSeconds(0.5f);

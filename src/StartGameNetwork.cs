@@ -43,9 +43,9 @@ public class StartGameNetwork : Photon.MonoBehaviour {
     }
 
     [PunRPC]
-    void SendRandomScene(int[] arrayT)
+    void SendRandomScene(int[] sceneArray)
     {
-        arrayT.CopyTo(RandomSceneScroll.sceneRandEndlArray, 0);
+        sceneArray.CopyTo(RandomSceneScroll.sceneRandEndlArray, 0);
     }
 
     private void Awake()
@@ -133,25 +133,25 @@ public class StartGameNetwork : Photon.MonoBehaviour {
         if ((modeEndless && !modeCoop) || !modeEndless)
         {
             playersName[(PhotonNetwork.player.ID - 1)].color = Color.grey;
-            foreach (var players in PhotonNetwork.playerList)
+            foreach (var player in PhotonNetwork.playerList)
             {
-                playerStatUi[players.ID - 1].SetActive(true);
-                playersName[players.ID - 1].text = players.NickName;
+                playerStatUi[player.ID - 1].SetActive(true);
+                playersName[player.ID - 1].text = player.NickName;
             }
 
             if (PhotonNetwork.player.ID > 1)
             {
-                Vector2[] vec23 = new Vector2[2];
-                vec23[0] = playerStatUi[0].GetComponent<RectTransform>().anchorMax;
-                vec23[1] = playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMax;
-                Vector2[] vec24 = new Vector2[2];
-                vec24[0] = playerStatUi[0].GetComponent<RectTransform>().anchorMin;
-                vec24[1] = playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMin;
+                Vector2[] anchorMaxes = new Vector2[2];
+                anchorMaxes[0] = playerStatUi[0].GetComponent<RectTransform>().anchorMax;
+                anchorMaxes[1] = playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMax;
+                Vector2[] anchorMins = new Vector2[2];
+                anchorMins[0] = playerStatUi[0].GetComponent<RectTransform>().anchorMin;
+                anchorMins[1] = playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMin;
 
-                playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMax = vec23[0];
-                playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMin = vec24[0];
-                playerStatUi[0].GetComponent<RectTransform>().anchorMax = vec23[1];
-                playerStatUi[0].GetComponent<RectTransform>().anchorMin = vec24[1];
+                playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMax = anchorMaxes[0];
+                playerStatUi[PhotonNetwork.player.ID - 1].GetComponent<RectTransform>().anchorMin = anchorMins[0];
+                playerStatUi[0].GetComponent<RectTransform>().anchorMax = anchorMaxes[1];
+                playerStatUi[0].GetComponent<RectTransform>().anchorMin = anchorMins[1];
             }
         }
         else
@@ -172,11 +172,11 @@ public class StartGameNetwork : Photon.MonoBehaviour {
         levelInfUI.SetActive(false);
         timerStartGame.gameObject.SetActive(true);
         timerStartGame.text = 3.ToString();
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(secondTemp);
         timerStartGame.text = 2.ToString();
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(secondTemp);
         timerStartGame.text = 1.ToString();
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(secondTemp);
         timerStartGame.text = "GO";
         redFlare.SetActive(true);
         yield return new WaitForSeconds(0.5f);
