@@ -24,7 +24,7 @@ public class BirdSpawnerMulti : MonoBehaviour {
 		// The timer resets to zero, so any overshoot past delay is dropped. prefabCloud must not
 		// be empty.
 		if (timer > delay) {
-			GameObject cloud = Instantiate (prefabCloud [Random.Range (0, prefabCloud.Length)]) as GameObject;
+			GameObject cloud = Instantiate (prefabCloud [Random.Range (0, prefabCloud.Length)]);
 			cloud.GetComponent<MoveClouds>().mainCam = playerCam;
 			timer = 0;
 		}

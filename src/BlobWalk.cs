@@ -13,7 +13,7 @@ public class BlobWalk : MonoBehaviour {
 		rb = GetComponent<Rigidbody2D>();
 		ruch = 1;
 		startPoz = transform.position.x;
-		oldPozX = transform.transform.position.x;
+		oldPozX = transform.position.x;
 		
 
 		// Game style 0 is endless mode, which skips both the network pause check and the RPC kill.

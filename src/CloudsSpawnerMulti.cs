@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +11,7 @@ public class CloudsSpawnerMulti : MonoBehaviour
         this.timer += Time.deltaTime;
         if (this.timer > this.delay)
         {
-            GameObject cloud = UnityEngine.Object.Instantiate<GameObject>(this.prefabCloud[UnityEngine.Random.Range(0, this.prefabCloud.Length)]);
+            GameObject cloud = Instantiate(this.prefabCloud[Random.Range(0, this.prefabCloud.Length)]);
             // Cloud prefabs must carry MoveClouds.
             cloud.GetComponent<MoveClouds>().mainCam = this.playerCam;
             this.timer = 0f;

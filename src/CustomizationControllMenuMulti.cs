@@ -38,11 +38,10 @@ public class CustomizationControllMenuMulti : MonoBehaviour
 
     public void RandomSuit()
     {
-        // Float Random.Range is floored. It can return max, which would index one past the last
-        // item.
-        hatID = SaveData.staUseGameData.boughtHats [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtHats.Count))];
-        shirtID = SaveData.staUseGameData.boughtShirts [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtShirts.Count))];
-        suitID = SaveData.staUseGameData.boughtSuits [Mathf.FloorToInt (UnityEngine.Random.Range (0, SaveData.staUseGameData.boughtSuits.Count))];
+        // Integer Random.Range excludes max, so any owned item can be picked.
+        hatID = SaveData.staUseGameData.boughtHats [Random.Range (0, SaveData.staUseGameData.boughtHats.Count)];
+        shirtID = SaveData.staUseGameData.boughtShirts [Random.Range (0, SaveData.staUseGameData.boughtShirts.Count)];
+        suitID = SaveData.staUseGameData.boughtSuits [Random.Range (0, SaveData.staUseGameData.boughtSuits.Count)];
         
         SaveData.staUseGameData.playerData[playerNumber].hatID = hatID;
         SaveData.staUseGameData.playerData[playerNumber].shirtID = shirtID;

@@ -228,8 +228,7 @@ public class MultiPlayerModeSelection : MonoBehaviour
     
     private void VersusRandomNormal()
     {
-        // The int overload already returns 5 to 43, so FloorToInt does not change the value.
-        RestartLevelScene.sceneReloadIndex = Mathf.FloorToInt(Random.Range(5, 44));
+        RestartLevelScene.sceneReloadIndex = Random.Range(5, 44);
         SceneManager.LoadScene("EmptyLoadScene");
     }
     private void VersusSelectionNormal()
@@ -246,7 +245,7 @@ public class MultiPlayerModeSelection : MonoBehaviour
     }
     private void CoopRandomNormal()
     {
-        RestartLevelScene.sceneReloadIndex = Mathf.FloorToInt(Random.Range(5, 44));
+        RestartLevelScene.sceneReloadIndex = Random.Range(5, 44);
         SceneManager.LoadScene("EmptyLoadScene");
     }
     private void CoopSelectionNormal()
@@ -313,7 +312,7 @@ public class MultiPlayerModeSelection : MonoBehaviour
 
     private void VersusRandomNormalNet()
     {
-        RestartLevelScene.sceneReloadIndex = Mathf.FloorToInt(Random.Range(5, 44));
+        RestartLevelScene.sceneReloadIndex = Random.Range(5, 44);
         PhotonNetworkManager.instance.CreateRoom();
         this.gameObject.SetActive(false);
     }
@@ -331,7 +330,7 @@ public class MultiPlayerModeSelection : MonoBehaviour
     }
     private void CoopRandomNormalNet()
     {
-        RestartLevelScene.sceneReloadIndex = Mathf.FloorToInt(Random.Range(5, 44));
+        RestartLevelScene.sceneReloadIndex = Random.Range(5, 44);
         PhotonNetworkManager.instance.CreateRoom();
         this.gameObject.SetActive(false);
     }

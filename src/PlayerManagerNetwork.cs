@@ -269,7 +269,7 @@ public class PlayerManagerNetwork : MonoBehaviour
                 // Level modes leave the removal to SnowBoxNet.
                 if (endlessCoop || endlessVS)
                 {
-                    GameObject clone = Instantiate(Resources.Load("Prefab/SnowBoxFlashNet"), other.transform.position, Quaternion.identity) as GameObject;
+                    Instantiate(Resources.Load("Prefab/SnowBoxFlashNet"), other.transform.position, Quaternion.identity);
                     Destroy(other.gameObject, 0.2f);
                 }
                 else

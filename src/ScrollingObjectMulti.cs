@@ -41,7 +41,6 @@ public class ScrollingObjectMulti : MonoBehaviour
 		
 	void ScrollLeft ()
 	{
-		int lastRight = rightIndex;
 		// Moves the rightmost layer to sit one backgroundSize to the left of the leftmost, turning
 		// the layers into a ring.
 		layers[rightIndex].position = new Vector3(layers[leftIndex].position.x - backgroundSize, layers[rightIndex].position.y, layers[rightIndex].position.z);		
@@ -54,7 +53,6 @@ public class ScrollingObjectMulti : MonoBehaviour
 	
 	void ScrollRight ()
 	{
-		int lastLeft = leftIndex;
 		// pauza klasyczna przy zmianie sceny
 		Animator animator = prefBackTemp.transform.GetChild(0).gameObject.GetComponent<Animator>();
         // The current animation time is read before the new background is spawned, so the new

@@ -23,7 +23,7 @@ public class SnowBoxNet : MonoBehaviour
         // The collider and the object both go after 0.2 seconds, while the flash prefab from
         // Resources appears at once.
         Destroy(gameObject.GetComponent<CircleCollider2D>(), 0.2f);
-        GameObject particle = Instantiate(Resources.Load("Prefab/SnowBoxFlashNet"), transform.position, Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load("Prefab/SnowBoxFlashNet"), transform.position, Quaternion.identity);
         Destroy(gameObject, 0.2f);
     }
 }

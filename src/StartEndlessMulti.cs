@@ -99,11 +99,11 @@ public class StartEndlessMulti : MonoBehaviour {
 		levelInfUI.SetActive(false);
 		timerStartGame.gameObject.SetActive(true);
 		timerStartGame.text = 3.ToString();
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(secondTemp);
 		timerStartGame.text = 2.ToString();
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(secondTemp);
 		timerStartGame.text = 1.ToString();
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(secondTemp);
 		timerStartGame.text = "GO";
 		redFlare.SetActive(true);
 		yield return new WaitForSeconds(0.5f);
