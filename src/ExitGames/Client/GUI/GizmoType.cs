@@ -1,6 +1,6 @@
 namespace ExitGames.Client.GUI {
     /// <summary>
-    /// Implicit values WireSphere 0 to Cube 3. The trailing comma is legal.
+    /// Implicit values WireSphere 0 to Cube 3.
     /// </summary>
     public enum GizmoType {
         WireSphere,

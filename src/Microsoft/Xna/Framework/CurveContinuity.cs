@@ -1,7 +1,7 @@
 namespace Microsoft.Xna.Framework
 {
 	/// <summary>
-	/// Smooth is 0 and Step is 1. The semicolon after the closing brace is legal C#.
+	/// Smooth is 0 and Step is 1.
 	/// </summary>
 	public enum CurveContinuity
 	{

@@ -5,7 +5,7 @@ namespace Microsoft.Xna.Framework
 {
 	/// <summary>
 	/// Values run 0–4 in declared order, from Constant to Linear. Inserting a member shifts every
-	/// later value. The trailing semicolon is legal.
+	/// later value.
 	/// </summary>
 	public enum CurveLoopType
 	{

@@ -1,7 +1,7 @@
 namespace Microsoft.Xna.Framework
 {
     /// <summary>
-    /// Shares the namespace with the other curve enums. Flat 0, Linear 1, Smooth 2.
+    /// Flat 0, Linear 1, Smooth 2.
     /// </summary>
     public enum CurveTangent
     {
